@@ -74,7 +74,7 @@ namespace ValneNor
         /// </summary>
         private void lbl_Data_Click(object sender, EventArgs e)
         {
-            CurrencyChart c = new CurrencyChart();
+            RSIDisplay c = new RSIDisplay();
             c.Currency = m_Currency;
             c.ChartTimeframe = m_Timeframe;
             c.Ask = m_Ask;

@@ -239,7 +239,7 @@ namespace ValneNor
             data.Position = TradePosition.Short;
             data.Currency = m_PairInformation.Currency;
             data.Period = Logic.ParseTimeFrame(m_PairInformation.Period.ToString());
-            data.SetupName = "Manual Buy";
+            data.SetupName = "Manual Sell";
 
             if (data.Stop == 0)
                 return;

@@ -218,7 +218,7 @@ namespace ValneNor
 			StreamWriter sw = new StreamWriter(fullPath);
 			foreach (TradeJournal journal_entry in m_ActiveJournal)
 			{
-				sw.WriteLine(BuildJournalLine(journal_entry));
+				sw.Write(BuildJournalLine(journal_entry) + "\r\n");
 			}
 			sw.Close();
 		}
@@ -333,7 +333,7 @@ namespace ValneNor
 			String path = m_sPath + @"Journal_Closed.dat";
 			// Opens in append mode, so each closed trade adds one line to the history file.
 			StreamWriter sw = new StreamWriter(path, true);
-			sw.WriteLine(BuildJournalLine(journal_entry));
+			sw.Write(BuildJournalLine(journal_entry) + "\r\n");
 			sw.Close();
 		}
 

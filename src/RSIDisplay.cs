@@ -44,6 +44,11 @@ namespace ValneNor
             set { barChart1.Ask = value; }
         }
 
+        public IDPattern Pattern
+        {
+            set { barChart1.Pattern = value; }
+        }
+
         public RSIDataSet RSI
         {
             set { stochasticChart1.DataSet = value; }

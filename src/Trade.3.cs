@@ -4,7 +4,7 @@ namespace ValneNor
    /// Static entry point that turns configured setups and current pair data into a TradeDecision
    /// and a colour-coded text report.
    /// </summary>
-   public class Trade
+   public partial class Trade
    {
       /// <summary>
       /// Runs every active setup against one pair's market data and returns the best one. A setup

@@ -7,7 +7,7 @@ using System.Windows.Forms;
 
 namespace ValneNor
 {
-    public class Trade
+    public partial class Trade
     {
         /// <summary>
         /// Returns the stored value and stores the next one. A missing file starts the sequence at
