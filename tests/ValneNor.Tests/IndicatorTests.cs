@@ -1,0 +1,135 @@
+using System;
+using System.Linq;
+using Xunit;
+
+namespace ValneNor.Tests
+{
+    public class IndicatorTests
+    {
+        [Fact]
+        public void A_worker_reads_the_chart_files_and_computes_every_indicator()
+        {
+            using (DataFolder data = new DataFolder())
+            {
+                Bar[] bars = data.WriteMarket("EURUSD-60");
+                Bar newest = bars[bars.Length - 1];
+                CurrencyPairOutlay panel = new CurrencyPairOutlay();
+                ChartWorker worker = new ChartWorker("EURUSD-60", "USD", panel);
+                worker.Account = DataFolder.Account();
+                worker.LoadSetups = new Setups();
+                try
+                {
+                    Assert.True(Waiting.Until(() => panel.Bars != null));
+                    PairInformation pair = worker.Data;
+
+                    Assert.Equal(400, pair.Bars.Length);
+                    Assert.Equal(newest.Close, pair.Bars[0].Close);
+                    Assert.Equal(newest.CloseTime, pair.Bars[0].CloseTime);
+                    Assert.Equal(newest.Close + 0.0001, pair.Ask, 6);
+
+                    BolingerBands[] bands = (BolingerBands[])pair.Bands.OutData;
+                    double mean = bars.Skip(bars.Length - 13).Average(b => b.Close);
+                    Assert.Equal(mean, bands[0].MovingAverage20D, 6);
+                    Assert.True(bands[0].UpperSecond > bands[0].UpperFirst && bands[0].UpperFirst > mean && mean > bands[0].LowerFirst);
+
+                    Assert.InRange(pair.RSI.RSI[0], 0, 100);
+                    Assert.InRange(pair.SlowStochastic.SlowK[0], 0, 100);
+
+                    Assert.Equal((pair.Pivots.High + pair.Pivots.Low + pair.Pivots.Close) / 3, pair.Pivots.P, 9);
+                    Assert.Equal(newest.Close + 0.0010, pair.Pivots.CurrentHigh, 6);
+                    Assert.True(pair.CurrentSR.S1 < pair.CurrentSR.R1);
+                    Assert.Equal(pair.Pivots.CurrentHigh, pair.CurrentSR.CurrentHigh);
+                    Assert.Equal(Math.Ceiling(pair.Bars[1].Close * 100) / 100, pair.MajorPsyLevels.R1, 6);
+                    Assert.Equal(Math.Floor(pair.Bars[1].Close * 100) / 100, pair.MajorPsyLevels.S1, 6);
+
+                    Assert.Equal(240, pair.AnchorPeriod);
+                    Assert.Equal(100, pair.AnchorChart.Bars.Length);
+                    Assert.Equal(pair.Bars[1].Close, pair.AnchorChart.Bars[0].Close);
+                    Assert.True(pair.AverageBarSize > 0);
+                    Assert.True(Enum.IsDefined(typeof(IDPattern_Type), pair.Pattern.PType));
+
+                    // The panel shows what the worker computed.
+                    Assert.Equal(pair.Bars[0].Close, panel.Data.Bars[0].Close);
+                }
+                finally
+                {
+                    worker.Dispose();
+                }
+            }
+        }
+
+        static Bar[] NewestFirst(Bar[] oldestFirst)
+        {
+            return oldestFirst.Reverse().ToArray();
+        }
+
+        [Fact]
+        public void RSI_and_stochastic_read_high_in_a_rise_and_low_in_a_fall()
+        {
+            Bar[] rising = NewestFirst(DataFolder.Series(400, 0.0008));
+            Bar[] falling = NewestFirst(DataFolder.Series(400, -0.0008));
+
+            Assert.True(Logic.RSI(rising).RSI[0] > 70);
+            Assert.True(Logic.RSI(falling).RSI[0] < 30);
+            Assert.True(Logic.SlowStochastic(rising).SlowK[0] > 50);
+            Assert.True(Logic.SlowStochastic(falling).SlowK[0] < 50);
+        }
+
+        [Fact]
+        public void Floor_pivots_follow_the_classic_formula()
+        {
+            PairInformation pair = new PairInformation();
+            pair.Bars = NewestFirst(DataFolder.Series(100));
+            pair.Pivots.High = 1.2100;
+            pair.Pivots.Low = 1.2000;
+            pair.Pivots.Close = 1.2060;
+
+            PivotPoints p = Logic.GetPivotPoints(ref pair);
+
+            Assert.Equal(1.20533, p.P, 5);
+            Assert.Equal(1.21067, p.R1, 5);
+            Assert.Equal(1.20067, p.S1, 5);
+            Assert.Equal(1.21533, p.R2, 5);
+            Assert.Equal(1.19533, p.S2, 5);
+            Assert.Equal(1.22533, p.R3, 5);
+            Assert.Equal(1.18533, p.S3, 5);
+        }
+
+        [Fact]
+        public void Psy_levels_are_whole_units_for_yen_pairs()
+        {
+            PairInformation pair = new PairInformation();
+            pair.Currency = "USDJPY";
+            pair.Bars = NewestFirst(DataFolder.Series(100));
+            pair.Bars[1].Close = 151.37;
+
+            PivotPoints p = Logic.GetMajorPsyLevels(ref pair);
+
+            Assert.Equal(152, p.R1, 6);
+            Assert.Equal(151, p.S1, 6);
+        }
+
+        [Fact]
+        public void Tight_bands_are_a_squeeze_and_a_jump_out_of_them_a_breakout()
+        {
+            Bar[] bars = new Bar[200];
+            for (int i = 0; i < bars.Length; i++)
+            {
+                double close = 1.1000 + (i % 2) * 0.0002;
+                bars[i] = new Bar { Open = close, Close = close, High = close + 0.0001, Low = close - 0.0001 };
+            }
+            PairInformation pair = new PairInformation { Currency = "EURUSD", Bars = bars, AverageBarSize = 10 };
+            pair.Bands.OutData = Logic.GetBollingerBands(13, bars);
+
+            Assert.Equal(IDPattern_Type.Squeeze, Logic.GetChartPattern(ref pair).PType);
+
+            bars[0].Close = 1.1100;
+            pair.Bands.OutData = Logic.GetBollingerBands(13, bars);
+            Assert.Equal(IDPattern_Type.SQ_Bullish_Breakout, Logic.GetChartPattern(ref pair).PType);
+
+            bars[0].Close = 1.0900;
+            pair.Bands.OutData = Logic.GetBollingerBands(13, bars);
+            Assert.Equal(IDPattern_Type.SQ_Bearish_Breakout, Logic.GetChartPattern(ref pair).PType);
+        }
+    }
+}
