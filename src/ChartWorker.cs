@@ -876,6 +876,9 @@ namespace ValneNor
                     magic = data.Currency + "_" + data.Period.ToString() + "_" + data.MagicNumber;
 
                 string fullPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + @"\Kontrollür\Logs\" + magic;
+                // Image.Save hands its path to native code, which does not map '\' the way managed
+                // file access does under Mono, so the snapshot paths use native separators.
+                fullPath = fullPath.Replace('\\', System.IO.Path.DirectorySeparatorChar);
                 System.IO.Directory.CreateDirectory(fullPath);
 
                 // A new off-screen control renders the display at width 1600, so the on-screen
@@ -888,7 +891,7 @@ namespace ValneNor
 
                 Bitmap temp = new Bitmap(control.Width, control.Height);
                 control.DrawToBitmap(temp, control.Bounds);
-                temp.Save(fullPath + @"\Indicator_Grouping_" + operation + ".png", System.Drawing.Imaging.ImageFormat.Png);
+                temp.Save(System.IO.Path.Combine(fullPath, "Indicator_Grouping_" + operation + ".png"), System.Drawing.Imaging.ImageFormat.Png);
 
                 control.Dispose();
 
@@ -906,7 +909,7 @@ namespace ValneNor
 
                 temp = new Bitmap(1200, 800);
                 chart.DrawToBitmap(temp, chart.Bounds);
-                temp.Save(fullPath + @"\Chart_" + operation + ".png", System.Drawing.Imaging.ImageFormat.Png);
+                temp.Save(System.IO.Path.Combine(fullPath, "Chart_" + operation + ".png"), System.Drawing.Imaging.ImageFormat.Png);
 
                 chart.Dispose();
                 temp.Dispose();

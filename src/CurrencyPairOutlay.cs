@@ -205,6 +205,7 @@ namespace ValneNor
             button.Font = new Font("Tahoma", 7F);
             button.Location = new Point(x, y);
             button.Size = new Size(44, 24);
+            button.Name = "btn" + text;
             button.Text = text;
             button.Click += click;
             Controls.Add(button);
@@ -222,6 +223,7 @@ namespace ValneNor
             Controls.Add(ringLite1);
             lblPair = NewLabel(26, 4, 110, new Font("Tahoma", 8.25F, FontStyle.Bold), Color.White, "");
             chkAllow = new CheckBox();
+            chkAllow.Name = "chkAllow";
             chkAllow.Font = small;
             chkAllow.ForeColor = Color.Orange;
             chkAllow.Location = new Point(140, 2);
