@@ -191,7 +191,7 @@ namespace ValneNor
             label.Font = font;
             label.ForeColor = color;
             label.Location = new Point(x, y);
-            label.Size = new Size(width, 13);
+            label.Size = new Size(width, 14);
             label.Text = text;
             Controls.Add(label);
             return label;
@@ -221,7 +221,8 @@ namespace ValneNor
             ringLite1 = new RingLite();
             ringLite1.Location = new Point(2, 2);
             Controls.Add(ringLite1);
-            lblPair = NewLabel(26, 4, 110, new Font("Tahoma", 8.25F, FontStyle.Bold), Color.White, "");
+            lblPair = NewLabel(26, 4, 110, new Font("Tahoma", 8F, FontStyle.Bold), Color.White, "");
+            lblPair.Height = 16;
             chkAllow = new CheckBox();
             chkAllow.Name = "chkAllow";
             chkAllow.Font = small;

@@ -16,11 +16,12 @@ namespace ValneNor.Tests
     {
         public readonly string Root;
 
-        public DataFolder()
+        public DataFolder(bool programFolders = true)
         {
             Root = Path.Combine(Path.GetTempPath(), "valnenor-" + Guid.NewGuid().ToString("N"));
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Root);
-            foreach (string folder in new[] { "Kontrollür/Charts", "Kontrollür/Quotes", "Kontrollür/Indicators", "Kontrollür/Settings",
+            if (programFolders)
+                foreach (string folder in new[] { "Kontrollür/Charts", "Kontrollür/Quotes", "Kontrollür/Indicators", "Kontrollür/Settings",
                 "Kontrollür/Ping", "Kontrollür/Logs", "Evraria/Account", "Evraria/Ping", "Evraria/Trades", "Evraria/Logs", "Evraria/Setups" })
                 Directory.CreateDirectory(Path.Combine(Root, folder));
         }
@@ -32,6 +33,7 @@ namespace ValneNor.Tests
 
         public void Write(string relative, string content)
         {
+            Directory.CreateDirectory(Path.GetDirectoryName(PathOf(relative)));
             File.WriteAllText(PathOf(relative), content);
         }
 
