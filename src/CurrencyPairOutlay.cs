@@ -119,6 +119,7 @@ namespace ValneNor
             display.RSI = m_Data.RSI;
             display.Ask = m_Data.Ask;
             display.Trades = m_Trade;
+            display.GlobalMomentum = m_Data.GlobalStrength;
             display.Show();
         }
 

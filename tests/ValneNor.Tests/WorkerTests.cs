@@ -185,5 +185,32 @@ namespace ValneNor.Tests
                 }
             }
         }
+
+        [Fact]
+        public void The_RSI_and_pattern_indicators_open_the_chart_window_for_the_pair()
+        {
+            using (DataFolder data = new DataFolder())
+            {
+                CurrencyPairOutlay panel = new CurrencyPairOutlay();
+                ChartWorker worker = Start(data, panel, new Setups());
+                try
+                {
+                    RSIChart rsi = panel.Controls.OfType<RSIIndicator>().Single().Controls.OfType<RSIChart>().Single();
+                    typeof(Control).GetMethod("OnDoubleClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(rsi, new object[] { EventArgs.Empty });
+                    RSIDisplay display = Application.OpenForms.OfType<RSIDisplay>().Last();
+                    Assert.Equal("EURUSD H1", display.Text);
+                    display.Close();
+
+                    Waiting.Click(Waiting.Find<Label>(panel.Controls.OfType<ChartPatternIndicator>().Single(), "lbl_Data"));
+                    display = Application.OpenForms.OfType<RSIDisplay>().Last();
+                    Assert.Equal("EURUSD H1", display.Text);
+                    display.Close();
+                }
+                finally
+                {
+                    worker.Dispose();
+                }
+            }
+        }
     }
 }
