@@ -245,6 +245,7 @@ namespace ValneNor
                     if (f.Name != "index.dat" && f.Name != "Magic_Sequence.dat")
                         TradeList.Add(f.Name);
                 }
+                TradeList.Sort(StringComparer.Ordinal);
                 
                 // The list is returned even if writing index.dat fails. A missing Trades folder
                 // gives an empty array.
