@@ -45,10 +45,8 @@ namespace ValneNor
             for (int i = 0; i < nLookback - KPeriod; i++)
             {
                 int LookbackEnd = i + KPeriod;
-                // These seeds assume prices between 0 and 1000; a window whose lows all sit above
-                // 1000 keeps 1000 as its low.
                 double highestclosevalue = 00.0;
-                double lowestclosevalue = 1000.0;
+                double lowestclosevalue = double.MaxValue;
                 for (int j = i; j < LookbackEnd; j++)
                 {
                     if (bars[j].High > highestclosevalue) highestclosevalue = bars[j].High;
@@ -83,7 +81,7 @@ namespace ValneNor
             int nNegativeData = 0;
 
             //- Determine the stochastics chart trendline
-            LocalHighLowSeries Trendline = Logic.GetHighLowSeries(PSValues, 100, 15);
+            LocalHighLowSeries Trendline = Logic.GetHighLowSeries(ss.SlowK, 100, 15);
 
             //- Determine the local high low divergence patterns
             StochasticPattern Sp = StochasticPattern.None;
@@ -92,7 +90,7 @@ namespace ValneNor
             // counts a bullish divergence when the oscillator low is more than 3 points above the
             // older low while the bar's close there is lower. It stops at the first low above 50
             // or the first step that does not rise.
-            for (int i = Trendline.LowValues.Length - 1; i >= 0; i--)
+            for (int i = Trendline.LowValues.Length - 1; i > 0; i--)
             {
                 if (Trendline.LowValues[i] > 50) break;
                 if (Trendline.LowValues[i] > Trendline.LowValues[i - 1] + 3)
@@ -121,7 +119,7 @@ namespace ValneNor
             else
             {
                 //- Now look for local top divergences
-                for (int i = Trendline.HighValues.Length - 1; i >= 0; i--)
+                for (int i = Trendline.HighValues.Length - 1; i > 0; i--)
                 {
                     // Bearish mirror: oscillator highs more than 3 points below the older high
                     // while the close is higher. It is checked only when no bullish divergence was
@@ -161,7 +159,7 @@ namespace ValneNor
             //- Determine percent probability
             if (!(Sp == StochasticPattern.None))
             {
-                double idiff = 50 - PSL[0];
+                double idiff = 50 - ss.SlowK[0];
 
                 if (idiff < 0)
                 {
@@ -295,7 +293,7 @@ namespace ValneNor
 
             //- Look for local lows (oversold) thats rise in RSI while price continues
 
-            for (int i = Trendline.LowValues.Length - 1; i >= 0; i--)
+            for (int i = Trendline.LowValues.Length - 1; i > 0; i--)
             {
                 if (Trendline.LowValues[i] > 50) break;
                 if (Trendline.LowValues[i] > Trendline.LowValues[i - 1] + 3)
@@ -320,7 +318,7 @@ namespace ValneNor
             else
             {
                 //- Now look for local top divergences
-                for (int i = Trendline.HighValues.Length - 1; i >= 0; i--)
+                for (int i = Trendline.HighValues.Length - 1; i > 0; i--)
                 {
                     if (Trendline.HighValues[i] < 50) break;
 
@@ -553,8 +551,8 @@ namespace ValneNor
             int cr3 = (int)(((barsold[0].Close - pbuf.S3) / ((pbuf.P - pbuf.S3) / 1.66)) * 100);
 
             int ss1 = (int)(((pbuf.R1 - barsold[0].Close) / ((pbuf.R1 - pbuf.P) / 1.66)) * 100);
-            int ss2 = (int)(((pbuf.R2 - barsold[0].Close) / ((pbuf.R2 - pbuf.R1) / 1.66)) * 100);
-            int ss3 = (int)(((pbuf.R3 - barsold[0].Close) / ((pbuf.R3 - pbuf.R2) / 1.66)) * 100);
+            int ss2 = (int)(((pbuf.R2 - barsold[0].Close) / ((pbuf.R2 - pbuf.P) / 1.66)) * 100);
+            int ss3 = (int)(((pbuf.R3 - barsold[0].Close) / ((pbuf.R3 - pbuf.P) / 1.66)) * 100);
 
 
             // A retrace means the bar two back reached past the level, and the current bar opened
@@ -963,7 +961,10 @@ namespace ValneNor
             }
 
             // pmidpoint becomes the number of levels below the previous close, which is the index
-            // of the first level above it. It stays 0 if no level lies above the close.
+            // of the first level above it, or plist.Count if no level lies above the close. With
+            // no level at all, the close itself is the one level the padding starts from.
+            if (plist.Count == 0) plist.Add(Data[0].Close);
+            pmidpoint = plist.Count;
             for (int i = 0; i < plist.Count; i++)
 
             {
@@ -976,13 +977,12 @@ namespace ValneNor
             int dplistcache = plist.Count;
 
             // Pads the resistance side to three, each new level three average bars above the
-            // current top. Example: a top of 1.2060 and a bar size of 12.7 give 38 pips, so 1.2098
-            // and 1.2136 are added. With plist empty, the plist.Count - 1 lookup throws
-            // ArgumentOutOfRangeException.
+            // current top, or above the close when every level lies below it. Example: a top of
+            // 1.2060 and a bar size of 12.7 give 38 pips, so 1.2098 and 1.2136 are added.
             for (int i = dplistcache - pmidpoint; i < 3; i++)
             {
                 double next;
-                next = plist[plist.Count - 1] + Logic.PipVal(plist[plist.Count - 1], (int)(pairinformation.AverageBarSize * 3.0));
+                next = Math.Max(plist[plist.Count - 1], Data[0].Close) + Logic.PipVal(plist[plist.Count - 1], (int)(pairinformation.AverageBarSize * 3.0));
                 plist.Add(next);
             }
 
@@ -1099,8 +1099,8 @@ namespace ValneNor
             int cr3 = (int)(((barsold[0].Close - Piv.S3) / ((Piv.P - Piv.S3) / 1.66)) * 100);
 
             int ss1 = (int)(((Piv.R1 - barsold[0].Close) / ((Piv.R1 - Piv.P) / 1.66)) * 100);
-            int ss2 = (int)(((Piv.R2 - barsold[0].Close) / ((Piv.R2 - Piv.R1) / 1.66)) * 100);
-            int ss3 = (int)(((Piv.R3 - barsold[0].Close) / ((Piv.R3 - Piv.R2) / 1.66)) * 100);
+            int ss2 = (int)(((Piv.R2 - barsold[0].Close) / ((Piv.R2 - Piv.P) / 1.66)) * 100);
+            int ss3 = (int)(((Piv.R3 - barsold[0].Close) / ((Piv.R3 - Piv.P) / 1.66)) * 100);
 
 
             if (barsold[2].High > Piv.R1 && barsold[0].Open < Piv.R1 && barsold[0].Close < Piv.R1)
@@ -1844,7 +1844,7 @@ namespace ValneNor
                     }
                     else
                     {
-                        if (Data[0] < LocalHigh[LocalHigh.Count - 1] + tolerance)
+                        if (Data[0] < LocalHigh[LocalHigh.Count - 1] - tolerance)
                         {
                             LocalLow.Add(Data[0]);
                             LocalLowIndices.Add(0);

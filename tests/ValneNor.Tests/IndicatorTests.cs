@@ -73,6 +73,70 @@ namespace ValneNor.Tests
             Assert.True(Logic.RSI(falling).RSI[0] < 30);
             Assert.True(Logic.SlowStochastic(rising).SlowK[0] > 50);
             Assert.True(Logic.SlowStochastic(falling).SlowK[0] < 50);
+
+            // Overbought probability grows with the distance of the stochastic line from 50.
+            SlowStochDataSet ss = Logic.SlowStochastic(NewestFirst(DataFolder.Series(400, 0.0002)));
+            Assert.Equal(StochasticPattern.Overbought, ss.Condition);
+            Assert.Equal(100 - (int)((100 - (ss.SlowK[0] - 50) * 2) * 0.90), ss.PercentProbability);
+
+            // Swings and divergences are read off the stochastic line itself.
+            Assert.Equal(StochasticPattern.Bullish_Divergence, Logic.SlowStochastic(NewestFirst(DataFolder.Series(400, 0, 3))).Condition);
+        }
+
+        [Fact]
+        public void The_stochastic_of_a_coin_priced_in_the_thousands_is_that_of_the_same_moves_in_units()
+        {
+            Bar[] bars = NewestFirst(DataFolder.Series(400));
+            Bar[] coin = bars.Select(b => new Bar { Open = b.Open * 30000, Close = b.Close * 30000, High = b.High * 30000, Low = b.Low * 30000 }).ToArray();
+
+            Assert.Equal(Logic.SlowStochastic(bars).SlowK[0], Logic.SlowStochastic(coin).SlowK[0], 6);
+        }
+
+        [Fact]
+        public void A_steady_climb_reads_overbought_on_both_oscillators()
+        {
+            Bar[] climb = new Bar[400];
+            for (int i = 0; i < climb.Length; i++)
+            {
+                double open = 1.1 + 0.0010 * (climb.Length - i);
+                climb[i] = new Bar { Open = open, Close = open + 0.0010, High = open + 0.0010, Low = open };
+            }
+
+            Assert.Equal(StochasticPattern.Overbought, Logic.RSI(climb).Condition);
+            Assert.Equal(StochasticPattern.Overbought, Logic.SlowStochastic(climb).Condition);
+        }
+
+        [Fact]
+        public void A_current_value_just_under_the_last_swing_high_is_no_new_low()
+        {
+            // Oldest first: a low at 20, a high at 80, then the current value.
+            double[] rise = { 50, 40, 30, 20, 40, 60, 80, 78 };
+            double[] data = rise.Reverse().ToArray();
+
+            LocalHighLowSeries series = Logic.GetHighLowSeries(data, 6, 15);
+            Assert.DoesNotContain(0, series.LowIndices);
+
+            data[0] = 60;
+            series = Logic.GetHighLowSeries(data, 6, 15);
+            Assert.Equal(0, series.LowIndices.Last());
+        }
+
+        [Fact]
+        public void Support_and_resistance_sit_around_the_close_in_a_quiet_market_and_at_a_new_high()
+        {
+            Bar[] flat = new Bar[100];
+            for (int i = 0; i < flat.Length; i++)
+                flat[i] = new Bar { Open = 1.1, Close = 1.1, High = 1.1001, Low = 1.0999 };
+            Bar[] top = NewestFirst(DataFolder.Series(100));
+            top[1].Close = top.Max(b => b.Close) + 0.0050;
+
+            foreach (Bar[] bars in new[] { flat, top })
+            {
+                PairInformation pair = new PairInformation { Currency = "EURUSD", Bars = bars, AverageBarSize = 10 };
+                PivotPoints sr = Logic.GetSupportResistance(ref pair);
+                Assert.True(sr.S1 <= bars[1].Close && bars[1].Close < sr.R1, sr.S1 + " " + sr.R1);
+                Assert.True(sr.S3 < sr.S2 && sr.S2 < sr.S1 && sr.R1 < sr.R2 && sr.R2 < sr.R3);
+            }
         }
 
         [Fact]
