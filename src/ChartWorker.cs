@@ -246,6 +246,8 @@ namespace ValneNor
 
 
             string magic = Trade.PlaceTrade(data, m_Account, m_PairInformation.Ask, m_PairInformation.Bid, m_PairInformation.LocalPairs);
+            if (magic == "")
+                return;
 
             data.MagicNumber = magic;
 
@@ -282,6 +284,8 @@ namespace ValneNor
 
 
             string magic = Trade.PlaceTrade(data, m_Account, m_PairInformation.Ask, m_PairInformation.Bid, m_PairInformation.LocalPairs);
+            if (magic == "")
+                return;
 
             data.MagicNumber = magic;
 
@@ -785,6 +789,8 @@ namespace ValneNor
 
 
                     string magic = Trade.PlaceTrade(temp, m_Account, m_PairInformation.Ask, m_PairInformation.Bid, m_PairInformation.LocalPairs);
+                    if (magic == "")
+                        return;
 
                     // The pair is marked in trade before UpdateTrades reports the lots. Until
                     // then, the trade file check above keeps a second entry from being placed.

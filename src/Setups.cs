@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.IO;
+using System.Security;
 using System.Xml;
 
 namespace ValneNor
@@ -101,9 +102,14 @@ namespace ValneNor
                 foreach (FileInfo f in di.GetFiles())
                 {
                     fi = f;
-                    // An exception that escapes this call ends the loop in the catch below. Setups
-                    // already read stay in the list, and the remaining files are not read.
-                    ReadSetupFileXML(fi.FullName);
+                    // A file that cannot be opened or read is skipped, and the remaining files are
+                    // still read.
+                    try
+                    {
+                        ReadSetupFileXML(fi.FullName);
+                    }
+                    catch
+                    { }
                 }
             }
             catch
@@ -129,7 +135,7 @@ namespace ValneNor
 
             // Use is written with bool.ToString as "True" or "False", which Boolean.Parse reads
             // back.
-            strLine.Append(strTAB + strTAB + "<Rule Name=\"" + Rule.SetupName + "\" " + "Use=\"" + Rule.Use.ToString() + "\">" + strBR);
+            strLine.Append(strTAB + strTAB + "<Rule Name=\"" + SecurityElement.Escape(Rule.SetupName) + "\" " + "Use=\"" + Rule.Use.ToString() + "\">" + strBR);
 
             strLine.Append(strTAB + strTAB + strTAB + "<General>" + strBR);
 
@@ -165,15 +171,15 @@ namespace ValneNor
             if (Rule.MatchCurrency.Use)
             {
                 strLine.Append(strTAB + strTAB + strTAB + "<Condition Type=\"MatchCurrency\">" + strBR);
-                // The currency string is copied as it stands, and an empty currency produces an
-                // empty element.
-                strLine.Append(strTAB + strTAB + strTAB + strTAB + "<Currency>" + Rule.MatchCurrency.Currency + "</Currency>" + strBR);
+                // The currency string is escaped for XML, and an empty currency produces an empty
+                // element.
+                strLine.Append(strTAB + strTAB + strTAB + strTAB + "<Currency>" + SecurityElement.Escape(Rule.MatchCurrency.Currency) + "</Currency>" + strBR);
                 strLine.Append(strTAB + strTAB + strTAB + "</Condition>" + strBR);
             }
             if (Rule.NotCurrency.Use)
             {
                 strLine.Append(strTAB + strTAB + strTAB + "<Condition Type=\"NotCurrency\">" + strBR);
-                strLine.Append(strTAB + strTAB + strTAB + strTAB + "<Currency>" + Rule.NotCurrency.Currency + "</Currency>" + strBR);
+                strLine.Append(strTAB + strTAB + strTAB + strTAB + "<Currency>" + SecurityElement.Escape(Rule.NotCurrency.Currency) + "</Currency>" + strBR);
                 strLine.Append(strTAB + strTAB + strTAB + "</Condition>" + strBR);
             }
             // Children are written in the order Pattern, then Strength. The reader finds the
@@ -593,7 +599,7 @@ namespace ValneNor
             Rule.Timing_Not3.use = false;
             Rule.Timing_Not3.Timing = MarketTiming.P1;
             Rule.Timing_Not4.use = false;
-            Rule.Timing_Not5.Timing = MarketTiming.P1;
+            Rule.Timing_Not4.Timing = MarketTiming.P1;
             Rule.Timing_Not5.use = false;
             Rule.Timing_Not5.Timing = MarketTiming.P1;
             Rule.Timing_Not6.use = false;
@@ -684,8 +690,8 @@ namespace ValneNor
             // reached when an error stops parsing, keeps its default with Use false.
             Setup_Rules Rule = CreateBlankRule();
 
-            // This runs outside the try below. Anything it throws propagates to ReadSetups and
-            // ends the scan of the folder.
+            // This runs outside the try below. Anything it throws propagates to ReadSetups, which
+            // skips this file.
             XmlReader xmlReader = XmlReader.Create(filename);
 
             try

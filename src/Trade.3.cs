@@ -769,7 +769,6 @@ namespace ValneNor
                {
                   logic = logic.Replace("[RSISTRENGTHCLASS]", "Green");
                   logic = logic.Replace("[RSISTRENGTH]", "Rule " + u.RSI.Strength + " >= Result " + pairinformation.RSI.PercentStrength);
-                  go = false;
                }
                if (u.RSI.Strength > pairinformation.RSI.PercentStrength && u.OrderType == TradePosition.Short)
                {
@@ -781,7 +780,6 @@ namespace ValneNor
                {
                   logic = logic.Replace("[RSISTRENGTHCLASS]", "Green");
                   logic = logic.Replace("[RSISTRENGTH]", "Rule " + u.RSI.Strength + " <= Result " + pairinformation.RSI.PercentStrength);
-                  go = false;
                }
                // RSI PercentProbability enters the running mean whether or not the condition
                // matched.
@@ -828,7 +826,6 @@ namespace ValneNor
                {
                   logic = logic.Replace("[RSINOT1STRENGTHCLASS]", "Green");
                   logic = logic.Replace("[RSINOT1STRENGTH]", "Rule " + u.RSI_Not1.Strength + " >= Result " + pairinformation.RSI.PercentStrength);
-                  go = false;
                }
                if (u.RSI_Not1.Strength > pairinformation.RSI.PercentStrength && u.OrderType == TradePosition.Short)
                {
@@ -840,7 +837,6 @@ namespace ValneNor
                {
                   logic = logic.Replace("[RSINOT1STRENGTHCLASS]", "Green");
                   logic = logic.Replace("[RSINOT1STRENGTH]", "Rule " + u.RSI_Not1.Strength + " <= Result " + pairinformation.RSI.PercentStrength);
-                  go = false;
                }
             }
             else
@@ -880,7 +876,6 @@ namespace ValneNor
                {
                   logic = logic.Replace("[RSINOT2STRENGTHCLASS]", "Green");
                   logic = logic.Replace("[RSINOT2STRENGTH]", "Rule " + u.RSI_Not2.Strength + " >= Result " + pairinformation.RSI.PercentStrength);
-                  go = false;
                }
                if (u.RSI_Not2.Strength > pairinformation.RSI.PercentStrength && u.OrderType == TradePosition.Short)
                {
@@ -892,7 +887,6 @@ namespace ValneNor
                {
                   logic = logic.Replace("[RSINOT2STRENGTHCLASS]", "Green");
                   logic = logic.Replace("[RSINOT2STRENGTH]", "Rule " + u.RSI_Not2.Strength + " <= Result " + pairinformation.RSI.PercentStrength);
-                  go = false;
                }
             }
             else
@@ -934,7 +928,6 @@ namespace ValneNor
                {
                   logic = logic.Replace("[STOCHSTRENGTHCLASS]", "Green");
                   logic = logic.Replace("[STOCHSTRENGTH]", "Rule " + u.Stochastic.Strength + " >= Result " + pairinformation.SlowStochastic.PercentStrength);
-                  go = false;
                }
                if (u.Stochastic.Strength > pairinformation.SlowStochastic.PercentStrength && u.OrderType == TradePosition.Short)
                {
@@ -946,7 +939,6 @@ namespace ValneNor
                {
                   logic = logic.Replace("[STOCHSTRENGTHCLASS]", "Green");
                   logic = logic.Replace("[STOCHSTRENGTH]", "Rule " + u.Stochastic.Strength + " <= Result " + pairinformation.SlowStochastic.PercentStrength);
-                  go = false;
                }
                // SlowStochastic PercentProbability enters the running mean whether or not the
                // condition matched.
@@ -991,7 +983,6 @@ namespace ValneNor
                {
                   logic = logic.Replace("[STOCHNOT1STRENGTHCLASS]", "Green");
                   logic = logic.Replace("[STOCHNOT1STRENGTH]", "Rule " + u.Stochastic_Not1.Strength + " >= Result " + pairinformation.SlowStochastic.PercentStrength);
-                  go = false;
                }
                if (u.Stochastic_Not1.Strength > pairinformation.SlowStochastic.PercentStrength && u.OrderType == TradePosition.Short)
                {
@@ -1003,7 +994,6 @@ namespace ValneNor
                {
                   logic = logic.Replace("[STOCHNOT1STRENGTHCLASS]", "Green");
                   logic = logic.Replace("[STOCHNOT1STRENGTH]", "Rule " + u.Stochastic_Not1.Strength + " <= Result " + pairinformation.SlowStochastic.PercentStrength);
-                  go = false;
                }
 
             }
@@ -1025,7 +1015,7 @@ namespace ValneNor
                // Second excluded stochastic condition, matched by equality like the first.
                if (u.Stochastic_Not2.Pattern == pairinformation.SlowStochastic.Condition)
                {
-                  logic = logic.Replace("[STOCHNOT2CONDITIONCLASS]", "Black");
+                  logic = logic.Replace("[STOCHNOT2CONDITIONCLASS]", "Red");
                   logic = logic.Replace("[STOCHNOT2CONDITION]", "Rule " + u.Stochastic_Not2.Pattern.ToString() + " = Result " + pairinformation.SlowStochastic.Condition.ToString());
                   go = false;
                }
@@ -1044,7 +1034,6 @@ namespace ValneNor
                {
                   logic = logic.Replace("[STOCHNOT2STRENGTHCLASS]", "Green");
                   logic = logic.Replace("[STOCHNOT2STRENGTH]", "Rule " + u.Stochastic_Not2.Strength + " >= Result " + pairinformation.SlowStochastic.PercentStrength);
-                  go = false;
                }
                if (u.Stochastic_Not2.Strength > pairinformation.SlowStochastic.PercentStrength && u.OrderType == TradePosition.Short)
                {
@@ -1056,7 +1045,6 @@ namespace ValneNor
                {
                   logic = logic.Replace("[STOCHNOT2STRENGTHCLASS]", "Green");
                   logic = logic.Replace("[STOCHNOT2STRENGTH]", "Rule " + u.Stochastic_Not2.Strength + " <= Result " + pairinformation.SlowStochastic.PercentStrength);
-                  go = false;
                }
             }
             else
@@ -1159,7 +1147,7 @@ namespace ValneNor
                   logic = logic.Replace("[VOLUMENOTSTRENGTHCLASS]", "Red");
                   logic = logic.Replace("[VOLUMENOTSTRENGTH]", "Rule " + u.Volume_Not1.Volume + " < Result " + pairinformation.VolumePct);
                   go = false;
-                  tradescoreadjust += u.Volume.Volume - pairinformation.VolumePct;
+                  tradescoreadjust += pairinformation.VolumePct - u.Volume_Not1.Volume;
                }
                else
                {

@@ -39,8 +39,9 @@ namespace ValneNor
 
                 int runningCount = 1000;
 
-                // Try to parse out last magic
-                int.TryParse(val, out runningCount);
+                // Try to parse out last magic; unreadable text keeps the 1000 default
+                if (!int.TryParse(val, out runningCount))
+                    runningCount = 1000;
 
                 // Set our return value
                 stdret = runningCount;
@@ -62,7 +63,7 @@ namespace ValneNor
             return stdret;
         }
 
-        public static void WriteTradeLot(Lot lot)
+        public static bool WriteTradeLot(Lot lot)
         {
             try
             {
@@ -87,14 +88,13 @@ namespace ValneNor
                 StreamWriter t = new StreamWriter(filePath);
                 t.Write(swVal);
                 t.Close();
-            
+                return true;
             }
             catch
             {
-                // Will just lose the trade...
+                // The lot is not saved; the caller is told so
+                return false;
             }
-
-            // Nothing to return...
         }
         
         public static void WriteTradeLot(Lot lot, bool Win)
@@ -446,7 +446,7 @@ namespace ValneNor
                     if (v.Position == TradePosition.Short)
                         pm = -1;               
 
-                    v.Profit = ((v.LotSize * ContractSize * v.EntryPrice) - (v.LotSize * ContractSize * v.CurrentPrice)) * pm;
+                    v.Profit = ((v.LotSize * ContractSize * v.CurrentPrice) - (v.LotSize * ContractSize * v.EntryPrice)) * pm;
                     double TradeRisk = ((v.LotSize * ContractSize * v.Stop) - (v.LotSize * ContractSize * v.CurrentPrice)) * pm;
                     v.RiskPercent = TradeRisk / account.AccountBalance;
                     
@@ -529,12 +529,12 @@ namespace ValneNor
             }
             else
             {
-                PipsTemp = Logic.SpreadVal(Ask, Trade.EntryPrice);
-                if (PipsTemp < t_status.PipsGained && Math.Abs(PipsTemp) < 50)
-                    t_status.PipsGained = PipsTemp * -1;
+                PipsTemp = Logic.SpreadVal(Ask, Trade.EntryPrice) * -1;
+                if (PipsTemp > t_status.PipsGained && Math.Abs(PipsTemp) < 50)
+                    t_status.PipsGained = PipsTemp;
 
-                if (PipsTemp > t_status.PipsLost && Math.Abs(PipsTemp) < 50)
-                    t_status.PipsLost = PipsTemp * -1;                
+                if (PipsTemp < t_status.PipsLost && Math.Abs(PipsTemp) < 50)
+                    t_status.PipsLost = PipsTemp;
 
             }
 

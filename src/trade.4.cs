@@ -43,7 +43,8 @@ namespace ValneNor {
             lot_1.PercentProbability = trade.PercentProbability;
             lot_1.PercentStrength = trade.PercentStrength;
 
-            WriteTradeLot(lot_1);
+            if (!WriteTradeLot(lot_1))
+                return "";
 
             Lot lot_2 = default(Lot);
             lot_2.Currency = trade.Currency;
@@ -132,7 +133,7 @@ namespace ValneNor {
             total_contract = lot_size * 2 * contract_size * open_price;
 
             full_loss = ((lot_size * 2 * contract_size * stop_loss) - total_contract) / local_bid;
-            total_contract = lot_size * 2 * contract_size * open_price / local_bid;
+            total_contract = lot_size * 2 * contract_size * open_price / Math.Abs(local_bid);
 
             // The notional of both lots at the rounded size, divided by the local quote, is
             // compared with free margin times leverage. Above that the size is forced to 0, so
@@ -240,11 +241,7 @@ namespace ValneNor {
                         result = TradeBoostResult.RaiseStop;
                     }
                 }
-
-                // Unlike the long side this is a separate if, not an else-if, so both branches can
-                // run on one call. When they do, the boost's stop and the BoostX1 result overwrite
-                // the trailed stop and RaiseStop.
-                if (pairinformation.Bands.PercentProbability > 78) {
+                else if (pairinformation.Bands.PercentProbability > 78) {
                     if (pairinformation.Bands.ChartDirection == Direction.Bear && pairinformation.Ask < trade.T1 + Logic.PipVal(trade.T1, BoostUnit)) {
                         trade.T1 = trade.T1 - Logic.PipVal(trade.T1, BoostUnit * 2);
                         trade.Stop = pairinformation.Ask + Logic.PipVal(trade.T1, BoostUnit * 2);
@@ -271,7 +268,7 @@ namespace ValneNor {
         public static string TradeLogicTemplate() {
             string tl = "<table width='100%'><tr>";
             tl = tl + "<td align='left'> <span style='font-family:tahoma; font-size:10px; color: black'>Running trade logic for: </span><span style='font-family:tahoma; font-size:10px; color: navy'>[SYMBOL]</span></td>";
-            tl = tl + "<td align='right' style='width:100px'><span style='font-family:tahoma; font-size:10px; color: black'>Loop count: </span><span style='font-family:tahoma; font-size:10px; color: navy'>[LOOPCOUNT]</span><td>";
+            tl = tl + "<td align='right' style='width:100px'><span style='font-family:tahoma; font-size:10px; color: black'>Loop count: </span><span style='font-family:tahoma; font-size:10px; color: navy'>[LOOPCOUNT]</span></td>";
             tl = tl + "<td align='right' style='width:200px'><span style='font-family:tahoma; font-size:10px; color: black'>Time: </span><span style='font-family:tahoma; font-size:10px; color: navy'>" + DateTime.Now.ToString() + "</span></td>";
             tl = tl + "</table><br /><br />";
             return tl;
@@ -317,19 +314,16 @@ namespace ValneNor {
             tl = tl + "<br /><br /><span style='font-family:tahoma; font-size:10px; color: black'>Fundamentals NOT Check: </span><span style='font-family:tahoma; font-size:10px; color: [FUNDAMENTALNOTUSECLASS]'>[FUNDAMENTALNOTUSE]</span>";
             tl = tl + "<br />&nbsp; &nbsp; <span style='font-family:tahoma; font-size:10px; color: [FUNDAMENTALNOTCONDITIONCLASS]'>[FUNDAMENTALNOTCONDITION]</span>";
             tl = tl + "<br />&nbsp; &nbsp; <span style='font-family:tahoma; font-size:10px; color: [FUNDAMENTALNOTSTRENGTHCLASS]'>[FUNDAMENTALNOTSTRENGTH]</span>";
-            tl = tl + "<br /><br /><span style='font-family:tahoma; font-size:10px; color: black'>Major Handles Check: </span><span style='font-family:tahoma; font-size:10px; color: [MAJORUSECLASS]'>[MAJORUSE]</span>";
+            tl = tl + "<br /><br /><span style='font-family:tahoma; font-size:10px; color: black'>Major Handles Check: </span><span style='font-family:tahoma; font-size:10px; color: [MAJORCLASS]'>[MAJORUSE]</span>";
             tl = tl + "<br />&nbsp; &nbsp; <span style='font-family:tahoma; font-size:10px; color: [MAJORCONDITIONCLASS]'>[MAJORCONDITION]</span>";
-            tl = tl + "<br /><br /><span style='font-family:tahoma; font-size:10px; color: black'>Major Handles Midpoint Check: </span><span style='font-family:tahoma; font-size:10px; color: [MAJORMIDUSECLASS]'>[MAJORMIDUSE]</span>";
+            tl = tl + "<br /><br /><span style='font-family:tahoma; font-size:10px; color: black'>Major Handles Midpoint Check: </span><span style='font-family:tahoma; font-size:10px; color: [MAJORMIDCLASS]'>[MAJORMIDUSE]</span>";
             tl = tl + "<br />&nbsp; &nbsp; <span style='font-family:tahoma; font-size:10px; color: [MAJORMIDCONDITIONCLASS]'>[MAJORMIDCONDITION]</span>";
-            // The Major Handles NOT rows reuse [MAJORUSECLASS] and [MAJORCONDITION] from the Major
-            // Handles row. A replace-all of those tokens therefore fills every one of these rows
-            // with the same text and colour.
-            tl = tl + "<br /><br /><span style='font-family:tahoma; font-size:10px; color: black'>Major Handles NOT 1 Check: </span><span style='font-family:tahoma; font-size:10px; color: [MAJORUSECLASS]'>[MAJORNOT1USE]</span>";
-            tl = tl + "<br />&nbsp; &nbsp; <span style='font-family:tahoma; font-size:10px; color: [MAJORNOT1CONDITIONCLASS]'>[MAJORCONDITION]</span>";
-            tl = tl + "<br /><br /><span style='font-family:tahoma; font-size:10px; color: black'>Major Handles NOT 2 Check: </span><span style='font-family:tahoma; font-size:10px; color: [MAJORUSECLASS]'>[MAJORNOT2USE]</span>";
-            tl = tl + "<br />&nbsp; &nbsp; <span style='font-family:tahoma; font-size:10px; color: [MAJORNOT2CONDITIONCLASS]'>[MAJORCONDITION]</span>";
-            tl = tl + "<br /><br /><span style='font-family:tahoma; font-size:10px; color: black'>Major Handles NOT 3 Check: </span><span style='font-family:tahoma; font-size:10px; color: [MAJORUSECLASS]'>[MAJORNOT3USE]</span>";
-            tl = tl + "<br />&nbsp; &nbsp; <span style='font-family:tahoma; font-size:10px; color: [MAJORNOT3CONDITIONCLASS]'>[MAJORCONDITION]</span>";
+            tl = tl + "<br /><br /><span style='font-family:tahoma; font-size:10px; color: black'>Major Handles NOT 1 Check: </span><span style='font-family:tahoma; font-size:10px; color: [MAJORNOT1CLASS]'>[MAJORNOT1USE]</span>";
+            tl = tl + "<br />&nbsp; &nbsp; <span style='font-family:tahoma; font-size:10px; color: [MAJORNOT1CONDITIONCLASS]'>[MAJORNOT1CONDITION]</span>";
+            tl = tl + "<br /><br /><span style='font-family:tahoma; font-size:10px; color: black'>Major Handles NOT 2 Check: </span><span style='font-family:tahoma; font-size:10px; color: [MAJORNOT2CLASS]'>[MAJORNOT2USE]</span>";
+            tl = tl + "<br />&nbsp; &nbsp; <span style='font-family:tahoma; font-size:10px; color: [MAJORNOT2CONDITIONCLASS]'>[MAJORNOT2CONDITION]</span>";
+            tl = tl + "<br /><br /><span style='font-family:tahoma; font-size:10px; color: black'>Major Handles NOT 3 Check: </span><span style='font-family:tahoma; font-size:10px; color: [MAJORNOT3CLASS]'>[MAJORNOT3USE]</span>";
+            tl = tl + "<br />&nbsp; &nbsp; <span style='font-family:tahoma; font-size:10px; color: [MAJORNOT3CONDITIONCLASS]'>[MAJORNOT3CONDITION]</span>";
             tl = tl + "<br /><br /><span style='font-family:tahoma; font-size:10px; color: black'>S/R Levels Check: </span><span style='font-family:tahoma; font-size:10px; color: [PIVOTUSECLASS]'>[PIVOTUSE]</span>";
             tl = tl + "<br />&nbsp; &nbsp; <span style='font-family:tahoma; font-size:10px; color: [PIVOTCONDITIONCLASS]'>[PIVOTCONDITION]</span>";
             tl = tl + "<br /><br /><span style='font-family:tahoma; font-size:10px; color: black'>S/R Levels Midpoint Check: </span><span style='font-family:tahoma; font-size:10px; color: [PIVOTMIDUSECLASS]'>[PIVOTMIDUSE]</span>";

@@ -39,6 +39,18 @@ namespace ValneNor.Tests
         }
 
         [Fact]
+        public void A_trade_whose_lots_cannot_be_written_is_not_placed()
+        {
+            using (DataFolder data = new DataFolder())
+            {
+                System.IO.Directory.Delete(data.PathOf(@"Evraria\Trades"), true);
+                LocalCurrencyQuote local = new LocalCurrencyQuote { CounterAsk = 1, CounterBid = 1 };
+
+                Assert.Equal("", Trade.PlaceTrade(Order("EURUSD", TradePosition.Long), DataFolder.Account(), 1.1002, 1.1000, local));
+            }
+        }
+
+        [Fact]
         public void A_lot_marked_DELETE_is_removed_and_skipped()
         {
             using (DataFolder data = new DataFolder())

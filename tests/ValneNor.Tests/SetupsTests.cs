@@ -63,10 +63,11 @@ namespace ValneNor.Tests
             using (DataFolder data = new DataFolder())
             {
                 Setups setups = new Setups();
-                Setup_Rules rule = FullRule(setups, "Breakout");
+                Setup_Rules rule = FullRule(setups, "Breakout & \"retest\" <1>");
+                rule.NotCurrency.Currency = "<none>";
                 setups.AddSetup(rule);
 
-                Assert.True(File.Exists(data.PathOf(@"Evraria\Setups\Breakout.xml")));
+                Assert.True(File.Exists(data.PathOf(@"Evraria\Setups\Breakout & ""retest"" <1>.xml")));
                 Setups fresh = new Setups();
                 fresh.RefreshData();
                 Setup_Rules back = Assert.Single(fresh.AllSetups);

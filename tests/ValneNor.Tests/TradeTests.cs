@@ -55,6 +55,30 @@ namespace ValneNor.Tests
         }
 
         [Fact]
+        public void Oscillator_checks_that_pass_let_the_report_open_orders_as_the_decision_does()
+        {
+            using (new DataFolder())
+            {
+                Setups setups = new Setups();
+                Setup_Rules rule = setups.CreateBlankRule();
+                rule.SetupName = "Oversold bounce";
+                rule.RSI.Use = true; rule.RSI.Pattern = StochasticPattern.Oversold; rule.RSI.Strength = 30;
+                rule.RSI_Not1.Use = true; rule.RSI_Not1.Pattern = StochasticPattern.Overbought; rule.RSI_Not1.Strength = 30;
+                rule.RSI_Not2.Use = true; rule.RSI_Not2.Pattern = StochasticPattern.Bearish_Divergence; rule.RSI_Not2.Strength = 30;
+                rule.Stochastic.Use = true; rule.Stochastic.Pattern = StochasticPattern.Oversold; rule.Stochastic.Strength = 30;
+                rule.Stochastic_Not1.Use = true; rule.Stochastic_Not1.Pattern = StochasticPattern.Overbought; rule.Stochastic_Not1.Strength = 30;
+                rule.Stochastic_Not2.Use = true; rule.Stochastic_Not2.Pattern = StochasticPattern.Bearish_Divergence; rule.Stochastic_Not2.Strength = 30;
+                setups.AddSetup(rule);
+                PairInformation pair = Pair(ChartPattern.Range, 0);
+                pair.RSI.Condition = StochasticPattern.Oversold; pair.RSI.PercentStrength = 20;
+                pair.SlowStochastic.Condition = StochasticPattern.Oversold; pair.SlowStochastic.PercentStrength = 20;
+
+                Assert.Equal(TradeAction.OpenOrders, Trade.EnterTrade(setups, pair, new GlobalMomentum(), DataFolder.Account()).Action);
+                Assert.Equal(TradeAction.OpenOrders, Trade.EnterTradeDetail(setups, pair, new GlobalMomentum(), DataFolder.Account()).Action);
+            }
+        }
+
+        [Fact]
         public void A_setup_short_of_its_strength_opens_nothing()
         {
             using (new DataFolder())
@@ -94,10 +118,11 @@ namespace ValneNor.Tests
             // A long risks from the bid down to its stop.
             Assert.Equal(0.1, Trade.CalculateLotSize(account, 2, 50, 1.1002, 1.1000, 1.0950, local, TradePosition.Long), 6);
 
-            // Both lots together must fit free margin times leverage.
+            // Both lots together must fit free margin times leverage, long or short.
             account.AccountFreeMargin = 100;
             account.AccountLeverage = 10;
             Assert.Equal(0, Trade.CalculateLotSize(account, 2, 50, 1.1000, 1.0998, 1.1050, local, TradePosition.Short));
+            Assert.Equal(0, Trade.CalculateLotSize(account, 2, 50, 1.1002, 1.1000, 1.0950, local, TradePosition.Long));
         }
 
         [Fact]
@@ -141,6 +166,33 @@ namespace ValneNor.Tests
                 Assert.Equal(TradeBoostResult.Close, Trade.BoostT2Level(pair, ref trade, ref account));
                 Assert.Equal("Close Order", Trade.ReadTradeLot("EURUSD_60_1000_.dat").ActionToPerform);
             }
+        }
+    
+        [Fact]
+        public void Profit_and_pip_extremes_follow_the_side_of_the_trade()
+        {
+            AccountData account = DataFolder.Account();
+            Lot up = new Lot { Position = TradePosition.Long, LotSize = 0.1, EntryPrice = 1.1000, CurrentPrice = 1.1050, Stop = 1.0950 };
+            Lot down = new Lot { Position = TradePosition.Short, LotSize = 0.1, EntryPrice = 1.1000, CurrentPrice = 1.1050, Stop = 1.1100 };
+            TradeData[] trades = { new TradeData { Lots = new[] { up } }, new TradeData { Lots = new[] { down } } };
+
+            Trade.UpdateTradeMetrics(ref trades, ref account);
+
+            Assert.Equal(50, trades[0].Profit, 6);
+            Assert.Equal(-50, trades[1].Profit, 6);
+
+            // A short's best and worst moves are kept across calls, as a long's are.
+            TradeData shortTrade = new TradeData { Position = TradePosition.Short, LotSize = 0.1, EntryPrice = 1.1000, Stop = 1.1100, T1 = 1.0900, T2 = 1.0800, Lots = new[] { down } };
+            LocalCurrencyQuote local = new LocalCurrencyQuote { CounterAsk = 1, CounterBid = 1 };
+            CurrentTradeStatus status = new CurrentTradeStatus();
+            Trade.GetTradeValues(shortTrade, local, 1.0980, 1.0978, account, ref status);
+            TradeValues values = Trade.GetTradeValues(shortTrade, local, 1.0990, 1.0988, account, ref status);
+            Assert.Equal(20, values.MaxPipGain);
+            Assert.Equal(0, values.MaxPipLoss);
+            values = Trade.GetTradeValues(shortTrade, local, 1.1006, 1.1004, account, ref status);
+            Assert.Equal(20, values.MaxPipGain);
+            Assert.True(values.CurrentPips < 0);
+            Assert.Equal(values.CurrentPips, values.MaxPipLoss);
         }
     }
 }
