@@ -1,6 +1,7 @@
 namespace ValneNor {
     using System;
     using System.Drawing.Drawing2D;
+    using System.Globalization;
     using System.IO;
     using System.Windows.Forms;
     using System.Xml.Serialization;
@@ -31,17 +32,18 @@ namespace ValneNor {
                 // With fewer than eight fields the values keep their defaults, but LastFileUpdate
                 // still advances, so the file is not read again until it changes.
                 if (strValues.Length > 7) {
-                    // A field that fails to parse in the current culture stays 0.
-                    double.TryParse(strValues[0], out data.AccountBalance);
-                    double.TryParse(strValues[1], out data.AccountFreeMargin);
+                    // The terminal writes '.' decimals whatever this machine's culture. A field that
+                    // fails to parse stays 0.
+                    double.TryParse(strValues[0], NumberStyles.Float, CultureInfo.InvariantCulture, out data.AccountBalance);
+                    double.TryParse(strValues[1], NumberStyles.Float, CultureInfo.InvariantCulture, out data.AccountFreeMargin);
                     int.TryParse(strValues[2], out data.AccountLeverage);
-                    double.TryParse(strValues[3], out data.AccountMargin);
+                    double.TryParse(strValues[3], NumberStyles.Float, CultureInfo.InvariantCulture, out data.AccountMargin);
 
                     data.AccountName = strValues[4];
                     data.AccountNumber = strValues[5];
                     data.AccountCurrency = strValues[6];
 
-                    double.TryParse(strValues[7], out data.AccountProfit);
+                    double.TryParse(strValues[7], NumberStyles.Float, CultureInfo.InvariantCulture, out data.AccountProfit);
                 }
 
                 fileName = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + @"\Evraria\Ping\MetaTrader_Ping.dat";
@@ -52,11 +54,13 @@ namespace ValneNor {
                 FileInfo pingInfo = new FileInfo(fileName);
                 DateTime pingFileTime = pingInfo.LastWriteTime;
                 DateTime mtPingTime;
-                DateTime.TryParse(accountDataFile, out mtPingTime);
 
                 // The terminal's time minus this machine's write time, e.g. content 12:00:05
-                // written at 12:00:02 gives +3 s.
-                data.TimeSkew = mtPingTime - pingFileTime;
+                // written at 12:00:02 gives +3 s. An unreadable time keeps the last skew.
+                if (DateTime.TryParse(accountDataFile, out mtPingTime))
+                    data.TimeSkew = mtPingTime - pingFileTime;
+                else
+                    data.TimeSkew = lastData.TimeSkew;
             }
             catch {
                 // Any failure, including a missing ping file, drops the account values read above.

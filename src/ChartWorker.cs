@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Globalization;
 using System.Windows.Forms;
 using System.Text.RegularExpressions;
 using System.Timers;
@@ -42,6 +43,7 @@ namespace ValneNor
         private PairInformation m_PairInformation;
         private CurrencyPairOutlay m_ControlHandle;
         private System.Timers.Timer m_Timer;
+        private readonly object m_TickLock = new object();
         private TradeData m_Trade;
         private TradeData m_WatchingTrade;
         private CurrentTradeStatus m_TradeStatus;
@@ -356,9 +358,9 @@ namespace ValneNor
             }
             else if (Trades.Currency.Length > 1)
             {
-                m_Trade = Trades;
                 // OnQuoteUpdate fires only when profit or loss has changed since the last update.
                 double HolderPL = m_Trade.Values.PL;
+                m_Trade = Trades;
 
                 // When the reported trade has no entry price, the one loaded from the journal is
                 // used.
@@ -557,9 +559,18 @@ namespace ValneNor
         {
             // Runs on a thread-pool thread, so control updates go through
             // SetControlPropertyThreadSafe. System.Timers.Timer does not wait for the handler, so
-            // a tick that outlasts the interval can overlap the next one. On .NET Framework the
+            // a tick that comes while the last one still runs is skipped. On .NET Framework the
             // timer swallows exceptions thrown here, which ends only the current tick.
-            ThingsToDo();
+            if (!System.Threading.Monitor.TryEnter(m_TickLock))
+                return;
+            try
+            {
+                ThingsToDo();
+            }
+            finally
+            {
+                System.Threading.Monitor.Exit(m_TickLock);
+            }
         }
 
         private void AdjustResourceThrottle()
@@ -705,9 +716,9 @@ namespace ValneNor
                     m_TradeStatus.BarCount = m_Account.Settings.CloseTradeBarPause - pause_check;
 
                     // The pause lasts CloseTradeBarPause bars from the close. Example: a pause of
-                    // 3 with 1 bar elapsed leaves 2, so the pair stays paused. Only a remainder of
-                    // exactly 0 lifts the pause.
-                    if (m_TradeStatus.BarCount == 0)
+                    // 3 with 1 bar elapsed leaves 2, so the pair stays paused. A remainder of 0 or
+                    // less, as when more bars passed while trading was off, lifts the pause.
+                    if (m_TradeStatus.BarCount <= 0)
                     {
                         m_TradeStatus.ModifyTime = DateTime.Now;
                         m_TradeStatus.TradeModifiers = TradeBoostResult.None;
@@ -900,6 +911,7 @@ namespace ValneNor
                 temp.Save(System.IO.Path.Combine(fullPath, "Indicator_Grouping_" + operation + ".png"), System.Drawing.Imaging.ImageFormat.Png);
 
                 control.Dispose();
+                temp.Dispose();
 
                 BarChart chart = new BarChart();
                 chart.Width = 1200;
@@ -1002,15 +1014,15 @@ namespace ValneNor
                     if (!DateTime.TryParse(split[2 + offset], out TempBars[i].CloseTime))
                         HandleFileError();
                     //open, close, high, low
-                    if (!double.TryParse(split[3 + offset], out TempBars[i].Open))
+                    if (!double.TryParse(split[3 + offset], NumberStyles.Float, CultureInfo.InvariantCulture, out TempBars[i].Open))
                         HandleFileError();
-                    if (!double.TryParse(split[4 + offset], out TempBars[i].Close))
+                    if (!double.TryParse(split[4 + offset], NumberStyles.Float, CultureInfo.InvariantCulture, out TempBars[i].Close))
                         HandleFileError();
-                    if (!double.TryParse(split[5 + offset], out TempBars[i].High))
+                    if (!double.TryParse(split[5 + offset], NumberStyles.Float, CultureInfo.InvariantCulture, out TempBars[i].High))
                         HandleFileError();
-                    if (!double.TryParse(split[6 + offset], out TempBars[i].Low))
+                    if (!double.TryParse(split[6 + offset], NumberStyles.Float, CultureInfo.InvariantCulture, out TempBars[i].Low))
                         HandleFileError();
-                    if (!double.TryParse(split[7 + offset], out TempBars[i].Volume))
+                    if (!double.TryParse(split[7 + offset], NumberStyles.Float, CultureInfo.InvariantCulture, out TempBars[i].Volume))
                         HandleFileError();
 
                     //If this was the first reading, we need to establish our min/max constants for later CC calculations
@@ -1065,10 +1077,10 @@ namespace ValneNor
                 // Quote fields are 1 ask, 2 bid and 3 quote time, and field 0 is not read. A field
                 // that fails to parse is stored as 0, because HandleFileError does not stop the
                 // method.
-                if (!double.TryParse(split[1], out Ask))
+                if (!double.TryParse(split[1], NumberStyles.Float, CultureInfo.InvariantCulture, out Ask))
                     HandleFileError();
                 double Bid;
-                if (!double.TryParse(split[2], out Bid))
+                if (!double.TryParse(split[2], NumberStyles.Float, CultureInfo.InvariantCulture, out Bid))
                     HandleFileError();
                 DateTime Time;
                 if (!DateTime.TryParse(split[3], out Time))
@@ -1084,13 +1096,13 @@ namespace ValneNor
                 {
                     LocalCurrencyQuote QuoteInfo = new LocalCurrencyQuote();
 
-                    if (!double.TryParse(split[4], out QuoteInfo.BaseAsk))
+                    if (!double.TryParse(split[4], NumberStyles.Float, CultureInfo.InvariantCulture, out QuoteInfo.BaseAsk))
                         HandleFileError();
-                    if (!double.TryParse(split[5], out QuoteInfo.BaseBid))
+                    if (!double.TryParse(split[5], NumberStyles.Float, CultureInfo.InvariantCulture, out QuoteInfo.BaseBid))
                         HandleFileError();
-                    if (!double.TryParse(split[6], out QuoteInfo.CounterAsk))
+                    if (!double.TryParse(split[6], NumberStyles.Float, CultureInfo.InvariantCulture, out QuoteInfo.CounterAsk))
                         HandleFileError();
-                    if (!double.TryParse(split[7], out QuoteInfo.CounterBid))
+                    if (!double.TryParse(split[7], NumberStyles.Float, CultureInfo.InvariantCulture, out QuoteInfo.CounterBid))
                         HandleFileError();
 
                     m_PairInformation.LocalPairs = QuoteInfo;
@@ -1128,15 +1140,15 @@ namespace ValneNor
 
                 // A file with fewer than five fields leaves the previous pivots in place.
                 m_PairInformation.Pivots = new PivotPoints();
-                m_PairInformation.Pivots.High = double.Parse(split[0]);
-                m_PairInformation.Pivots.Low = double.Parse(split[1]);
-                m_PairInformation.Pivots.Close = double.Parse(split[2]);
+                m_PairInformation.Pivots.High = double.Parse(split[0], CultureInfo.InvariantCulture);
+                m_PairInformation.Pivots.Low = double.Parse(split[1], CultureInfo.InvariantCulture);
+                m_PairInformation.Pivots.Close = double.Parse(split[2], CultureInfo.InvariantCulture);
                 // Price is the ask/bid midpoint, so ask 1.1002 and bid 1.1000 give 1.1001. It uses
                 // the quote read earlier in the same tick.
                 m_PairInformation.Pivots.Price = (m_PairInformation.Ask + m_PairInformation.Bid) / 2;
 
-                m_PairInformation.Pivots.CurrentHigh = double.Parse(split[3]);
-                m_PairInformation.Pivots.CurrentLow = double.Parse(split[4]);
+                m_PairInformation.Pivots.CurrentHigh = double.Parse(split[3], CultureInfo.InvariantCulture);
+                m_PairInformation.Pivots.CurrentLow = double.Parse(split[4], CultureInfo.InvariantCulture);
             }
             catch
             {

@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Text.RegularExpressions;
 
@@ -73,18 +74,18 @@ namespace ValneNor
 						m_ActiveTrade.SetupName = m_PreCompileTrade[6];
 						m_ActiveTrade.OrderType = Logic.ParseTradePosition(m_PreCompileTrade[7]);
 						m_ActiveTrade.TradeStatus = m_PreCompileTrade[8];
-						m_ActiveTrade.Entryprice = Double.Parse(m_PreCompileTrade[9]);
-						m_ActiveTrade.CurrentPrice = Double.Parse(m_PreCompileTrade[10]);
-						m_ActiveTrade.T1 = Double.Parse(m_PreCompileTrade[11]);
-						m_ActiveTrade.T2 = Double.Parse(m_PreCompileTrade[12]);
-						m_ActiveTrade.T3 = Double.Parse(m_PreCompileTrade[13]);
-						m_ActiveTrade.S1 = Double.Parse(m_PreCompileTrade[14]);
-						m_ActiveTrade.S2 = Double.Parse(m_PreCompileTrade[15]);
-						m_ActiveTrade.S3 = Double.Parse(m_PreCompileTrade[16]);
-						m_ActiveTrade.MaxGain = Double.Parse(m_PreCompileTrade[17]);
-						m_ActiveTrade.MaxLoss = Double.Parse(m_PreCompileTrade[18]);
-						m_ActiveTrade.CurrentPips = Double.Parse(m_PreCompileTrade[19]);
-						m_ActiveTrade.Profit = Double.Parse(m_PreCompileTrade[20]);
+						m_ActiveTrade.Entryprice = Double.Parse(m_PreCompileTrade[9], CultureInfo.InvariantCulture);
+						m_ActiveTrade.CurrentPrice = Double.Parse(m_PreCompileTrade[10], CultureInfo.InvariantCulture);
+						m_ActiveTrade.T1 = Double.Parse(m_PreCompileTrade[11], CultureInfo.InvariantCulture);
+						m_ActiveTrade.T2 = Double.Parse(m_PreCompileTrade[12], CultureInfo.InvariantCulture);
+						m_ActiveTrade.T3 = Double.Parse(m_PreCompileTrade[13], CultureInfo.InvariantCulture);
+						m_ActiveTrade.S1 = Double.Parse(m_PreCompileTrade[14], CultureInfo.InvariantCulture);
+						m_ActiveTrade.S2 = Double.Parse(m_PreCompileTrade[15], CultureInfo.InvariantCulture);
+						m_ActiveTrade.S3 = Double.Parse(m_PreCompileTrade[16], CultureInfo.InvariantCulture);
+						m_ActiveTrade.MaxGain = Double.Parse(m_PreCompileTrade[17], CultureInfo.InvariantCulture);
+						m_ActiveTrade.MaxLoss = Double.Parse(m_PreCompileTrade[18], CultureInfo.InvariantCulture);
+						m_ActiveTrade.CurrentPips = Double.Parse(m_PreCompileTrade[19], CultureInfo.InvariantCulture);
+						m_ActiveTrade.Profit = Double.Parse(m_PreCompileTrade[20], CultureInfo.InvariantCulture);
 						m_ActiveTrade.Outcome = m_PreCompileTrade[21];
 						m_ActiveJournal.Add(m_ActiveTrade);
 					}
@@ -93,12 +94,13 @@ namespace ValneNor
 		}
 
 		/// <summary>
-		/// Writes 22 comma-separated fields; their order must match the indices read back in
-		/// LoadActiveTrades and LoadAllTrades, with Outcome at index 21.
+		/// Writes 22 comma-separated fields, numbers with '.' decimals whatever the culture; their
+		/// order must match the indices read back in LoadActiveTrades and LoadAllTrades, with
+		/// Outcome at index 21.
 		/// </summary>
 		private String BuildJournalLine(TradeJournal journal_entry)
 		{
-			String m_Line = journal_entry.Currency + "," + journal_entry.Period.ToString() + "," + journal_entry.TimePlaced.ToString() + "," + journal_entry.TimeClosed.ToString() + "," + journal_entry.Magic + "," + journal_entry.Ticket + "," + journal_entry.SetupName + "," + journal_entry.OrderType.ToString() + "," + journal_entry.TradeStatus + "," + journal_entry.Entryprice.ToString() + "," + journal_entry.CurrentPrice + "," + journal_entry.T1.ToString() + "," + journal_entry.T2.ToString() + "," + journal_entry.T3.ToString() + "," + journal_entry.S1.ToString() + "," + journal_entry.S2.ToString() + "," + journal_entry.S3.ToString() + "," + journal_entry.MaxGain.ToString() + "," + journal_entry.MaxLoss.ToString() + "," + journal_entry.CurrentPips.ToString() + "," + journal_entry.Profit.ToString() + "," + journal_entry.Outcome;
+			String m_Line = journal_entry.Currency + "," + journal_entry.Period.ToString() + "," + journal_entry.TimePlaced.ToString() + "," + journal_entry.TimeClosed.ToString() + "," + journal_entry.Magic + "," + journal_entry.Ticket + "," + journal_entry.SetupName + "," + journal_entry.OrderType.ToString() + "," + journal_entry.TradeStatus + "," + journal_entry.Entryprice.ToString(CultureInfo.InvariantCulture) + "," + journal_entry.CurrentPrice.ToString(CultureInfo.InvariantCulture) + "," + journal_entry.T1.ToString(CultureInfo.InvariantCulture) + "," + journal_entry.T2.ToString(CultureInfo.InvariantCulture) + "," + journal_entry.T3.ToString(CultureInfo.InvariantCulture) + "," + journal_entry.S1.ToString(CultureInfo.InvariantCulture) + "," + journal_entry.S2.ToString(CultureInfo.InvariantCulture) + "," + journal_entry.S3.ToString(CultureInfo.InvariantCulture) + "," + journal_entry.MaxGain.ToString(CultureInfo.InvariantCulture) + "," + journal_entry.MaxLoss.ToString(CultureInfo.InvariantCulture) + "," + journal_entry.CurrentPips.ToString(CultureInfo.InvariantCulture) + "," + journal_entry.Profit.ToString(CultureInfo.InvariantCulture) + "," + journal_entry.Outcome;
 			return m_Line;
 		}
 
@@ -125,18 +127,18 @@ namespace ValneNor
 					m_ActiveTrade.SetupName = m_PreCompileTrade[6];
 					m_ActiveTrade.OrderType = Logic.ParseTradePosition(m_PreCompileTrade[7]);
 					m_ActiveTrade.TradeStatus = m_PreCompileTrade[8];
-					m_ActiveTrade.Entryprice = Double.Parse(m_PreCompileTrade[9]);
-					m_ActiveTrade.CurrentPrice = Double.Parse(m_PreCompileTrade[10]);
-					m_ActiveTrade.T1 = Double.Parse(m_PreCompileTrade[11]);
-					m_ActiveTrade.T2 = Double.Parse(m_PreCompileTrade[12]);
-					m_ActiveTrade.T3 = Double.Parse(m_PreCompileTrade[13]);
-					m_ActiveTrade.S1 = Double.Parse(m_PreCompileTrade[14]);
-					m_ActiveTrade.S2 = Double.Parse(m_PreCompileTrade[15]);
-					m_ActiveTrade.S3 = Double.Parse(m_PreCompileTrade[16]);
-					m_ActiveTrade.MaxGain = Double.Parse(m_PreCompileTrade[17]);
-					m_ActiveTrade.MaxLoss = Double.Parse(m_PreCompileTrade[18]);
-					m_ActiveTrade.CurrentPips = Double.Parse(m_PreCompileTrade[19]);
-					m_ActiveTrade.Profit = Double.Parse(m_PreCompileTrade[20]);
+					m_ActiveTrade.Entryprice = Double.Parse(m_PreCompileTrade[9], CultureInfo.InvariantCulture);
+					m_ActiveTrade.CurrentPrice = Double.Parse(m_PreCompileTrade[10], CultureInfo.InvariantCulture);
+					m_ActiveTrade.T1 = Double.Parse(m_PreCompileTrade[11], CultureInfo.InvariantCulture);
+					m_ActiveTrade.T2 = Double.Parse(m_PreCompileTrade[12], CultureInfo.InvariantCulture);
+					m_ActiveTrade.T3 = Double.Parse(m_PreCompileTrade[13], CultureInfo.InvariantCulture);
+					m_ActiveTrade.S1 = Double.Parse(m_PreCompileTrade[14], CultureInfo.InvariantCulture);
+					m_ActiveTrade.S2 = Double.Parse(m_PreCompileTrade[15], CultureInfo.InvariantCulture);
+					m_ActiveTrade.S3 = Double.Parse(m_PreCompileTrade[16], CultureInfo.InvariantCulture);
+					m_ActiveTrade.MaxGain = Double.Parse(m_PreCompileTrade[17], CultureInfo.InvariantCulture);
+					m_ActiveTrade.MaxLoss = Double.Parse(m_PreCompileTrade[18], CultureInfo.InvariantCulture);
+					m_ActiveTrade.CurrentPips = Double.Parse(m_PreCompileTrade[19], CultureInfo.InvariantCulture);
+					m_ActiveTrade.Profit = Double.Parse(m_PreCompileTrade[20], CultureInfo.InvariantCulture);
 					m_ActiveTrade.Outcome = m_PreCompileTrade[21];
 					m_FullJournal.Add(m_ActiveTrade);
 				}

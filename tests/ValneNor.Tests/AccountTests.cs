@@ -1,5 +1,7 @@
 using System;
+using System.Globalization;
 using System.IO;
+using System.Threading;
 using Xunit;
 
 namespace ValneNor.Tests
@@ -28,6 +30,20 @@ namespace ValneNor.Tests
                 Assert.Equal("USD", account.AccountCurrency);
                 Assert.Equal(12.5, account.AccountProfit);
                 Assert.Equal(TimeSpan.FromSeconds(2 * 3600 + 3), account.TimeSkew);
+
+                // The terminal writes '.' decimals also where this machine's culture uses ','.
+                CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                try
+                {
+                    account = Account.ReadAccountFile(new AccountData());
+                    Assert.Equal(10000.5, account.AccountBalance);
+                    Assert.Equal(9500.25, account.AccountFreeMargin);
+                }
+                finally
+                {
+                    Thread.CurrentThread.CurrentCulture = culture;
+                }
             }
         }
 

@@ -1,4 +1,6 @@
+using System.Globalization;
 using System.IO;
+using System.Threading;
 using Xunit;
 
 namespace ValneNor.Tests
@@ -17,23 +19,32 @@ namespace ValneNor.Tests
         }
 
         [Fact]
-        public void Two_open_trades_are_saved_and_read_back()
+        public void Two_open_trades_are_saved_and_read_back_also_where_the_culture_writes_decimal_commas()
         {
-            using (DataFolder data = new DataFolder())
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
             {
-                TradeData[] trades = { Open("EURUSD", TimeFrame.H1, 1000, 5, 1.1), Open("GBPUSD", TimeFrame.M15, 1002, -5, 1.25) };
-                Journal journal = new Journal();
-                journal.Compare(trades);   // adds
-                journal.Compare(trades);   // updates with the trade's values
-                journal.SaveJournal();
+                using (DataFolder data = new DataFolder())
+                {
+                    TradeData[] trades = { Open("EURUSD", TimeFrame.H1, 1000, 5, 1.1), Open("GBPUSD", TimeFrame.M15, 1002, -5, 1.25) };
+                    Journal journal = new Journal();
+                    journal.Compare(trades);   // adds
+                    journal.Compare(trades);   // updates with the trade's values
+                    journal.SaveJournal();
 
-                Journal reopened = new Journal();
-                TradeValues eur = reopened.GetStartupMinMix("EURUSD-60");
-                TradeValues gbp = reopened.GetStartupMinMix("GBPUSD-15");
-                Assert.Equal(1.1, eur.EntryPrice);
-                Assert.Equal(12, eur.MaxPipGain);
-                Assert.Equal(-4, eur.MaxPipLoss);
-                Assert.Equal(1.25, gbp.EntryPrice);
+                    Journal reopened = new Journal();
+                    TradeValues eur = reopened.GetStartupMinMix("EURUSD-60");
+                    TradeValues gbp = reopened.GetStartupMinMix("GBPUSD-15");
+                    Assert.Equal(1.1, eur.EntryPrice);
+                    Assert.Equal(12, eur.MaxPipGain);
+                    Assert.Equal(-4, eur.MaxPipLoss);
+                    Assert.Equal(1.25, gbp.EntryPrice);
+                }
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
             }
         }
 

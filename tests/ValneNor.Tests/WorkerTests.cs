@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -58,6 +59,36 @@ namespace ValneNor.Tests
                     // The pending lots keep a second entry from being placed.
                     Waiting.Until(() => false, 3);
                     Assert.Equal(2, data.TradeFiles().Length);
+                }
+                finally
+                {
+                    worker.Dispose();
+                }
+            }
+        }
+
+        [Fact]
+        public void The_pause_after_a_close_ends_once_more_bars_than_its_length_have_passed()
+        {
+            using (DataFolder data = new DataFolder())
+            {
+                data.WriteMarket("EURUSD-60");
+                CurrencyPairOutlay panel = new CurrencyPairOutlay();
+                ChartWorker worker = new ChartWorker("EURUSD-60", "USD", panel);
+                try
+                {
+                    // A close ten hourly bars ago, with a pause of three bars.
+                    FieldInfo field = typeof(ChartWorker).GetField("m_TradeStatus", BindingFlags.Instance | BindingFlags.NonPublic);
+                    CurrentTradeStatus status = (CurrentTradeStatus)field.GetValue(worker);
+                    status.TradeModifiers = TradeBoostResult.Close;
+                    status.ModifyTime = DateTime.Now.AddHours(-10);
+                    field.SetValue(worker, status);
+
+                    worker.Account = DataFolder.Account();
+                    worker.LoadSetups = LongSetup("Always long");
+                    worker.UpdateTrades(new TradeData());
+
+                    Assert.True(Waiting.Until(() => data.TradeFiles().Length == 2));
                 }
                 finally
                 {
