@@ -156,11 +156,11 @@ namespace ValneNor
         }
                 
         /// <summary>
-        /// Lowest Low over the same indices; returns 10000 when no scanned low is below it.
+        /// Lowest Low over the same indices.
         /// </summary>
         private double GetLowValue()
         {
-			double dLow = 10000;
+			double dLow = double.MaxValue;
 			for (int i = 0; i < m_nBarsToPaint; i++)
 			{
 				if (m_Bars[i].Low < dLow)

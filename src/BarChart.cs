@@ -104,7 +104,7 @@ namespace ValneNor
 
         private double GetLowValue()
         {
-            double v = 10000;
+            double v = double.MaxValue;
             for (int i = 0; i < m_nBarsToPaint; i++)
             {
                 if (m_Bars[i].Low < v) v = m_Bars[i].Low;
@@ -128,7 +128,7 @@ namespace ValneNor
                 int sideBarWidth = 0;
                 m_SelectedBar = new Bar();
 
-                g.FillRectangle(new SolidBrush(m_BackgroundColor), 0, this.Bounds.Y - 35, this.Bounds.Width, this.Bounds.Height + 35);
+                g.FillRectangle(new SolidBrush(m_BackgroundColor), 0, -35, this.Bounds.Width, this.Bounds.Height + 35);
                 // Bar count follows the width: 64 px are kept for the price scale and each bar
                 // gets about 8 px. Width 864 gives (864 - 64) / 8 = 100 bars, and width 870 still
                 // gives 100 bars, which BarWidth spreads at 8.06 px. This must run before
@@ -183,8 +183,9 @@ namespace ValneNor
                     counter++;
                     if (counter == 3) counter = 0;
                 }
-                string[] dgs = System.Text.RegularExpressions.Regex.Split(m_Bars[0].Close.ToString(), "\\.");
-                int pipper = dgs[1].Length;
+                // Decimals of the latest close; a whole-number close counts as one.
+                string[] dgs = System.Text.RegularExpressions.Regex.Split(m_Bars[0].Close.ToString(System.Globalization.CultureInfo.InvariantCulture), "\\.");
+                int pipper = dgs.Length > 1 ? dgs[1].Length : 1;
                 double firstYCords = (int)Math.Round( pip* (this.Bounds.Height / increaseFactor));
                 double wut = (firstYCords - 4 - (double)(YScaleFactor * (double)HighestValue)) / (double)YScaleFactor * (double)-1;
                 double h = Math.Round(wut,pipper-1)- wut;
@@ -408,7 +409,8 @@ namespace ValneNor
 
                             int thisDownTick = (int)Math.Round((decimal)((HighestValue - m_Pattern.DataSet2[0]) * YScaleFactor)) + 4;
                             int lastDownTick = (int)Math.Round((decimal)((HighestValue - m_Pattern.DataSet2[m_Pattern.LowerBarIndex]) * YScaleFactor)) + 4;
-                            g.DrawLine(new Pen(Color.DodgerBlue, 2.0f), new Point(XStart, lastDownTick), new Point(XEnd, thisDownTick));
+                            int XLowStart   = (int)Math.Round((System.Double)((m_nBarsToPaint - m_Pattern.LowerBarIndex - Logic.PatternLeadIn) * BarWidth) - sideBarWidth);
+                            g.DrawLine(new Pen(Color.DodgerBlue, 2.0f), new Point(XLowStart, lastDownTick), new Point(XEnd, thisDownTick));
 
                             g.DrawString(m_Pattern.PType.ToString().Replace("_"," "), new Font("Tahoma", 8.0f, FontStyle.Italic), Brushes.DodgerBlue, new PointF((float)XStart, (float)(lastUpTick - 5)));
 

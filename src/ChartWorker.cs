@@ -1848,8 +1848,8 @@ namespace ValneNor
             {
                 //declare our holder variables
                 double high = 0;
-                // The high and low seeds assume every price lies above 0 and below 10000.
-                double low = 10000;
+                // The high seed assumes every price lies above 0.
+                double low = double.MaxValue;
                 double open = 0;
                 double close = 0;
                 double volume = 0;

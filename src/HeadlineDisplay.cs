@@ -31,6 +31,9 @@ namespace ValneNor
             {
                 components.Dispose();
             }
+            // The main loop timer stops with the control, so no tick writes to a disposed panel.
+            if (disposing)
+                m_Timer.Dispose();
             base.Dispose(disposing);
         }
 
@@ -198,16 +201,19 @@ namespace ValneNor
             int start = NUMBER_SET * (mod - 1);
             int max = NUMBER_SET * mod;
 
-            // Only full pages of four are drawn. A short page still leaves the header on screen
-            // until the next tick, when the next page is drawn. With 6 items, page 1 shows them
-            // and page 2 (needs 8) is skipped.
-            if (m_InEffect.Count < max)
+            // A page with no items left leaves the header on screen until the next tick, when the
+            // next page is drawn. A last short page shows what is left: with 6 items, page 1
+            // shows four and page 2 the other two.
+            if (m_InEffect.Count <= start)
             {
                 max = 0;
                 m_nCounter += 99;
             }
             else
             {
+                if (m_InEffect.Count < max)
+                    max = m_InEffect.Count;
+
                 // Items are read from the end of the list backwards, so the last item in
                 // m_InEffect appears first. With Count = 6 and mod = 1, k runs 5, 4, 3, 2.
                 int a = m_InEffect.Count - 1 - start;
@@ -317,9 +323,9 @@ namespace ValneNor
             if (m_Upcoming.Count < max)
                 max = m_Upcoming.Count;
 
-            // Page 1 is drawn even when it has fewer than four items. Later pages are drawn only
-            // when full. With 6 upcoming items, page 1 shows items 0-3 and page 2 is skipped.
-            if (mod > 1 && max < (NUMBER_SET * mod))
+            // Page 1 is drawn even when it has no items. Later pages are drawn while items are
+            // left. With 6 upcoming items, page 1 shows items 0-3 and page 2 items 4-5.
+            if (mod > 1 && max <= (NUMBER_SET * (mod - 1)))
             {
                 m_nCounter += 99;
             }

@@ -96,12 +96,12 @@ namespace ValneNor
                 // Each threshold label sits at nRight + 7 beside the current-value label, so it is
                 // hidden while RSI[0] is close enough to crowd it.
                 if (m_Data.RSI[0] > 35)
-                    g.DrawString("20%", new System.Drawing.Font("Tahoma", 8, FontStyle.Italic), new SolidBrush(Color.White), new PointF(nRight + 7, nYpos - 7));
+                    g.DrawString("30%", new System.Drawing.Font("Tahoma", 8, FontStyle.Italic), new SolidBrush(Color.White), new PointF(nRight + 7, nYpos - 7));
 
                 nYpos = (int)(dHeight * 30 + 0);
                 g.DrawLine(new Pen(Color.DarkOrange, 1), new Point(3, nYpos), new Point(nRight, nYpos));
                 if (m_Data.RSI[0] < 65)
-                    g.DrawString("80%", new System.Drawing.Font("Tahoma", 8, FontStyle.Italic), new SolidBrush(Color.White), new PointF(nRight + 7, nYpos - 7));
+                    g.DrawString("70%", new System.Drawing.Font("Tahoma", 8, FontStyle.Italic), new SolidBrush(Color.White), new PointF(nRight + 7, nYpos - 7));
 
                 nYpos = (int)(dHeight * 50 + 0);
                 g.DrawLine(new Pen(Color.DarkBlue, 1), new Point(3, nYpos), new Point(nRight, nYpos));

@@ -56,6 +56,7 @@ namespace ValneNor
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
             this.Name = "RSIDisplay";
             this.Text = "RSI Display";
+            this.Resize += new System.EventHandler(this.RSIDisplay_Resize);
             this.ResumeLayout(false);
         }
 

@@ -17,11 +17,12 @@ namespace ValneNor
 
         private void RSIDisplay_Resize(object sender, EventArgs e)
         {
-            // Price chart takes the top 75% of Height and RSI the bottom 25%. Height 400 gives a
-            // 300-high chart with RSI at y 300, 100 high. Widths follow the anchors.
-            stochasticChart1.Location = new Point(0, (int)(Height * 0.75));
-            stochasticChart1.Size = new Size(stochasticChart1.Width, (int)(Height * 0.25));
-            barChart1.Size = new Size(barChart1.Width, (int)(Height * 0.75));
+            // Price chart takes the top 75% of the client height and RSI the bottom 25%. A client
+            // height of 400 gives a 300-high chart with RSI at y 300, 100 high. Widths follow the
+            // anchors.
+            stochasticChart1.Location = new Point(0, (int)(ClientSize.Height * 0.75));
+            stochasticChart1.Size = new Size(stochasticChart1.Width, (int)(ClientSize.Height * 0.25));
+            barChart1.Size = new Size(barChart1.Width, (int)(ClientSize.Height * 0.75));
         }
 
         public TradeData Trades

@@ -165,10 +165,10 @@ namespace ValneNor
 		        float nOv = 0;
 		        // A bar running past the right edge is clipped there, and the rest goes in nOv to
 		        // be drawn from the left edge. Example: open hour 20 gives start ≈186.7 and end
-		        // ≈261.7. The end is clipped to 220, and nOv ≈61.7 is filled from x = 20.
+		        // ≈261.7. The end is clipped to 220, and nOv ≈41.7 is filled from x = 20.
 		        if (nTend > (nHourWidth*24) + nXStart)
 		        {
-			        nOv = nTend - (nHourWidth*24);
+			        nOv = nTend - (nHourWidth*24) - nXStart;
 			        nTend = nHourWidth*24 + nXStart;
 		        }
 
@@ -211,7 +211,7 @@ namespace ValneNor
 		        nOv = 0;
 		        if (nTend > (nHourWidth*24) + nXStart)
 		        {
-			        nOv = nTend - (nHourWidth*24);
+			        nOv = nTend - (nHourWidth*24) - nXStart;
 			        nTend = nHourWidth*24 + nXStart;
 		        }
 		        if(dtE.DayOfWeek != DayOfWeek.Friday)
@@ -251,7 +251,7 @@ namespace ValneNor
 		        nOv = 0;
 		        if (nTend > (nHourWidth*24) + nXStart)
 		        {
-			        nOv = nTend - (nHourWidth*24);
+			        nOv = nTend - (nHourWidth*24) - nXStart;
 			        nTend = nHourWidth*24 + nXStart;
 		        }
 
@@ -293,7 +293,7 @@ namespace ValneNor
 		        nOv = 0;
 		        if (nTend > (nHourWidth*24) + nXStart)
 		        {
-			        nOv = nTend - (nHourWidth*24);
+			        nOv = nTend - (nHourWidth*24) - nXStart;
 			        nTend = nHourWidth*24 + nXStart;
 		        }
 
@@ -317,7 +317,7 @@ namespace ValneNor
 			        {
 				        if(!m_Market.NewYorkClosed)
                         {
-                            g.FillRectangle(new SolidBrush(Color.FromArgb(0, 0, 240)), new Rectangle(new Point((int)nXStart, 95), new Size((int)nOv, 5)));
+                            g.FillRectangle(new SolidBrush(Color.FromArgb(0, 240, 0)), new Rectangle(new Point((int)nXStart, 95), new Size((int)nOv, 5)));
                         }
                         else
                         {

@@ -84,12 +84,33 @@ namespace ValneNor.Tests
         }
 
         [Fact]
-        public void The_stochastic_of_a_coin_priced_in_the_thousands_is_that_of_the_same_moves_in_units()
+        public void A_coin_priced_in_the_thousands_gets_its_stochastic_and_anchor_candles_from_its_own_prices()
         {
-            Bar[] bars = NewestFirst(DataFolder.Series(400));
-            Bar[] coin = bars.Select(b => new Bar { Open = b.Open * 30000, Close = b.Close * 30000, High = b.High * 30000, Low = b.Low * 30000 }).ToArray();
+            using (DataFolder data = new DataFolder())
+            {
+                Bar[] bars = DataFolder.Series(400);
+                Bar[] coin = bars.Select(b => new Bar { CloseTime = b.CloseTime, Open = b.Open * 30000, Close = b.Close * 30000, High = b.High * 30000, Low = b.Low * 30000, Volume = b.Volume }).ToArray();
+                Bar last = coin[coin.Length - 1];
+                data.WriteChart("BTCUSD-60", coin);
+                data.WriteQuote("BTCUSD", last.Close + 10, last.Close);
+                data.WritePivots("BTCUSD", last.Close + 100, last.Close - 100, last.Close, last.Close + 50, last.Close - 50);
+                CurrencyPairOutlay panel = new CurrencyPairOutlay();
+                ChartWorker worker = new ChartWorker("BTCUSD-60", "USD", panel);
+                worker.Account = DataFolder.Account();
+                worker.LoadSetups = new Setups();
+                try
+                {
+                    Assert.True(Waiting.Until(() => panel.Bars != null));
+                    PairInformation pair = worker.Data;
 
-            Assert.Equal(Logic.SlowStochastic(bars).SlowK[0], Logic.SlowStochastic(coin).SlowK[0], 6);
+                    Assert.Equal(Logic.SlowStochastic(NewestFirst(bars)).SlowK[0], pair.SlowStochastic.SlowK[0], 6);
+                    Assert.Equal(pair.Bars.Skip(1).Take(4).Min(b => b.Low), pair.AnchorChart.Bars[0].Low);
+                }
+                finally
+                {
+                    worker.Dispose();
+                }
+            }
         }
 
         [Fact]

@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -104,6 +106,36 @@ namespace ValneNor.Tests
                 {
                     Environment.CurrentDirectory = saved;
                 }
+            }
+        }
+
+        static News Item(string name, string actual, int days)
+        {
+            return new News { EventName = name, Actual = actual, Currency = "USD", Impact = "High", Result = "", Last = "0.2%", Predicted = "0.1%", ReleaseDate = DateTime.Now.AddDays(days) };
+        }
+
+        [Fact]
+        public void Headline_pages_show_a_short_last_page_of_releases_and_of_upcoming_events()
+        {
+            List<News> news = new List<News>();
+            for (int i = 0; i < 3; i++)
+                news.Add(Item("Released " + i, "1.0%", -1));
+            for (int i = 0; i < 6; i++)
+                news.Add(Item("Coming " + i, "", 1));
+            using (HeadlineDisplay display = new HeadlineDisplay())
+            {
+                display.BrokerTime = DateTime.Now;
+                display.Fundamentals = news;
+                RichTextBox text = display.Controls.OfType<RichTextBox>().Single();
+                BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
+
+                typeof(HeadlineDisplay).GetMethod("WriteEffect", flags).Invoke(display, new object[] { 1 });
+                Assert.All(new[] { "Released 0", "Released 1", "Released 2" }, n => Assert.Contains(n, text.Text));
+
+                typeof(HeadlineDisplay).GetMethod("WriteUpcoming", flags).Invoke(display, new object[] { 2 });
+                Assert.Contains("Coming 4", text.Text);
+                Assert.Contains("Coming 5", text.Text);
+                Assert.DoesNotContain("Coming 3", text.Text);
             }
         }
 
