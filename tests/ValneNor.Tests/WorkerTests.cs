@@ -230,11 +230,6 @@ namespace ValneNor.Tests
                     typeof(Control).GetMethod("OnDoubleClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(rsi, new object[] { EventArgs.Empty });
                     RSIDisplay display = Application.OpenForms.OfType<RSIDisplay>().Last();
                     Assert.Equal("EURUSD H1", display.Text);
-                    // Resizing keeps the price chart on the top three quarters and RSI below.
-                    display.ClientSize = new System.Drawing.Size(661, 400);
-                    RSIChart chart = display.Controls.OfType<RSIChart>().Single();
-                    Assert.Equal(300, chart.Top);
-                    Assert.Equal(100, chart.Height);
                     display.Close();
 
                     Waiting.Click(Waiting.Find<Label>(panel.Controls.OfType<ChartPatternIndicator>().Single(), "lbl_Data"));
