@@ -35,8 +35,6 @@ namespace ValneNor
             if (bars.Length < 325) nLookback = bars.Length - 1;
 
             double[] KValues = new double[nLookback];
-            double[] PSL = new double[nLookback];
-            double[] PSValues = new double[nLookback];
 
             #region "Calculate the Slow Stochastic"
             // The window bars[i..i+13] must stay below nLookback, so only the first nLookback - 14
