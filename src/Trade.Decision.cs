@@ -31,7 +31,7 @@ namespace ValneNor
             // collects the penalty from every failing check, not just the first. Reordering the
             // checks does not change the outcome. Adding or removing a penalising check does
             // change how near misses rank.
-            foreach (Setup_Rules rule_9 in setup.ActiveSetups)
+            foreach (Setup_Rules candidate in setup.ActiveSetups)
             {
                 // These are reset per setup so that one setup's failures and penalties never carry
                 // over into the next.
@@ -41,9 +41,9 @@ namespace ValneNor
                 int probability = 0;
 
                 //Chart Patterns Current
-                if (rule_9.ChartPatternsCurrent.Use)
+                if (candidate.ChartPatternsCurrent.Use)
                 {
-                    if (rule_9.ChartPatternsCurrent.Pattern != pairinformation.Pattern.PType)
+                    if (candidate.ChartPatternsCurrent.Pattern != pairinformation.Pattern.PType)
                     {
                         valid = false;
                     }
@@ -51,39 +51,39 @@ namespace ValneNor
 
                 // The _Not entries exclude a value: any enabled one that equals the current value
                 // rejects the setup. This applies to patterns, level conditions and timing below.
-                if (rule_9.ChartPatternsCurrent_Not1.Use)
+                if (candidate.ChartPatternsCurrent_Not1.Use)
                 {
-                    if (rule_9.ChartPatternsCurrent_Not1.Pattern == pairinformation.Pattern.PType)
+                    if (candidate.ChartPatternsCurrent_Not1.Pattern == pairinformation.Pattern.PType)
                     {
                         valid = false;
                     }
                 }
 
-                if (rule_9.ChartPatternsCurrent_Not2.Use)
+                if (candidate.ChartPatternsCurrent_Not2.Use)
                 {
-                    if (rule_9.ChartPatternsCurrent_Not2.Pattern == pairinformation.Pattern.PType)
+                    if (candidate.ChartPatternsCurrent_Not2.Pattern == pairinformation.Pattern.PType)
                     {
                         valid = false;
                     }
                 }
 
                 //Fundamental
-                if (rule_9.Fundamentals.Use)
+                if (candidate.Fundamentals.Use)
                 {
                     // Long needs a Bull chart direction and Short needs Bear; any other
                     // combination rejects the setup. Within the right direction it fails only when
                     // both probability and strength are below the thresholds, so meeting either
                     // one is enough.
-                    if (rule_9.OrderType == TradePosition.Long && pairinformation.Fundamentals.ChartDirection == Direction.Bull)
+                    if (candidate.OrderType == TradePosition.Long && pairinformation.Fundamentals.ChartDirection == Direction.Bull)
                     {
-                        if (pairinformation.Fundamentals.Probability < rule_9.Fundamentals.Probability && pairinformation.Fundamentals.Strength < rule_9.Fundamentals.Strength)
+                        if (pairinformation.Fundamentals.Probability < candidate.Fundamentals.Probability && pairinformation.Fundamentals.Strength < candidate.Fundamentals.Strength)
                         {
                             valid = false;
                         }
                     }
-                    else if (rule_9.OrderType == TradePosition.Short && pairinformation.Fundamentals.ChartDirection == Direction.Bear)
+                    else if (candidate.OrderType == TradePosition.Short && pairinformation.Fundamentals.ChartDirection == Direction.Bear)
                     {
-                        if (pairinformation.Fundamentals.Probability < rule_9.Fundamentals.Probability && pairinformation.Fundamentals.Strength < rule_9.Fundamentals.Strength)
+                        if (pairinformation.Fundamentals.Probability < candidate.Fundamentals.Probability && pairinformation.Fundamentals.Strength < candidate.Fundamentals.Strength)
                         {
                             valid = false;
                         }
@@ -95,21 +95,21 @@ namespace ValneNor
                 }
 
                 //Fundamental
-                if (rule_9.Fundamentals_Not1.Use)
+                if (candidate.Fundamentals_Not1.Use)
                 {
                     // Only the opposing direction counts against the setup, and only when it
                     // exceeds both thresholds. There is no else, so any other direction never
                     // rejects here.
-                    if (rule_9.OrderType == TradePosition.Long && pairinformation.Fundamentals.ChartDirection == Direction.Bear)
+                    if (candidate.OrderType == TradePosition.Long && pairinformation.Fundamentals.ChartDirection == Direction.Bear)
                     {
-                        if (pairinformation.Fundamentals.Probability > rule_9.Fundamentals_Not1.Probability && pairinformation.Fundamentals.Strength > rule_9.Fundamentals_Not1.Strength)
+                        if (pairinformation.Fundamentals.Probability > candidate.Fundamentals_Not1.Probability && pairinformation.Fundamentals.Strength > candidate.Fundamentals_Not1.Strength)
                         {
                             valid = false;
                         }
                     }
-                    else if (rule_9.OrderType == TradePosition.Short && pairinformation.Fundamentals.ChartDirection == Direction.Bull)
+                    else if (candidate.OrderType == TradePosition.Short && pairinformation.Fundamentals.ChartDirection == Direction.Bull)
                     {
-                        if (pairinformation.Fundamentals.Probability > rule_9.Fundamentals_Not1.Probability && pairinformation.Fundamentals.Strength > rule_9.Fundamentals_Not1.Strength)
+                        if (pairinformation.Fundamentals.Probability > candidate.Fundamentals_Not1.Probability && pairinformation.Fundamentals.Strength > candidate.Fundamentals_Not1.Strength)
                         {
                             valid = false;
                         }
@@ -117,31 +117,31 @@ namespace ValneNor
                 }
 
                 //Major Levels
-                if (rule_9.MajorLevels.Use)
+                if (candidate.MajorLevels.Use)
                 {
-                    if (rule_9.MajorLevels.Condition != pairinformation.MajorPsyLevels.Condition)
+                    if (candidate.MajorLevels.Condition != pairinformation.MajorPsyLevels.Condition)
                     {
                         valid = false;
                     }
                 }
 
                 //Major Levels Mid point
-                if (rule_9.MajorLevelsMidPoint.Use)
+                if (candidate.MajorLevelsMidPoint.Use)
                 {
                     // Long needs MidRangePct at or above the rule's Strength, and every non-Long
                     // order needs it at or below. With Strength 40, a long passes at 40 or 65 and
                     // fails at 35, while a short passes at 40 or 35 and fails at 65. Today's and
                     // yesterday's pivot midpoints below follow the same shape.
-                    if (rule_9.OrderType == TradePosition.Long)
+                    if (candidate.OrderType == TradePosition.Long)
                     {
-                        if (rule_9.MajorLevelsMidPoint.Strength > pairinformation.MajorPsyLevels.MidRangePct)
+                        if (candidate.MajorLevelsMidPoint.Strength > pairinformation.MajorPsyLevels.MidRangePct)
                         {
                             valid = false;
                         }
                     }
                     else
                     {
-                        if (rule_9.MajorLevelsMidPoint.Strength < pairinformation.MajorPsyLevels.MidRangePct)
+                        if (candidate.MajorLevelsMidPoint.Strength < pairinformation.MajorPsyLevels.MidRangePct)
                         {
                             valid = false;
                         }
@@ -149,52 +149,52 @@ namespace ValneNor
                 }
 
                 //Major Levels
-                if (rule_9.MajorLevels_Not1.Use)
+                if (candidate.MajorLevels_Not1.Use)
                 {
-                    if (rule_9.MajorLevels_Not1.Condition == pairinformation.MajorPsyLevels.Condition)
+                    if (candidate.MajorLevels_Not1.Condition == pairinformation.MajorPsyLevels.Condition)
                     {
                         valid = false;
                     }
                 }
 
-                if (rule_9.MajorLevels_Not2.Use)
+                if (candidate.MajorLevels_Not2.Use)
                 {
-                    if (rule_9.MajorLevels_Not2.Condition == pairinformation.MajorPsyLevels.Condition)
+                    if (candidate.MajorLevels_Not2.Condition == pairinformation.MajorPsyLevels.Condition)
                     {
                         valid = false;
                     }
                 }
 
-                if (rule_9.MajorLevels_Not3.Use)
+                if (candidate.MajorLevels_Not3.Use)
                 {
-                    if (rule_9.MajorLevels_Not3.Condition == pairinformation.MajorPsyLevels.Condition)
+                    if (candidate.MajorLevels_Not3.Condition == pairinformation.MajorPsyLevels.Condition)
                     {
                         valid = false;
                     }
                 }
 
                 //Today Pivots
-                if (rule_9.TodayPivots.Use)
+                if (candidate.TodayPivots.Use)
                 {
-                    if (rule_9.TodayPivots.Condition != pairinformation.CurrentSR.Condition)
+                    if (candidate.TodayPivots.Condition != pairinformation.CurrentSR.Condition)
                     {
                         valid = false;
                     }
                 }
 
                 //Today Pivots Mid Point
-                if (rule_9.TodayPivotsMidPoint.Use)
+                if (candidate.TodayPivotsMidPoint.Use)
                 {
-                    if (rule_9.OrderType == TradePosition.Long)
+                    if (candidate.OrderType == TradePosition.Long)
                     {
-                        if (rule_9.TodayPivotsMidPoint.Strength > pairinformation.CurrentSR.MidRangePct)
+                        if (candidate.TodayPivotsMidPoint.Strength > pairinformation.CurrentSR.MidRangePct)
                         {
                             valid = false;
                         }
                     }
                     else
                     {
-                        if (rule_9.TodayPivotsMidPoint.Strength < pairinformation.CurrentSR.MidRangePct)
+                        if (candidate.TodayPivotsMidPoint.Strength < pairinformation.CurrentSR.MidRangePct)
                         {
                             valid = false;
                         }
@@ -202,52 +202,52 @@ namespace ValneNor
                 }
 
                 //Today Pivots
-                if (rule_9.TodayPivots_Not1.Use)
+                if (candidate.TodayPivots_Not1.Use)
                 {
-                    if (rule_9.TodayPivots_Not1.Condition == pairinformation.CurrentSR.Condition)
+                    if (candidate.TodayPivots_Not1.Condition == pairinformation.CurrentSR.Condition)
                     {
                         valid = false;
                     }
                 }
 
-                if (rule_9.TodayPivots_Not2.Use)
+                if (candidate.TodayPivots_Not2.Use)
                 {
-                    if (rule_9.TodayPivots_Not2.Condition == pairinformation.CurrentSR.Condition)
+                    if (candidate.TodayPivots_Not2.Condition == pairinformation.CurrentSR.Condition)
                     {
                         valid = false;
                     }
                 }
 
-                if (rule_9.TodayPivots_Not3.Use)
+                if (candidate.TodayPivots_Not3.Use)
                 {
-                    if (rule_9.TodayPivots_Not3.Condition == pairinformation.CurrentSR.Condition)
+                    if (candidate.TodayPivots_Not3.Condition == pairinformation.CurrentSR.Condition)
                     {
                         valid = false;
                     }
                 }
 
                 //Yesterday Pivots
-                if (rule_9.YesterdayPivots.Use)
+                if (candidate.YesterdayPivots.Use)
                 {
-                    if (rule_9.YesterdayPivots.Condition != pairinformation.Pivots.Condition)
+                    if (candidate.YesterdayPivots.Condition != pairinformation.Pivots.Condition)
                     {
                         valid = false;
                     }
                 }
 
                 //YesterdayPivots Mid Point
-                if (rule_9.YesterdayPivotsMidPoint.Use)
+                if (candidate.YesterdayPivotsMidPoint.Use)
                 {
-                    if (rule_9.OrderType == TradePosition.Long)
+                    if (candidate.OrderType == TradePosition.Long)
                     {
-                        if (rule_9.YesterdayPivotsMidPoint.Strength > pairinformation.Pivots.MidRangePct)
+                        if (candidate.YesterdayPivotsMidPoint.Strength > pairinformation.Pivots.MidRangePct)
                         {
                             valid = false;
                         }
                     }
                     else
                     {
-                        if (rule_9.YesterdayPivotsMidPoint.Strength < pairinformation.Pivots.MidRangePct)
+                        if (candidate.YesterdayPivotsMidPoint.Strength < pairinformation.Pivots.MidRangePct)
                         {
                             valid = false;
                         }
@@ -255,36 +255,36 @@ namespace ValneNor
                 }
 
                 //Yesterday Pivots
-                if (rule_9.YesterdayPivots_Not1.Use)
+                if (candidate.YesterdayPivots_Not1.Use)
                 {
-                    if (rule_9.YesterdayPivots_Not1.Condition == pairinformation.Pivots.Condition)
+                    if (candidate.YesterdayPivots_Not1.Condition == pairinformation.Pivots.Condition)
                     {
                         valid = false;
                     }
                 }
 
-                if (rule_9.YesterdayPivots_Not2.Use)
+                if (candidate.YesterdayPivots_Not2.Use)
                 {
-                    if (rule_9.YesterdayPivots_Not2.Condition == pairinformation.Pivots.Condition)
+                    if (candidate.YesterdayPivots_Not2.Condition == pairinformation.Pivots.Condition)
                     {
                         valid = false;
                     }
                 }
 
-                if (rule_9.YesterdayPivots_Not3.Use)
+                if (candidate.YesterdayPivots_Not3.Use)
                 {
-                    if (rule_9.YesterdayPivots_Not3.Condition == pairinformation.Pivots.Condition)
+                    if (candidate.YesterdayPivots_Not3.Condition == pairinformation.Pivots.Condition)
                     {
                         valid = false;
                     }
                 }
 
                 //RSI
-                if (rule_9.RSI.Use)
+                if (candidate.RSI.Use)
                 {
                     // The pattern must match exactly. The strength test below is separate, so a
                     // setup can fail on either one.
-                    if (rule_9.RSI.Pattern != pairinformation.RSI.Condition)
+                    if (candidate.RSI.Pattern != pairinformation.RSI.Condition)
                     {
                         valid = false;
                     }
@@ -292,19 +292,19 @@ namespace ValneNor
                     // A long fails when the oscillator's percent strength is above the rule's
                     // Strength, and a short fails when it is below. With Strength 70, a long
                     // passes at 70 or 50 and a short passes at 70 or 85.
-                    if (rule_9.RSI.Strength < pairinformation.RSI.PercentStrength && rule_9.OrderType == TradePosition.Long)
+                    if (candidate.RSI.Strength < pairinformation.RSI.PercentStrength && candidate.OrderType == TradePosition.Long)
                     {
                         valid = false;
                     }
-                    else if (rule_9.RSI.Strength > pairinformation.RSI.PercentStrength && rule_9.OrderType == TradePosition.Short)
+                    else if (candidate.RSI.Strength > pairinformation.RSI.PercentStrength && candidate.OrderType == TradePosition.Short)
                     {
                         valid = false;
                     }
                 }
 
-                if (rule_9.RSI_Not1.Use)
+                if (candidate.RSI_Not1.Use)
                 {
-                    if (rule_9.RSI_Not1.Pattern == pairinformation.RSI.Condition)
+                    if (candidate.RSI_Not1.Pattern == pairinformation.RSI.Condition)
                     {
                         valid = false;
                     }
@@ -313,262 +313,262 @@ namespace ValneNor
                     // the pattern matched. It therefore caps longs and floors shorts exactly like
                     // the RSI check above. The same holds for RSI_Not2 and the Stochastic _Not
                     // entries.
-                    if (rule_9.RSI_Not1.Strength < pairinformation.RSI.PercentStrength && rule_9.OrderType == TradePosition.Long)
+                    if (candidate.RSI_Not1.Strength < pairinformation.RSI.PercentStrength && candidate.OrderType == TradePosition.Long)
                     {
                         valid = false;
                     }
-                    else if (rule_9.RSI_Not1.Strength > pairinformation.RSI.PercentStrength && rule_9.OrderType == TradePosition.Short)
+                    else if (candidate.RSI_Not1.Strength > pairinformation.RSI.PercentStrength && candidate.OrderType == TradePosition.Short)
                     {
                         valid = false;
                     }
                 }
 
-                if (rule_9.RSI_Not2.Use)
+                if (candidate.RSI_Not2.Use)
                 {
-                    if (rule_9.RSI_Not2.Pattern == pairinformation.RSI.Condition)
+                    if (candidate.RSI_Not2.Pattern == pairinformation.RSI.Condition)
                     {
                         valid = false;
                     }
 
-                    if (rule_9.RSI_Not2.Strength < pairinformation.RSI.PercentStrength && rule_9.OrderType == TradePosition.Long)
+                    if (candidate.RSI_Not2.Strength < pairinformation.RSI.PercentStrength && candidate.OrderType == TradePosition.Long)
                     {
                         valid = false;
                     }
-                    else if (rule_9.RSI_Not2.Strength > pairinformation.RSI.PercentStrength && rule_9.OrderType == TradePosition.Short)
+                    else if (candidate.RSI_Not2.Strength > pairinformation.RSI.PercentStrength && candidate.OrderType == TradePosition.Short)
                     {
                         valid = false;
                     }
                 }
 
                 //Stochastic
-                if (rule_9.Stochastic.Use)
+                if (candidate.Stochastic.Use)
                 {
-                    if (rule_9.Stochastic.Pattern != pairinformation.SlowStochastic.Condition)
+                    if (candidate.Stochastic.Pattern != pairinformation.SlowStochastic.Condition)
                     {
                         valid = false;
                     }
 
-                    if (rule_9.Stochastic.Strength < pairinformation.SlowStochastic.PercentStrength && rule_9.OrderType == TradePosition.Long)
+                    if (candidate.Stochastic.Strength < pairinformation.SlowStochastic.PercentStrength && candidate.OrderType == TradePosition.Long)
                     {
                         valid = false;
                     }
-                    else if (rule_9.Stochastic.Strength > pairinformation.SlowStochastic.PercentStrength && rule_9.OrderType == TradePosition.Short)
+                    else if (candidate.Stochastic.Strength > pairinformation.SlowStochastic.PercentStrength && candidate.OrderType == TradePosition.Short)
                     {
                         valid = false;
                     }
                 }
 
-                if (rule_9.Stochastic_Not1.Use)
+                if (candidate.Stochastic_Not1.Use)
                 {
-                    if (rule_9.Stochastic_Not1.Pattern == pairinformation.SlowStochastic.Condition)
+                    if (candidate.Stochastic_Not1.Pattern == pairinformation.SlowStochastic.Condition)
                     {
                         valid = false;
                     }
 
-                    if (rule_9.Stochastic_Not1.Strength < pairinformation.SlowStochastic.PercentStrength && rule_9.OrderType == TradePosition.Long)
+                    if (candidate.Stochastic_Not1.Strength < pairinformation.SlowStochastic.PercentStrength && candidate.OrderType == TradePosition.Long)
                     {
                         valid = false;
                     }
-                    else if (rule_9.Stochastic_Not1.Strength > pairinformation.SlowStochastic.PercentStrength && rule_9.OrderType == TradePosition.Short)
+                    else if (candidate.Stochastic_Not1.Strength > pairinformation.SlowStochastic.PercentStrength && candidate.OrderType == TradePosition.Short)
                     {
                         valid = false;
                     }
                 }
 
-                if (rule_9.Stochastic_Not2.Use)
+                if (candidate.Stochastic_Not2.Use)
                 {
-                    if (rule_9.Stochastic_Not2.Pattern == pairinformation.SlowStochastic.Condition)
+                    if (candidate.Stochastic_Not2.Pattern == pairinformation.SlowStochastic.Condition)
                     {
                         valid = false;
                     }
 
-                    if (rule_9.Stochastic_Not2.Strength < pairinformation.SlowStochastic.PercentStrength && rule_9.OrderType == TradePosition.Long)
+                    if (candidate.Stochastic_Not2.Strength < pairinformation.SlowStochastic.PercentStrength && candidate.OrderType == TradePosition.Long)
                     {
                         valid = false;
                     }
-                    else if (rule_9.Stochastic_Not2.Strength > pairinformation.SlowStochastic.PercentStrength && rule_9.OrderType == TradePosition.Short)
+                    else if (candidate.Stochastic_Not2.Strength > pairinformation.SlowStochastic.PercentStrength && candidate.OrderType == TradePosition.Short)
                     {
                         valid = false;
                     }
                 }
 
                 //Trend Indicator
-                if (rule_9.Trend.Use)
+                if (candidate.Trend.Use)
                 {
                     // A pattern mismatch rejects without adding to counter; only the strength
                     // shortfall below is scored.
-                    if (rule_9.Trend.Pattern != pairinformation.Bands.Pattern)
+                    if (candidate.Trend.Pattern != pairinformation.Bands.Pattern)
                     {
                         valid = false;
                     }
 
                     // Band strength must reach the rule's Strength, and the shortfall is added to
                     // counter. A rule of 60 with bands at 45 adds 15.
-                    if (rule_9.Trend.Strength > pairinformation.Bands.PercentStrength)
+                    if (candidate.Trend.Strength > pairinformation.Bands.PercentStrength)
                     {
                         valid = false;
-                        counter += rule_9.Trend.Strength - pairinformation.Bands.PercentStrength;
+                        counter += candidate.Trend.Strength - pairinformation.Bands.PercentStrength;
                     }
                 }
 
                 //Volume
-                if (rule_9.Volume.Use)
+                if (candidate.Volume.Use)
                 {
                     // VolumePct must reach the rule's Volume. A rule of 50 with volume at 30
                     // rejects and adds 20 to counter.
-                    if (rule_9.Volume.Volume > pairinformation.VolumePct)
+                    if (candidate.Volume.Volume > pairinformation.VolumePct)
                     {
                         valid = false;
-                        counter += rule_9.Volume.Volume - pairinformation.VolumePct;
+                        counter += candidate.Volume.Volume - pairinformation.VolumePct;
                     }
                 }
 
                 //Volume Not1
-                if (rule_9.Volume_Not1.Use)
+                if (candidate.Volume_Not1.Use)
                 {
                     // Volume_Not1 works as a ceiling. A rule of 50 with volume at 70 rejects and
                     // adds 20.
-                    if (rule_9.Volume_Not1.Volume < pairinformation.VolumePct)
+                    if (candidate.Volume_Not1.Volume < pairinformation.VolumePct)
                     {
                         valid = false;
-                        counter += pairinformation.VolumePct - rule_9.Volume_Not1.Volume;
+                        counter += pairinformation.VolumePct - candidate.Volume_Not1.Volume;
                     }
                 }
 
                 //Currency Match
-                if (rule_9.MatchCurrency.Use)
+                if (candidate.MatchCurrency.Use)
                 {
                     // String.Contains is an ordinal, case-sensitive substring test on the whole
                     // pair name, so a code matches whether it is the base or the quote.
-                    if (!pairinformation.Currency.Contains(rule_9.MatchCurrency.Currency))
+                    if (!pairinformation.Currency.Contains(candidate.MatchCurrency.Currency))
                     {
                         valid = false;
                     }
                 }
 
                 //Currency Not
-                if (rule_9.NotCurrency.Use)
+                if (candidate.NotCurrency.Use)
                 {
-                    if (pairinformation.Currency.Contains(rule_9.NotCurrency.Currency))
+                    if (pairinformation.Currency.Contains(candidate.NotCurrency.Currency))
                     {
                         valid = false;
                     }
                 }
 
                 //Timing Use
-                if (rule_9.Timing.use)
+                if (candidate.Timing.use)
                 {
-                    if (pairinformation.MarketTime.TimePoint != rule_9.Timing.Timing)
+                    if (pairinformation.MarketTime.TimePoint != candidate.Timing.Timing)
                     {
                         valid = false;
                     }
                 }
 
-                if (rule_9.Timing_Not1.use)
+                if (candidate.Timing_Not1.use)
                 {
                     // Each Timing_Not entry excludes one time point, and all ten are independent
                     // of each other and of Timing.
-                    if (pairinformation.MarketTime.TimePoint == rule_9.Timing_Not1.Timing)
+                    if (pairinformation.MarketTime.TimePoint == candidate.Timing_Not1.Timing)
                     {
                         valid = false;
                     }
                 }
 
-                if (rule_9.Timing_Not2.use)
+                if (candidate.Timing_Not2.use)
                 {
-                    if (pairinformation.MarketTime.TimePoint == rule_9.Timing_Not2.Timing)
+                    if (pairinformation.MarketTime.TimePoint == candidate.Timing_Not2.Timing)
                     {
                         valid = false;
                     }
                 }
 
-                if (rule_9.Timing_Not3.use)
+                if (candidate.Timing_Not3.use)
                 {
-                    if (pairinformation.MarketTime.TimePoint == rule_9.Timing_Not3.Timing)
+                    if (pairinformation.MarketTime.TimePoint == candidate.Timing_Not3.Timing)
                     {
                         valid = false;
                     }
                 }
 
-                if (rule_9.Timing_Not4.use)
+                if (candidate.Timing_Not4.use)
                 {
-                    if (pairinformation.MarketTime.TimePoint == rule_9.Timing_Not4.Timing)
+                    if (pairinformation.MarketTime.TimePoint == candidate.Timing_Not4.Timing)
                     {
                         valid = false;
                     }
                 }
 
-                if (rule_9.Timing_Not5.use)
+                if (candidate.Timing_Not5.use)
                 {
-                    if (pairinformation.MarketTime.TimePoint == rule_9.Timing_Not5.Timing)
+                    if (pairinformation.MarketTime.TimePoint == candidate.Timing_Not5.Timing)
                     {
                         valid = false;
                     }
                 }
 
-                if (rule_9.Timing_Not6.use)
+                if (candidate.Timing_Not6.use)
                 {
-                    if (pairinformation.MarketTime.TimePoint == rule_9.Timing_Not6.Timing)
+                    if (pairinformation.MarketTime.TimePoint == candidate.Timing_Not6.Timing)
                     {
                         valid = false;
                     }
                 }
 
-                if (rule_9.Timing_Not7.use)
+                if (candidate.Timing_Not7.use)
                 {
-                    if (pairinformation.MarketTime.TimePoint == rule_9.Timing_Not7.Timing)
+                    if (pairinformation.MarketTime.TimePoint == candidate.Timing_Not7.Timing)
                     {
                         valid = false;
                     }
                 }
 
-                if (rule_9.Timing_Not8.use)
+                if (candidate.Timing_Not8.use)
                 {
-                    if (pairinformation.MarketTime.TimePoint == rule_9.Timing_Not8.Timing)
+                    if (pairinformation.MarketTime.TimePoint == candidate.Timing_Not8.Timing)
                     {
                         valid = false;
                     }
                 }
 
-                if (rule_9.Timing_Not9.use)
+                if (candidate.Timing_Not9.use)
                 {
-                    if (pairinformation.MarketTime.TimePoint == rule_9.Timing_Not9.Timing)
+                    if (pairinformation.MarketTime.TimePoint == candidate.Timing_Not9.Timing)
                     {
                         valid = false;
                     }
                 }
 
-                if (rule_9.Timing_Not10.use)
+                if (candidate.Timing_Not10.use)
                 {
-                    if (pairinformation.MarketTime.TimePoint == rule_9.Timing_Not10.Timing)
+                    if (pairinformation.MarketTime.TimePoint == candidate.Timing_Not10.Timing)
                     {
                         valid = false;
                     }
                 }
 
                 //Anchor Time Frame Indicator
-                if (rule_9.Anchor.Use)
+                if (candidate.Anchor.Use)
                 {
-                    if (rule_9.Anchor.Pattern != pairinformation.AnchorChart.Pattern)
+                    if (candidate.Anchor.Pattern != pairinformation.AnchorChart.Pattern)
                     {
                         valid = false;
                     }
 
-                    if (rule_9.Anchor.Strength > pairinformation.AnchorChart.PercentStrength)
+                    if (candidate.Anchor.Strength > pairinformation.AnchorChart.PercentStrength)
                     {
                         valid = false;
                     }
                 }
 
                 //Anchor Not Time Frame Indicator
-                if (rule_9.Anchor_Not.Use)
+                if (candidate.Anchor_Not.Use)
                 {
                     // This rejects only when the pattern equals the excluded one and the anchor
                     // strength is above the rule's Strength. The excluded pattern at or below that
                     // strength still passes.
-                    if (rule_9.Anchor_Not.Pattern == pairinformation.AnchorChart.Pattern)
+                    if (candidate.Anchor_Not.Pattern == pairinformation.AnchorChart.Pattern)
                     {
-                        if (rule_9.Anchor_Not.Strength < pairinformation.AnchorChart.PercentStrength)
+                        if (candidate.Anchor_Not.Strength < pairinformation.AnchorChart.PercentStrength)
                         {
                             valid = false;
                         }
@@ -581,7 +581,7 @@ namespace ValneNor
                     // Bars must hold at least one bar. A long needs Bars[0] to close above its
                     // open and a short below it, so a candle with Close equal to Open rejects
                     // both. Each rejection adds a flat 20 to counter.
-                    if (rule_9.OrderType == TradePosition.Long)
+                    if (candidate.OrderType == TradePosition.Long)
                     {
                         if (pairinformation.Bars[0].Close <= pairinformation.Bars[0].Open)
                         {
@@ -613,12 +613,12 @@ namespace ValneNor
                     // needs it at or below, so zero never rejects. In each base block the
                     // short-side rejection adds nothing to counter, while the other three branches
                     // add 20.
-                    if (global.USD.Strength < 0 && rule_9.OrderType == TradePosition.Long)
+                    if (global.USD.Strength < 0 && candidate.OrderType == TradePosition.Long)
                     {
                         valid = false;
                         counter += 20;
                     }
-                    else if (global.USD.Strength > 0 && rule_9.OrderType == TradePosition.Short)
+                    else if (global.USD.Strength > 0 && candidate.OrderType == TradePosition.Short)
                     {
                         valid = false;
                     }
@@ -627,12 +627,12 @@ namespace ValneNor
                 {
                     // For the quote currency the sign flips: a long needs the quote's strength at
                     // or below zero and a short needs it at or above.
-                    if (global.USD.Strength > 0 && rule_9.OrderType == TradePosition.Long)
+                    if (global.USD.Strength > 0 && candidate.OrderType == TradePosition.Long)
                     {
                         valid = false;
                         counter += 20;
                     }
-                    else if (global.USD.Strength < 0 && rule_9.OrderType == TradePosition.Short)
+                    else if (global.USD.Strength < 0 && candidate.OrderType == TradePosition.Short)
                     {
                         valid = false;
                         counter += 20;
@@ -641,24 +641,24 @@ namespace ValneNor
 
                 if (pairinformation.Currency.Substring(0, 3) == "EUR")
                 {
-                    if (global.EUR.Strength < 0 && rule_9.OrderType == TradePosition.Long)
+                    if (global.EUR.Strength < 0 && candidate.OrderType == TradePosition.Long)
                     {
                         valid = false;
                         counter += 20;
                     }
-                    else if (global.EUR.Strength > 0 && rule_9.OrderType == TradePosition.Short)
+                    else if (global.EUR.Strength > 0 && candidate.OrderType == TradePosition.Short)
                     {
                         valid = false;
                     }
                 }
                 else if (pairinformation.Currency.Substring(3, 3) == "EUR")
                 {
-                    if (global.EUR.Strength > 0 && rule_9.OrderType == TradePosition.Long)
+                    if (global.EUR.Strength > 0 && candidate.OrderType == TradePosition.Long)
                     {
                         valid = false;
                         counter += 20;
                     }
-                    else if (global.EUR.Strength < 0 && rule_9.OrderType == TradePosition.Short)
+                    else if (global.EUR.Strength < 0 && candidate.OrderType == TradePosition.Short)
                     {
                         valid = false;
                         counter += 20;
@@ -667,24 +667,24 @@ namespace ValneNor
 
                 if (pairinformation.Currency.Substring(0, 3) == "GBP")
                 {
-                    if (global.GBP.Strength < 0 && rule_9.OrderType == TradePosition.Long)
+                    if (global.GBP.Strength < 0 && candidate.OrderType == TradePosition.Long)
                     {
                         valid = false;
                         counter += 20;
                     }
-                    else if (global.GBP.Strength > 0 && rule_9.OrderType == TradePosition.Short)
+                    else if (global.GBP.Strength > 0 && candidate.OrderType == TradePosition.Short)
                     {
                         valid = false;
                     }
                 }
                 else if (pairinformation.Currency.Substring(3, 3) == "GBP")
                 {
-                    if (global.GBP.Strength > 0 && rule_9.OrderType == TradePosition.Long)
+                    if (global.GBP.Strength > 0 && candidate.OrderType == TradePosition.Long)
                     {
                         valid = false;
                         counter += 20;
                     }
-                    else if (global.GBP.Strength < 0 && rule_9.OrderType == TradePosition.Short)
+                    else if (global.GBP.Strength < 0 && candidate.OrderType == TradePosition.Short)
                     {
                         valid = false;
                         counter += 20;
@@ -693,24 +693,24 @@ namespace ValneNor
 
                 if (pairinformation.Currency.Substring(0, 3) == "CHF")
                 {
-                    if (global.CHF.Strength < 0 && rule_9.OrderType == TradePosition.Long)
+                    if (global.CHF.Strength < 0 && candidate.OrderType == TradePosition.Long)
                     {
                         valid = false;
                         counter += 20;
                     }
-                    else if (global.CHF.Strength > 0 && rule_9.OrderType == TradePosition.Short)
+                    else if (global.CHF.Strength > 0 && candidate.OrderType == TradePosition.Short)
                     {
                         valid = false;
                     }
                 }
                 else if (pairinformation.Currency.Substring(3, 3) == "CHF")
                 {
-                    if (global.CHF.Strength > 0 && rule_9.OrderType == TradePosition.Long)
+                    if (global.CHF.Strength > 0 && candidate.OrderType == TradePosition.Long)
                     {
                         valid = false;
                         counter += 20;
                     }
-                    else if (global.CHF.Strength < 0 && rule_9.OrderType == TradePosition.Short)
+                    else if (global.CHF.Strength < 0 && candidate.OrderType == TradePosition.Short)
                     {
                         valid = false;
                         counter += 20;
@@ -719,24 +719,24 @@ namespace ValneNor
 
                 if (pairinformation.Currency.Substring(0, 3) == "JPY")
                 {
-                    if (global.JPY.Strength < 0 && rule_9.OrderType == TradePosition.Long)
+                    if (global.JPY.Strength < 0 && candidate.OrderType == TradePosition.Long)
                     {
                         valid = false;
                         counter += 20;
                     }
-                    else if (global.JPY.Strength > 0 && rule_9.OrderType == TradePosition.Short)
+                    else if (global.JPY.Strength > 0 && candidate.OrderType == TradePosition.Short)
                     {
                         valid = false;
                     }
                 }
                 else if (pairinformation.Currency.Substring(3, 3) == "JPY")
                 {
-                    if (global.JPY.Strength > 0 && rule_9.OrderType == TradePosition.Long)
+                    if (global.JPY.Strength > 0 && candidate.OrderType == TradePosition.Long)
                     {
                         valid = false;
                         counter += 20;
                     }
-                    else if (global.JPY.Strength < 0 && rule_9.OrderType == TradePosition.Short)
+                    else if (global.JPY.Strength < 0 && candidate.OrderType == TradePosition.Short)
                     {
                         valid = false;
                         counter += 20;
@@ -745,24 +745,24 @@ namespace ValneNor
 
                 if (pairinformation.Currency.Substring(0, 3) == "AUD")
                 {
-                    if (global.AUD.Strength < 0 && rule_9.OrderType == TradePosition.Long)
+                    if (global.AUD.Strength < 0 && candidate.OrderType == TradePosition.Long)
                     {
                         valid = false;
                         counter += 20;
                     }
-                    else if (global.AUD.Strength > 0 && rule_9.OrderType == TradePosition.Short)
+                    else if (global.AUD.Strength > 0 && candidate.OrderType == TradePosition.Short)
                     {
                         valid = false;
                     }
                 }
                 else if (pairinformation.Currency.Substring(3, 3) == "AUD")
                 {
-                    if (global.AUD.Strength > 0 && rule_9.OrderType == TradePosition.Long)
+                    if (global.AUD.Strength > 0 && candidate.OrderType == TradePosition.Long)
                     {
                         valid = false;
                         counter += 20;
                     }
-                    else if (global.AUD.Strength < 0 && rule_9.OrderType == TradePosition.Short)
+                    else if (global.AUD.Strength < 0 && candidate.OrderType == TradePosition.Short)
                     {
                         valid = false;
                         counter += 20;
@@ -771,24 +771,24 @@ namespace ValneNor
 
                 if (pairinformation.Currency.Substring(0, 3) == "CAD")
                 {
-                    if (global.CAD.Strength < 0 && rule_9.OrderType == TradePosition.Long)
+                    if (global.CAD.Strength < 0 && candidate.OrderType == TradePosition.Long)
                     {
                         valid = false;
                         counter += 20;
                     }
-                    else if (global.CAD.Strength > 0 && rule_9.OrderType == TradePosition.Short)
+                    else if (global.CAD.Strength > 0 && candidate.OrderType == TradePosition.Short)
                     {
                         valid = false;
                     }
                 }
                 else if (pairinformation.Currency.Substring(3, 3) == "CAD")
                 {
-                    if (global.CAD.Strength > 0 && rule_9.OrderType == TradePosition.Long)
+                    if (global.CAD.Strength > 0 && candidate.OrderType == TradePosition.Long)
                     {
                         valid = false;
                         counter += 20;
                     }
-                    else if (global.CAD.Strength < 0 && rule_9.OrderType == TradePosition.Short)
+                    else if (global.CAD.Strength < 0 && candidate.OrderType == TradePosition.Short)
                     {
                         valid = false;
                         counter += 20;
@@ -797,24 +797,24 @@ namespace ValneNor
 
                 if (pairinformation.Currency.Substring(0, 3) == "NZD")
                 {
-                    if (global.NZD.Strength < 0 && rule_9.OrderType == TradePosition.Long)
+                    if (global.NZD.Strength < 0 && candidate.OrderType == TradePosition.Long)
                     {
                         valid = false;
                         counter += 20;
                     }
-                    else if (global.NZD.Strength > 0 && rule_9.OrderType == TradePosition.Short)
+                    else if (global.NZD.Strength > 0 && candidate.OrderType == TradePosition.Short)
                     {
                         valid = false;
                     }
                 }
                 else if (pairinformation.Currency.Substring(3, 3) == "NZD")
                 {
-                    if (global.NZD.Strength > 0 && rule_9.OrderType == TradePosition.Long)
+                    if (global.NZD.Strength > 0 && candidate.OrderType == TradePosition.Long)
                     {
                         valid = false;
                         counter += 20;
                     }
-                    else if (global.NZD.Strength < 0 && rule_9.OrderType == TradePosition.Short)
+                    else if (global.NZD.Strength < 0 && candidate.OrderType == TradePosition.Short)
                     {
                         valid = false;
                         counter += 20;
@@ -823,8 +823,8 @@ namespace ValneNor
 
                 if (valid)
                 {
-                    pos = rule_9.OrderType;
-                    rule = rule_9;
+                    pos = candidate.OrderType;
+                    rule = candidate;
 
                     // The first matching setup replaces whatever is held, including a heavier near
                     // miss, because near misses keep Action None. A matching setup whose own
@@ -833,20 +833,20 @@ namespace ValneNor
                     if (decision.Action == TradeAction.None)
                     {
                         decision.Probability = pass;
-                        decision.Strength = rule_9.TradeStrengthWeight;
-                        decision.Action = rule_9.Action;
-                        decision.Rule = rule_9;
+                        decision.Strength = candidate.TradeStrengthWeight;
+                        decision.Action = candidate.Action;
+                        decision.Rule = candidate;
                     }
                     else
                     {
                         // The comparison is strictly greater, so on equal weight the earlier setup
                         // in ActiveSetups stays.
-                        if (decision.Strength < rule_9.TradeStrengthWeight)
+                        if (decision.Strength < candidate.TradeStrengthWeight)
                         {
                             decision.Probability = pass;
-                            decision.Strength = rule_9.TradeStrengthWeight;
-                            decision.Action = rule_9.Action;
-                            decision.Rule = rule_9;
+                            decision.Strength = candidate.TradeStrengthWeight;
+                            decision.Action = candidate.Action;
+                            decision.Rule = candidate;
                         }
                     }
                 }
@@ -856,7 +856,7 @@ namespace ValneNor
                     // Once a setup with an action has matched, failing setups cannot displace it.
                     if (decision.Action == TradeAction.None)
                     {
-                        if (decision.Strength < rule_9.TradeStrengthWeight)
+                        if (decision.Strength < candidate.TradeStrengthWeight)
                         {
                             // A near miss must be both heavier than the held decision and score
                             // higher on pass - counter, where counter is the penalty summed above.
@@ -865,9 +865,9 @@ namespace ValneNor
                             if (pass - counter > decision.Probability)
                             {
                                 decision.Probability = pass - counter;
-                                decision.Strength = rule_9.TradeStrengthWeight;
+                                decision.Strength = candidate.TradeStrengthWeight;
                                 decision.Action = TradeAction.None;
-                                decision.Rule = rule_9;
+                                decision.Rule = candidate;
                             }
                         }
                     }

@@ -21,9 +21,9 @@ namespace ValneNor
 
          // A placeholder rule with Action None gives the decision a non-null Rule when no setup is
          // ever recorded, for example when ActiveSetups is empty.
-         Setup_Rules setup_thecheapway = new Setup_Rules();
-         setup_thecheapway.Action = TradeAction.None;
-         tradedecision.Rule = setup_thecheapway;
+         Setup_Rules rule = new Setup_Rules();
+         rule.Action = TradeAction.None;
+         tradedecision.Rule = rule;
 
          tradedecision.Action  = TradeAction.None;
          // tradepctscore is the averaged score of the current setup. tradescoreadjust is the
@@ -32,7 +32,7 @@ namespace ValneNor
          int tradescoreadjust  = 0;
          // Report header; each setup's filled block is appended to it in loop order.
          string logictemplate  = Trade.TradeLogicTemplate();
-         foreach(var u in setup.ActiveSetups)
+         foreach(var candidate in setup.ActiveSetups)
          {
             // Everything per setup is reset here, so a failed check or a penalty in one setup
             // never carries into the next. Only the decision object and the appended report span
@@ -49,10 +49,10 @@ namespace ValneNor
             // substitutes every occurrence, so a token used twice in the template gets the same
             // text both times.
             string logic        = Trade.TradeLogicTemplate_Setup();
-            logic               = logic.Replace("[SETUPNAME]", u.SetupName);
+            logic               = logic.Replace("[SETUPNAME]", candidate.SetupName);
 
             //C-Pattern
-            if (u.ChartPatternsCurrent.Use)
+            if (candidate.ChartPatternsCurrent.Use)
             {
                logic = logic.Replace("[CHARTPATTERNUSE]", "True");
                // Black marks a check as in use; its condition cell then turns Red for a failed
@@ -61,16 +61,16 @@ namespace ValneNor
 
                // The chart pattern must equal the pair's PType exactly. The pattern's
                // PercentStrength is averaged into the score even when the types differ.
-               if (u.ChartPatternsCurrent.Pattern != pairinformation.Pattern.PType)
+               if (candidate.ChartPatternsCurrent.Pattern != pairinformation.Pattern.PType)
                {
                   go = false;
                   logic = logic.Replace("[CHARTPATTERNCONDITIONCLASS]", "Red");
-                  logic = logic.Replace("[CHARTPATTERNCONDITION]", "Rule " + u.ChartPatternsCurrent.Pattern.ToString() + " ≠ Result " + pairinformation.Pattern.PType.ToString());
+                  logic = logic.Replace("[CHARTPATTERNCONDITION]", "Rule " + candidate.ChartPatternsCurrent.Pattern.ToString() + " ≠ Result " + pairinformation.Pattern.PType.ToString());
                }
                else
                {
                   logic = logic.Replace("[CHARTPATTERNCONDITIONCLASS]", "Green");
-                  logic = logic.Replace("[CHARTPATTERNCONDITION]", "Rule " + u.ChartPatternsCurrent.Pattern.ToString() + " = Result " + pairinformation.Pattern.PType.ToString());
+                  logic = logic.Replace("[CHARTPATTERNCONDITION]", "Rule " + candidate.ChartPatternsCurrent.Pattern.ToString() + " = Result " + pairinformation.Pattern.PType.ToString());
                }
                // Integer running mean over the checks that feed the score. Only the chart pattern,
                // RSI, stochastic, trend and volume checks do this, and each adds its value whether
@@ -92,7 +92,7 @@ namespace ValneNor
             }
 
             //C-Pattern NOT1
-            if (u.ChartPatternsCurrent_Not1.Use)
+            if (candidate.ChartPatternsCurrent_Not1.Use)
             {
                logic = logic.Replace("[CHARTPATTERNNOT1USE]", "True");
                logic = logic.Replace("[CHARTPATTERNNOT1USECLASS]", "Black");
@@ -100,17 +100,17 @@ namespace ValneNor
                // Strength minus result PercentStrength and is signed: a rule of 30 against a
                // result of 50 adds -20, which raises the fallback score by 20. This check does not
                // feed the averaged score.
-               if (u.ChartPatternsCurrent_Not1.Pattern == pairinformation.Pattern.PType)
+               if (candidate.ChartPatternsCurrent_Not1.Pattern == pairinformation.Pattern.PType)
                {
                   logic = logic.Replace("[CHARTPATTERNNOT1CONDITIONCLASS]", "Red");
-                  logic = logic.Replace("[CHARTPATTERNNOT1CONDITION]", "Rule " + u.ChartPatternsCurrent_Not1.Pattern.ToString() + " = Result " + pairinformation.Pattern.PType.ToString());
+                  logic = logic.Replace("[CHARTPATTERNNOT1CONDITION]", "Rule " + candidate.ChartPatternsCurrent_Not1.Pattern.ToString() + " = Result " + pairinformation.Pattern.PType.ToString());
                   go = false;
-                  tradescoreadjust += u.ChartPatternsCurrent_Not1.Strength - pairinformation.Pattern.PercentStrength;
+                  tradescoreadjust += candidate.ChartPatternsCurrent_Not1.Strength - pairinformation.Pattern.PercentStrength;
                }
                else
                {
                   logic = logic.Replace("[CHARTPATTERNNOT1CONDITIONCLASS]", "Green");
-                  logic = logic.Replace("[CHARTPATTERNNOT1CONDITION]", "Rule " + u.ChartPatternsCurrent_Not1.Pattern.ToString() + " ≠ Result " + pairinformation.Pattern.PType.ToString());
+                  logic = logic.Replace("[CHARTPATTERNNOT1CONDITION]", "Rule " + candidate.ChartPatternsCurrent_Not1.Pattern.ToString() + " ≠ Result " + pairinformation.Pattern.PType.ToString());
                }
             }
             else
@@ -123,23 +123,23 @@ namespace ValneNor
 
 
             //C-Pattern NOT2
-            if (u.ChartPatternsCurrent_Not2.Use)
+            if (candidate.ChartPatternsCurrent_Not2.Use)
             {
                logic = logic.Replace("[CHARTPATTERNNOT2USE]", "True");
                logic = logic.Replace("[CHARTPATTERNNOT2USECLASS]", "Black");
                // Second excluded pattern, with the same equality test and signed penalty as the
                // first.
-               if (u.ChartPatternsCurrent_Not2.Pattern == pairinformation.Pattern.PType)
+               if (candidate.ChartPatternsCurrent_Not2.Pattern == pairinformation.Pattern.PType)
                {
                   logic = logic.Replace("[CHARTPATTERNNOT2CONDITIONCLASS]", "Red");
-                  logic = logic.Replace("[CHARTPATTERNNOT2CONDITION]", "Rule " + u.ChartPatternsCurrent_Not2.Pattern.ToString() + " = Result " + pairinformation.Pattern.PType.ToString());
+                  logic = logic.Replace("[CHARTPATTERNNOT2CONDITION]", "Rule " + candidate.ChartPatternsCurrent_Not2.Pattern.ToString() + " = Result " + pairinformation.Pattern.PType.ToString());
                   go = false;
-                  tradescoreadjust += u.ChartPatternsCurrent_Not2.Strength - pairinformation.Pattern.PercentStrength;
+                  tradescoreadjust += candidate.ChartPatternsCurrent_Not2.Strength - pairinformation.Pattern.PercentStrength;
                }
                else
                {
                   logic = logic.Replace("[CHARTPATTERNNOT2CONDITIONCLASS]", "Green");
-                  logic = logic.Replace("[CHARTPATTERNNOT2CONDITION]", "Rule " + u.ChartPatternsCurrent_Not2.Pattern.ToString() + " ≠ Result " + pairinformation.Pattern.PType.ToString());
+                  logic = logic.Replace("[CHARTPATTERNNOT2CONDITION]", "Rule " + candidate.ChartPatternsCurrent_Not2.Pattern.ToString() + " ≠ Result " + pairinformation.Pattern.PType.ToString());
                }
             }
             else
@@ -151,7 +151,7 @@ namespace ValneNor
             }
 
             //Fundamental
-            if (u.Fundamentals.Use)
+            if (candidate.Fundamentals.Use)
             {
                logic = logic.Replace("[FUNDAMENTALUSE]", "True");
                logic = logic.Replace("[FUNDAMENTALUSECLASS]", "Black");
@@ -159,7 +159,7 @@ namespace ValneNor
                // News direction must agree with the order: Long needs Bull and Short needs Bear.
                // Any other pairing, including a direction that is neither Bull nor Bear, fails
                // outright with the strength cell grayed.
-               if (u.OrderType == TradePosition.Long && pairinformation.Fundamentals.ChartDirection == Direction.Bull)
+               if (candidate.OrderType == TradePosition.Long && pairinformation.Fundamentals.ChartDirection == Direction.Bull)
                {
                   logic = logic.Replace("FUNDAMENTALCONDITIONCLASS]", "Green");
                   logic = logic.Replace("[FUNDAMENTALCONDITION]", "Rule Long Order = Bullish News");
@@ -167,10 +167,10 @@ namespace ValneNor
                   // The strength test fails only when both probability and strength fall short of
                   // the rule, so meeting either one is enough. Example: rule probability 60 and
                   // strength 50 against a result of 70 and 30 passes, because 70 is not below 60.
-                  if (pairinformation.Fundamentals.Probability < u.Fundamentals.Probability && pairinformation.Fundamentals.Strength < u.Fundamentals.Strength)
+                  if (pairinformation.Fundamentals.Probability < candidate.Fundamentals.Probability && pairinformation.Fundamentals.Strength < candidate.Fundamentals.Strength)
                   {
                      logic = logic.Replace("[FUNDAMENTALSTRENGTHCLASS]", "Red");
-                     logic = logic.Replace("[FUNDAMENTALSTRENGTH]", "Rule Probability " + u.Fundamentals.Probability + " and Strength " + u.Fundamentals.Strength
+                     logic = logic.Replace("[FUNDAMENTALSTRENGTH]", "Rule Probability " + candidate.Fundamentals.Probability + " and Strength " + candidate.Fundamentals.Strength
                         + " do not meet Result Probability " + pairinformation.Fundamentals.Probability + " and Strength " + pairinformation.Fundamentals.Strength);
                      go = false;
 
@@ -178,20 +178,20 @@ namespace ValneNor
                   else
                   {
                      logic = logic.Replace("[FUNDAMENTALSTRENGTHCLASS]", "Green");
-                     logic = logic.Replace("[FUNDAMENTALSTRENGTH]", "Rule Probability " + u.Fundamentals.Probability + " and Strength " + u.Fundamentals.Strength
+                     logic = logic.Replace("[FUNDAMENTALSTRENGTH]", "Rule Probability " + candidate.Fundamentals.Probability + " and Strength " + candidate.Fundamentals.Strength
                         + " meet Result Probability " + pairinformation.Fundamentals.Probability + " and Strength " + pairinformation.Fundamentals.Strength);
                   }
                }
-               else if (u.OrderType == TradePosition.Short && pairinformation.Fundamentals.ChartDirection == Direction.Bear)
+               else if (candidate.OrderType == TradePosition.Short && pairinformation.Fundamentals.ChartDirection == Direction.Bear)
                {
                   logic = logic.Replace("FUNDAMENTALCONDITIONCLASS]", "Green");
                   logic = logic.Replace("[FUNDAMENTALCONDITION]", "Rule Short Order = Bearish News");
                   // Short side of the same test: it fails only when both result values are below
                   // the rule's.
-                  if (pairinformation.Fundamentals.Probability < u.Fundamentals.Probability && pairinformation.Fundamentals.Strength < u.Fundamentals.Strength)
+                  if (pairinformation.Fundamentals.Probability < candidate.Fundamentals.Probability && pairinformation.Fundamentals.Strength < candidate.Fundamentals.Strength)
                   {
                      logic = logic.Replace("[FUNDAMENTALSTRENGTHCLASS]", "Red");
-                     logic = logic.Replace("[FUNDAMENTALSTRENGTH]", "Rule Probability " + u.Fundamentals.Probability + " and Strength " + u.Fundamentals.Strength
+                     logic = logic.Replace("[FUNDAMENTALSTRENGTH]", "Rule Probability " + candidate.Fundamentals.Probability + " and Strength " + candidate.Fundamentals.Strength
                         + " do not meet Result Probability " + pairinformation.Fundamentals.Probability + " and Strength " + pairinformation.Fundamentals.Strength);
                      go = false;
 
@@ -199,7 +199,7 @@ namespace ValneNor
                   else
                   {
                      logic = logic.Replace("[FUNDAMENTALSTRENGTHCLASS]", "Green");
-                     logic = logic.Replace("[FUNDAMENTALSTRENGTH]", "Rule Probability " + u.Fundamentals.Probability + " and Strength " + u.Fundamentals.Strength
+                     logic = logic.Replace("[FUNDAMENTALSTRENGTH]", "Rule Probability " + candidate.Fundamentals.Probability + " and Strength " + candidate.Fundamentals.Strength
                         + " meet Result Probability " + pairinformation.Fundamentals.Probability + " and Strength " + pairinformation.Fundamentals.Strength);
                   }
                }
@@ -207,7 +207,7 @@ namespace ValneNor
                {
                   go = false;
                   logic = logic.Replace("FUNDAMENTALCONDITIONCLASS]", "Red");
-                  logic = logic.Replace("[FUNDAMENTALCONDITION]", "Rule " + u.OrderType.ToString() + " does not agree with " + pairinformation.Fundamentals.ChartDirection.ToString());
+                  logic = logic.Replace("[FUNDAMENTALCONDITION]", "Rule " + candidate.OrderType.ToString() + " does not agree with " + pairinformation.Fundamentals.ChartDirection.ToString());
                   logic = logic.Replace("[FUNDAMENTALSTRENGTHCLASS]", "Gray");
                   logic = logic.Replace("[FUNDAMENTALSTRENGTH]", "-");
 
@@ -224,7 +224,7 @@ namespace ValneNor
             }
 
             //Fundamental NOT
-            if (u.Fundamentals_Not1.Use)
+            if (candidate.Fundamentals_Not1.Use)
             {
                logic = logic.Replace("[FUNDAMENTALNOTUSE]", "True");
                logic = logic.Replace("[FUNDAMENTALNOTUSECLASS]", "Black");
@@ -232,15 +232,15 @@ namespace ValneNor
                // It fails only if both probability and strength strictly exceed the rule's limits.
                // Example: limits 60 and 50 against a result of 70 and 30 pass, because 30 does not
                // exceed 50. Every other pairing passes with the strength cell grayed.
-               if (u.OrderType == TradePosition.Long && pairinformation.Fundamentals.ChartDirection == Direction.Bear)
+               if (candidate.OrderType == TradePosition.Long && pairinformation.Fundamentals.ChartDirection == Direction.Bear)
                {
                   logic = logic.Replace("FUNDAMENTALNOTCONDITIONCLASS]", "Black");
                   logic = logic.Replace("[FUNDAMENTALNOTCONDITION]", "Rule Long Order = Bearish News");
 
-                  if (pairinformation.Fundamentals.Probability > u.Fundamentals_Not1.Probability && pairinformation.Fundamentals.Strength > u.Fundamentals_Not1.Strength)
+                  if (pairinformation.Fundamentals.Probability > candidate.Fundamentals_Not1.Probability && pairinformation.Fundamentals.Strength > candidate.Fundamentals_Not1.Strength)
                   {
                      logic = logic.Replace("[FUNDAMENTALNOTSTRENGTHCLASS]", "Red");
-                     logic = logic.Replace("[FUNDAMENTALNOTSTRENGTH]", "Rule Probability " + u.Fundamentals_Not1.Probability + " and Strength " + u.Fundamentals_Not1.Strength
+                     logic = logic.Replace("[FUNDAMENTALNOTSTRENGTH]", "Rule Probability " + candidate.Fundamentals_Not1.Probability + " and Strength " + candidate.Fundamentals_Not1.Strength
                         + " meet Result Probability " + pairinformation.Fundamentals.Probability + " and Strength " + pairinformation.Fundamentals.Strength);
                      go = false;
 
@@ -248,18 +248,18 @@ namespace ValneNor
                   else
                   {
                      logic = logic.Replace("[FUNDAMENTALNOTSTRENGTHCLASS]", "Green");
-                     logic = logic.Replace("[FUNDAMENTALNOTSTRENGTH]", "Rule Probability " + u.Fundamentals_Not1.Probability + " and Strength " + u.Fundamentals_Not1.Strength
+                     logic = logic.Replace("[FUNDAMENTALNOTSTRENGTH]", "Rule Probability " + candidate.Fundamentals_Not1.Probability + " and Strength " + candidate.Fundamentals_Not1.Strength
                         + " do not meet Result Probability " + pairinformation.Fundamentals.Probability + " and Strength " + pairinformation.Fundamentals.Strength);
                   }
                }
-               else if (u.OrderType == TradePosition.Short && pairinformation.Fundamentals.ChartDirection == Direction.Bull)
+               else if (candidate.OrderType == TradePosition.Short && pairinformation.Fundamentals.ChartDirection == Direction.Bull)
                {
                   logic = logic.Replace("FUNDAMENTALNOTCONDITIONCLASS]", "Black");
                   logic = logic.Replace("[FUNDAMENTALNOTCONDITION]", "Rule Long Short = Bullish News");
-                  if (pairinformation.Fundamentals.Probability > u.Fundamentals_Not1.Probability && pairinformation.Fundamentals.Strength > u.Fundamentals_Not1.Strength)
+                  if (pairinformation.Fundamentals.Probability > candidate.Fundamentals_Not1.Probability && pairinformation.Fundamentals.Strength > candidate.Fundamentals_Not1.Strength)
                   {
                      logic = logic.Replace("[FUNDAMENTALNOTSTRENGTHCLASS]", "Red");
-                     logic = logic.Replace("[FUNDAMENTALNOTSTRENGTH]", "Rule Probability " + u.Fundamentals_Not1.Probability + " and Strength " + u.Fundamentals_Not1.Strength
+                     logic = logic.Replace("[FUNDAMENTALNOTSTRENGTH]", "Rule Probability " + candidate.Fundamentals_Not1.Probability + " and Strength " + candidate.Fundamentals_Not1.Strength
                         + " meet Result Probability " + pairinformation.Fundamentals.Probability + " and Strength " + pairinformation.Fundamentals.Strength);
                      go = false;
 
@@ -267,7 +267,7 @@ namespace ValneNor
                   else
                   {
                      logic = logic.Replace("[FUNDAMENTALNOTSTRENGTHCLASS]", "Green");
-                     logic = logic.Replace("[FUNDAMENTALNOTSTRENGTH]", "Rule Probability " + u.Fundamentals_Not1.Probability + " and Strength " + u.Fundamentals_Not1.Strength
+                     logic = logic.Replace("[FUNDAMENTALNOTSTRENGTH]", "Rule Probability " + candidate.Fundamentals_Not1.Probability + " and Strength " + candidate.Fundamentals_Not1.Strength
                         + " do not meet Result Probability " + pairinformation.Fundamentals.Probability + " and Strength " + pairinformation.Fundamentals.Strength);
                   }
 
@@ -275,7 +275,7 @@ namespace ValneNor
                else
                {
                   logic = logic.Replace("FUNDAMENTALNOTCONDITIONCLASS]", "Green");
-                  logic = logic.Replace("[FUNDAMENTALNOTCONDITION]", "Rule " + u.OrderType.ToString() + " ≠ " + pairinformation.Fundamentals.ChartDirection.ToString());
+                  logic = logic.Replace("[FUNDAMENTALNOTCONDITION]", "Rule " + candidate.OrderType.ToString() + " ≠ " + pairinformation.Fundamentals.ChartDirection.ToString());
                   logic = logic.Replace("[FUNDAMENTALNOTSTRENGTHCLASS]", "Gray");
                   logic = logic.Replace("[FUNDAMENTALNOTSTRENGTH]", "-");
                }
@@ -291,22 +291,22 @@ namespace ValneNor
             }
 
             //Major
-            if (u.MajorLevels.Use)
+            if (candidate.MajorLevels.Use)
             {
                logic = logic.Replace("[MAJORUSE]", "True");
                logic = logic.Replace("[MAJORCLASS]", "Black");
                // MajorLevels must equal the MajorPsyLevels condition exactly. The three NOT rules
                // below each fail when the condition equals their excluded value.
-               if (u.MajorLevels.Condition != pairinformation.MajorPsyLevels.Condition)
+               if (candidate.MajorLevels.Condition != pairinformation.MajorPsyLevels.Condition)
                {
                   logic = logic.Replace("[MAJORCONDITIONCLASS]", "Red");
-                  logic = logic.Replace("[MAJORCONDITION]", "Rule " + u.MajorLevels.Condition.ToString() + " ≠ Result " + pairinformation.MajorPsyLevels.Condition.ToString());
+                  logic = logic.Replace("[MAJORCONDITION]", "Rule " + candidate.MajorLevels.Condition.ToString() + " ≠ Result " + pairinformation.MajorPsyLevels.Condition.ToString());
                   go = false;
                }
                else
                {
                   logic = logic.Replace("[MAJORCONDITIONCLASS]", "Green");
-                  logic = logic.Replace("[MAJORCONDITION]", "Rule " + u.MajorLevels.Condition.ToString() + " = Result " + pairinformation.MajorPsyLevels.Condition.ToString());
+                  logic = logic.Replace("[MAJORCONDITION]", "Rule " + candidate.MajorLevels.Condition.ToString() + " = Result " + pairinformation.MajorPsyLevels.Condition.ToString());
                }
             }
             else
@@ -318,7 +318,7 @@ namespace ValneNor
             }
 
             //Major Mid Point
-            if (u.MajorLevelsMidPoint.Use)
+            if (candidate.MajorLevelsMidPoint.Use)
             {
                logic = logic.Replace("[MAJORMIDUSE]", "True");
                logic = logic.Replace("[MAJORMIDCLASS]", "Black");
@@ -327,32 +327,32 @@ namespace ValneNor
                // passes a long and fails a short. The test uses the full value, while the text
                // shows it to one decimal in the current culture. So 39.96 fails a long rule of 40
                // yet prints as "Result 40.0".
-               if (u.OrderType == TradePosition.Long)
+               if (candidate.OrderType == TradePosition.Long)
                {
-                  if (u.MajorLevelsMidPoint.Strength > pairinformation.MajorPsyLevels.MidRangePct)
+                  if (candidate.MajorLevelsMidPoint.Strength > pairinformation.MajorPsyLevels.MidRangePct)
                   {
                      logic = logic.Replace("[MAJORMIDCONDITIONCLASS]", "Red");
-                     logic = logic.Replace("[MAJORMIDCONDITION]", "Rule " + u.MajorLevelsMidPoint.Strength + " > Result " + pairinformation.MajorPsyLevels.MidRangePct.ToString("F1"));
+                     logic = logic.Replace("[MAJORMIDCONDITION]", "Rule " + candidate.MajorLevelsMidPoint.Strength + " > Result " + pairinformation.MajorPsyLevels.MidRangePct.ToString("F1"));
                      go = false;
                   }
                   else
                   {
                      logic = logic.Replace("[MAJORMIDCONDITIONCLASS]", "Green");
-                     logic = logic.Replace("[MAJORMIDCONDITION]", "Rule " + u.MajorLevelsMidPoint.Strength + " <= Result " + pairinformation.MajorPsyLevels.MidRangePct.ToString("F1"));
+                     logic = logic.Replace("[MAJORMIDCONDITION]", "Rule " + candidate.MajorLevelsMidPoint.Strength + " <= Result " + pairinformation.MajorPsyLevels.MidRangePct.ToString("F1"));
                   }
                }
                else
                {
-                  if (u.MajorLevelsMidPoint.Strength < pairinformation.MajorPsyLevels.MidRangePct)
+                  if (candidate.MajorLevelsMidPoint.Strength < pairinformation.MajorPsyLevels.MidRangePct)
                   {
                      logic = logic.Replace("[MAJORMIDCONDITIONCLASS]", "Red");
-                     logic = logic.Replace("[MAJORMIDCONDITION]", "Rule " + u.MajorLevelsMidPoint.Strength + " < Result " + pairinformation.MajorPsyLevels.MidRangePct.ToString("F1"));
+                     logic = logic.Replace("[MAJORMIDCONDITION]", "Rule " + candidate.MajorLevelsMidPoint.Strength + " < Result " + pairinformation.MajorPsyLevels.MidRangePct.ToString("F1"));
                      go = false;
                   }
                   else
                   {
                      logic = logic.Replace("[MAJORMIDCONDITIONCLASS]", "Green");
-                     logic = logic.Replace("[MAJORMIDCONDITION]", "Rule " + u.MajorLevelsMidPoint.Strength + " >= Result " + pairinformation.MajorPsyLevels.MidRangePct.ToString("F1"));
+                     logic = logic.Replace("[MAJORMIDCONDITION]", "Rule " + candidate.MajorLevelsMidPoint.Strength + " >= Result " + pairinformation.MajorPsyLevels.MidRangePct.ToString("F1"));
                   }
                }
             }
@@ -365,22 +365,22 @@ namespace ValneNor
             }
 
             //Major NOT1
-            if (u.MajorLevels_Not1.Use)
+            if (candidate.MajorLevels_Not1.Use)
             {
                logic = logic.Replace("[MAJORNOT1USE]", "True");
                logic = logic.Replace("[MAJORNOT1CLASS]", "Black");
                // First excluded major-level condition. Unlike the positive check, its text omits
                // the word "Result".
-               if (u.MajorLevels_Not1.Condition == pairinformation.MajorPsyLevels.Condition)
+               if (candidate.MajorLevels_Not1.Condition == pairinformation.MajorPsyLevels.Condition)
                {
                   logic = logic.Replace("[MAJORNOT1CONDITIONCLASS]", "Red");
-                  logic = logic.Replace("[MAJORNOT1CONDITION]", "Rule " + u.MajorLevels_Not1.Condition.ToString() + " = " + pairinformation.MajorPsyLevels.Condition.ToString());
+                  logic = logic.Replace("[MAJORNOT1CONDITION]", "Rule " + candidate.MajorLevels_Not1.Condition.ToString() + " = " + pairinformation.MajorPsyLevels.Condition.ToString());
                   go = false;
                }
                else
                {
                   logic = logic.Replace("[MAJORNOT1CONDITIONCLASS]", "Green");
-                  logic = logic.Replace("[MAJORNOT1CONDITION]", "Rule " + u.MajorLevels_Not1.Condition.ToString() + " ≠ " + pairinformation.MajorPsyLevels.Condition.ToString());
+                  logic = logic.Replace("[MAJORNOT1CONDITION]", "Rule " + candidate.MajorLevels_Not1.Condition.ToString() + " ≠ " + pairinformation.MajorPsyLevels.Condition.ToString());
                }
             }
             else
@@ -392,20 +392,20 @@ namespace ValneNor
             }
 
             //Major NOT2
-            if (u.MajorLevels_Not2.Use)
+            if (candidate.MajorLevels_Not2.Use)
             {
                logic = logic.Replace("[MAJORNOT2USE]", "True");
                logic = logic.Replace("[MAJORNOT2CLASS]", "Black");
-               if (u.MajorLevels_Not2.Condition == pairinformation.MajorPsyLevels.Condition)
+               if (candidate.MajorLevels_Not2.Condition == pairinformation.MajorPsyLevels.Condition)
                {
                   logic = logic.Replace("[MAJORNOT2CONDITIONCLASS]", "Red");
-                  logic = logic.Replace("[MAJORNOT2CONDITION]", "Rule " + u.MajorLevels_Not2.Condition.ToString() + " = " + pairinformation.MajorPsyLevels.Condition.ToString());
+                  logic = logic.Replace("[MAJORNOT2CONDITION]", "Rule " + candidate.MajorLevels_Not2.Condition.ToString() + " = " + pairinformation.MajorPsyLevels.Condition.ToString());
                   go = false;
                }
                else
                {
                   logic = logic.Replace("[MAJORNOT2CONDITIONCLASS]", "Green");
-                  logic = logic.Replace("[MAJORNOT2CONDITION]", "Rule " + u.MajorLevels_Not2.Condition.ToString() + " ≠ " + pairinformation.MajorPsyLevels.Condition.ToString());
+                  logic = logic.Replace("[MAJORNOT2CONDITION]", "Rule " + candidate.MajorLevels_Not2.Condition.ToString() + " ≠ " + pairinformation.MajorPsyLevels.Condition.ToString());
                }
             }
             else
@@ -417,20 +417,20 @@ namespace ValneNor
             }
 
             //Major NOT3
-            if (u.MajorLevels_Not3.Use)
+            if (candidate.MajorLevels_Not3.Use)
             {
                logic = logic.Replace("[MAJORNOT3USE]", "True");
                logic = logic.Replace("[MAJORNOT3CLASS]", "Black");
-               if (u.MajorLevels_Not3.Condition == pairinformation.MajorPsyLevels.Condition)
+               if (candidate.MajorLevels_Not3.Condition == pairinformation.MajorPsyLevels.Condition)
                {
                   logic = logic.Replace("[MAJORNOT3CONDITIONCLASS]", "Red");
-                  logic = logic.Replace("[MAJORNOT3CONDITION]", "Rule " + u.MajorLevels_Not3.Condition.ToString() + " = " + pairinformation.MajorPsyLevels.Condition.ToString());
+                  logic = logic.Replace("[MAJORNOT3CONDITION]", "Rule " + candidate.MajorLevels_Not3.Condition.ToString() + " = " + pairinformation.MajorPsyLevels.Condition.ToString());
                   go = false;
                }
                else
                {
                   logic = logic.Replace("[MAJORNOT3CONDITIONCLASS]", "Green");
-                  logic = logic.Replace("[MAJORNOT3CONDITION]", "Rule " + u.MajorLevels_Not3.Condition.ToString() + " ≠ " + pairinformation.MajorPsyLevels.Condition.ToString());
+                  logic = logic.Replace("[MAJORNOT3CONDITION]", "Rule " + candidate.MajorLevels_Not3.Condition.ToString() + " ≠ " + pairinformation.MajorPsyLevels.Condition.ToString());
                }
             }
             else
@@ -442,23 +442,23 @@ namespace ValneNor
             }
 
             //TodayPivots
-            if (u.TodayPivots.Use)
+            if (candidate.TodayPivots.Use)
             {
                logic = logic.Replace("[PIVOTUSE]", "True");
                logic = logic.Replace("[PIVOTCLASS]", "Black");
                // TodayPivots rules are checked against CurrentSR, while the YesterdayPivots rules
                // further down use Pivots. Swapping these sources would compare each rule against
                // the other day's levels.
-               if (u.TodayPivots.Condition != pairinformation.CurrentSR.Condition)
+               if (candidate.TodayPivots.Condition != pairinformation.CurrentSR.Condition)
                {
                   logic = logic.Replace("[PIVOTCONDITIONCLASS]", "Red");
-                  logic = logic.Replace("[PIVOTCONDITION]", "Rule " + u.TodayPivots.Condition.ToString() + " ≠ Result " + pairinformation.CurrentSR.Condition.ToString());
+                  logic = logic.Replace("[PIVOTCONDITION]", "Rule " + candidate.TodayPivots.Condition.ToString() + " ≠ Result " + pairinformation.CurrentSR.Condition.ToString());
                   go = false;
                }
                else
                {
                   logic = logic.Replace("[PIVOTCONDITIONCLASS]", "Green");
-                  logic = logic.Replace("[PIVOTCONDITION]", "Rule " + u.TodayPivots.Condition.ToString() + " = Result " + pairinformation.CurrentSR.Condition.ToString());
+                  logic = logic.Replace("[PIVOTCONDITION]", "Rule " + candidate.TodayPivots.Condition.ToString() + " = Result " + pairinformation.CurrentSR.Condition.ToString());
                }
             }
             else
@@ -470,38 +470,38 @@ namespace ValneNor
             }
 
             //TodayPivots MID
-            if (u.TodayPivotsMidPoint.Use)
+            if (candidate.TodayPivotsMidPoint.Use)
             {
                logic = logic.Replace("[PIVOTMIDUSE]", "True");
                logic = logic.Replace("[PIVOTMIDCLASS]", "Black");
                // Same mid-point rule as for the major levels, but against the CurrentSR range:
                // Long needs the result at or above the rule, anything else at or below it.
-               if (u.OrderType == TradePosition.Long)
+               if (candidate.OrderType == TradePosition.Long)
                {
-                  if (u.TodayPivotsMidPoint.Strength > pairinformation.CurrentSR.MidRangePct)
+                  if (candidate.TodayPivotsMidPoint.Strength > pairinformation.CurrentSR.MidRangePct)
                   {
                      logic = logic.Replace("[PIVOTMIDCONDITIONCLASS]", "Red");
-                     logic = logic.Replace("[PIVOTMIDCONDITION]", "Rule " + u.TodayPivotsMidPoint.Strength + " > Result " + pairinformation.CurrentSR.MidRangePct.ToString("F1"));
+                     logic = logic.Replace("[PIVOTMIDCONDITION]", "Rule " + candidate.TodayPivotsMidPoint.Strength + " > Result " + pairinformation.CurrentSR.MidRangePct.ToString("F1"));
                      go = false;
                   }
                   else
                   {
                      logic = logic.Replace("[PIVOTMIDCONDITIONCLASS]", "Green");
-                     logic = logic.Replace("[PIVOTMIDCONDITION]", "Rule " + u.TodayPivotsMidPoint.Strength + " <= Result " + pairinformation.CurrentSR.MidRangePct.ToString("F1"));
+                     logic = logic.Replace("[PIVOTMIDCONDITION]", "Rule " + candidate.TodayPivotsMidPoint.Strength + " <= Result " + pairinformation.CurrentSR.MidRangePct.ToString("F1"));
                   }
                }
                else
                {
-                  if (u.TodayPivotsMidPoint.Strength < pairinformation.CurrentSR.MidRangePct)
+                  if (candidate.TodayPivotsMidPoint.Strength < pairinformation.CurrentSR.MidRangePct)
                   {
                      logic = logic.Replace("[PIVOTMIDCONDITIONCLASS]", "Red");
-                     logic = logic.Replace("[PIVOTMIDCONDITION]", "Rule " + u.TodayPivotsMidPoint.Strength + " < Result " + pairinformation.CurrentSR.MidRangePct.ToString("F1"));
+                     logic = logic.Replace("[PIVOTMIDCONDITION]", "Rule " + candidate.TodayPivotsMidPoint.Strength + " < Result " + pairinformation.CurrentSR.MidRangePct.ToString("F1"));
                      go = false;
                   }
                   else
                   {
                      logic = logic.Replace("[PIVOTMIDCONDITIONCLASS]", "Green");
-                     logic = logic.Replace("[PIVOTMIDCONDITION]", "Rule " + u.TodayPivotsMidPoint.Strength + " >= Result " + pairinformation.CurrentSR.MidRangePct.ToString("F1"));
+                     logic = logic.Replace("[PIVOTMIDCONDITION]", "Rule " + candidate.TodayPivotsMidPoint.Strength + " >= Result " + pairinformation.CurrentSR.MidRangePct.ToString("F1"));
                   }
                }
             }
@@ -515,21 +515,21 @@ namespace ValneNor
 
 
             //TodayPivots NOT1
-            if (u.TodayPivots_Not1.Use)
+            if (candidate.TodayPivots_Not1.Use)
             {
                logic = logic.Replace("[PIVOTNOT1USE]", "True");
                logic = logic.Replace("[PIVOTNOT1CLASS]", "Black");
                // First excluded condition for today's pivots, compared with CurrentSR.
-               if (u.TodayPivots_Not1.Condition == pairinformation.CurrentSR.Condition)
+               if (candidate.TodayPivots_Not1.Condition == pairinformation.CurrentSR.Condition)
                {
                   logic = logic.Replace("[PIVOTNOT1CONDITIONCLASS]", "Red");
-                  logic = logic.Replace("[PIVOTNOT1CONDITION]", "Rule " + u.TodayPivots_Not1.Condition.ToString() + " = " + pairinformation.CurrentSR.Condition.ToString());
+                  logic = logic.Replace("[PIVOTNOT1CONDITION]", "Rule " + candidate.TodayPivots_Not1.Condition.ToString() + " = " + pairinformation.CurrentSR.Condition.ToString());
                   go = false;
                }
                else
                {
                   logic = logic.Replace("[PIVOTNOT1CONDITIONCLASS]", "Green");
-                  logic = logic.Replace("[PIVOTNOT1CONDITION]", "Rule " + u.TodayPivots_Not1.Condition.ToString() + " ≠ " + pairinformation.CurrentSR.Condition.ToString());
+                  logic = logic.Replace("[PIVOTNOT1CONDITION]", "Rule " + candidate.TodayPivots_Not1.Condition.ToString() + " ≠ " + pairinformation.CurrentSR.Condition.ToString());
                }
             }
             else
@@ -541,20 +541,20 @@ namespace ValneNor
             }
 
             //TodayPivots NOT2
-            if (u.TodayPivots_Not2.Use)
+            if (candidate.TodayPivots_Not2.Use)
             {
                logic = logic.Replace("[PIVOTNOT2USE]", "True");
                logic = logic.Replace("[PIVOTNOT2CLASS]", "Black");
-               if (u.TodayPivots_Not2.Condition == pairinformation.CurrentSR.Condition)
+               if (candidate.TodayPivots_Not2.Condition == pairinformation.CurrentSR.Condition)
                {
                   logic = logic.Replace("[PIVOTNOT2CONDITIONCLASS]", "Red");
-                  logic = logic.Replace("[PIVOTNOT2CONDITION]", "Rule " + u.TodayPivots_Not2.Condition.ToString() + " = " + pairinformation.CurrentSR.Condition.ToString());
+                  logic = logic.Replace("[PIVOTNOT2CONDITION]", "Rule " + candidate.TodayPivots_Not2.Condition.ToString() + " = " + pairinformation.CurrentSR.Condition.ToString());
                   go = false;
                }
                else
                {
                   logic = logic.Replace("[PIVOTNOT2CONDITIONCLASS]", "Green");
-                  logic = logic.Replace("[PIVOTNOT2CONDITION]", "Rule " + u.TodayPivots_Not2.Condition.ToString() + " ≠ " + pairinformation.CurrentSR.Condition.ToString());
+                  logic = logic.Replace("[PIVOTNOT2CONDITION]", "Rule " + candidate.TodayPivots_Not2.Condition.ToString() + " ≠ " + pairinformation.CurrentSR.Condition.ToString());
                }
             }
             else
@@ -566,20 +566,20 @@ namespace ValneNor
             }
 
             //TodayPivots NOT3
-            if (u.TodayPivots_Not3.Use)
+            if (candidate.TodayPivots_Not3.Use)
             {
                logic = logic.Replace("[PIVOTNOT3USE]", "True");
                logic = logic.Replace("[PIVOTNOT3CLASS]", "Black");
-               if (u.TodayPivots_Not3.Condition == pairinformation.CurrentSR.Condition)
+               if (candidate.TodayPivots_Not3.Condition == pairinformation.CurrentSR.Condition)
                {
                   logic = logic.Replace("[PIVOTNOT3CONDITIONCLASS]", "Red");
-                  logic = logic.Replace("[PIVOTNOT3CONDITION]", "Rule " + u.TodayPivots_Not3.Condition.ToString() + " = " + pairinformation.CurrentSR.Condition.ToString());
+                  logic = logic.Replace("[PIVOTNOT3CONDITION]", "Rule " + candidate.TodayPivots_Not3.Condition.ToString() + " = " + pairinformation.CurrentSR.Condition.ToString());
                   go = false;
                }
                else
                {
                   logic = logic.Replace("[PIVOTNOT3CONDITIONCLASS]", "Green");
-                  logic = logic.Replace("[PIVOTNOT3CONDITION]", "Rule " + u.TodayPivots_Not3.Condition.ToString() + " ≠ " + pairinformation.CurrentSR.Condition.ToString());
+                  logic = logic.Replace("[PIVOTNOT3CONDITION]", "Rule " + candidate.TodayPivots_Not3.Condition.ToString() + " ≠ " + pairinformation.CurrentSR.Condition.ToString());
                }
             }
             else
@@ -591,22 +591,22 @@ namespace ValneNor
             }
 
             //YesterdayPivots
-            if (u.YesterdayPivots.Use)
+            if (candidate.YesterdayPivots.Use)
             {
                logic = logic.Replace("[YPIVOTUSE]", "True");
                logic = logic.Replace("[YPIVOTCLASS]", "Black");
                // YesterdayPivots rules are checked against Pivots, not CurrentSR. Level and pivot
                // checks feed neither the averaged score nor the penalty.
-               if (u.YesterdayPivots.Condition != pairinformation.Pivots.Condition)
+               if (candidate.YesterdayPivots.Condition != pairinformation.Pivots.Condition)
                {
                   logic = logic.Replace("[YPIVOTCONDITIONCLASS]", "Red");
-                  logic = logic.Replace("[YPIVOTCONDITION]", "Rule " + u.YesterdayPivots.Condition.ToString() + " ≠ Result " + pairinformation.Pivots.Condition.ToString());
+                  logic = logic.Replace("[YPIVOTCONDITION]", "Rule " + candidate.YesterdayPivots.Condition.ToString() + " ≠ Result " + pairinformation.Pivots.Condition.ToString());
                   go = false;
                }
                else
                {
                   logic = logic.Replace("[YPIVOTCONDITIONCLASS]", "Green");
-                  logic = logic.Replace("[YPIVOTCONDITION]", "Rule " + u.YesterdayPivots.Condition.ToString() + " = Result " + pairinformation.Pivots.Condition.ToString());
+                  logic = logic.Replace("[YPIVOTCONDITION]", "Rule " + candidate.YesterdayPivots.Condition.ToString() + " = Result " + pairinformation.Pivots.Condition.ToString());
                }
             }
             else
@@ -618,37 +618,37 @@ namespace ValneNor
             }
 
             //YesterdayPivots MID
-            if (u.YesterdayPivotsMidPoint.Use)
+            if (candidate.YesterdayPivotsMidPoint.Use)
             {
                logic = logic.Replace("[YPIVOTMIDUSE]", "True");
                logic = logic.Replace("[YPIVOTMIDCLASS]", "Black");
                // Same mid-point rule again, against the Pivots range used for yesterday's levels.
-               if (u.OrderType == TradePosition.Long)
+               if (candidate.OrderType == TradePosition.Long)
                {
-                  if (u.YesterdayPivotsMidPoint.Strength > pairinformation.Pivots.MidRangePct)
+                  if (candidate.YesterdayPivotsMidPoint.Strength > pairinformation.Pivots.MidRangePct)
                   {
                      logic = logic.Replace("[YPIVOTMIDCONDITIONCLASS]", "Red");
-                     logic = logic.Replace("[YPIVOTMIDCONDITION]", "Rule " + u.YesterdayPivotsMidPoint.Strength + " > Result " + pairinformation.Pivots.MidRangePct.ToString("F1"));
+                     logic = logic.Replace("[YPIVOTMIDCONDITION]", "Rule " + candidate.YesterdayPivotsMidPoint.Strength + " > Result " + pairinformation.Pivots.MidRangePct.ToString("F1"));
                      go = false;
                   }
                   else
                   {
                      logic = logic.Replace("[YPIVOTMIDCONDITIONCLASS]", "Green");
-                     logic = logic.Replace("[YPIVOTMIDCONDITION]", "Rule " + u.YesterdayPivotsMidPoint.Strength + " <= Result " + pairinformation.Pivots.MidRangePct.ToString("F1"));
+                     logic = logic.Replace("[YPIVOTMIDCONDITION]", "Rule " + candidate.YesterdayPivotsMidPoint.Strength + " <= Result " + pairinformation.Pivots.MidRangePct.ToString("F1"));
                   }
                }
                else
                {
-                  if (u.YesterdayPivotsMidPoint.Strength < pairinformation.Pivots.MidRangePct)
+                  if (candidate.YesterdayPivotsMidPoint.Strength < pairinformation.Pivots.MidRangePct)
                   {
                      logic = logic.Replace("[YPIVOTMIDCONDITIONCLASS]", "Red");
-                     logic = logic.Replace("[YPIVOTMIDCONDITION]", "Rule " + u.YesterdayPivotsMidPoint.Strength + " < Result " + pairinformation.Pivots.MidRangePct.ToString("F1"));
+                     logic = logic.Replace("[YPIVOTMIDCONDITION]", "Rule " + candidate.YesterdayPivotsMidPoint.Strength + " < Result " + pairinformation.Pivots.MidRangePct.ToString("F1"));
                      go = false;
                   }
                   else
                   {
                      logic = logic.Replace("[YPIVOTMIDCONDITIONCLASS]", "Green");
-                     logic = logic.Replace("[YPIVOTMIDCONDITION]", "Rule " + u.YesterdayPivotsMidPoint.Strength + " >= Result " + pairinformation.Pivots.MidRangePct.ToString("F1"));
+                     logic = logic.Replace("[YPIVOTMIDCONDITION]", "Rule " + candidate.YesterdayPivotsMidPoint.Strength + " >= Result " + pairinformation.Pivots.MidRangePct.ToString("F1"));
                   }
                }
             }
@@ -662,21 +662,21 @@ namespace ValneNor
 
 
             //YesterdayPivots NOT1
-            if (u.YesterdayPivots_Not1.Use)
+            if (candidate.YesterdayPivots_Not1.Use)
             {
                logic = logic.Replace("[YPIVOTNOT1USE]", "True");
                logic = logic.Replace("[YPIVOTNOT1CLASS]", "Black");
                // First excluded condition for yesterday's pivots, compared with Pivots.
-               if (u.YesterdayPivots_Not1.Condition == pairinformation.Pivots.Condition)
+               if (candidate.YesterdayPivots_Not1.Condition == pairinformation.Pivots.Condition)
                {
                   logic = logic.Replace("[YPIVOTNOT1CONDITIONCLASS]", "Red");
-                  logic = logic.Replace("[YPIVOTNOT1CONDITION]", "Rule " + u.YesterdayPivots_Not1.Condition.ToString() + " = " + pairinformation.Pivots.Condition.ToString());
+                  logic = logic.Replace("[YPIVOTNOT1CONDITION]", "Rule " + candidate.YesterdayPivots_Not1.Condition.ToString() + " = " + pairinformation.Pivots.Condition.ToString());
                   go = false;
                }
                else
                {
                   logic = logic.Replace("[YPIVOTNOT1CONDITIONCLASS]", "Green");
-                  logic = logic.Replace("[YPIVOTNOT1CONDITION]", "Rule " + u.YesterdayPivots_Not1.Condition.ToString() + " ≠ " + pairinformation.Pivots.Condition.ToString());
+                  logic = logic.Replace("[YPIVOTNOT1CONDITION]", "Rule " + candidate.YesterdayPivots_Not1.Condition.ToString() + " ≠ " + pairinformation.Pivots.Condition.ToString());
                }
             }
             else
@@ -688,20 +688,20 @@ namespace ValneNor
             }
 
             //YesterdayPivots NOT2
-            if (u.YesterdayPivots_Not2.Use)
+            if (candidate.YesterdayPivots_Not2.Use)
             {
                logic = logic.Replace("[YPIVOTNOT2USE]", "True");
                logic = logic.Replace("[YPIVOTNOT2CLASS]", "Black");
-               if (u.YesterdayPivots_Not2.Condition == pairinformation.Pivots.Condition)
+               if (candidate.YesterdayPivots_Not2.Condition == pairinformation.Pivots.Condition)
                {
                   logic = logic.Replace("[YPIVOTNOT2CONDITIONCLASS]", "Red");
-                  logic = logic.Replace("[YPIVOTNOT2CONDITION]", "Rule " + u.YesterdayPivots_Not2.Condition.ToString() + " = " + pairinformation.Pivots.Condition.ToString());
+                  logic = logic.Replace("[YPIVOTNOT2CONDITION]", "Rule " + candidate.YesterdayPivots_Not2.Condition.ToString() + " = " + pairinformation.Pivots.Condition.ToString());
                   go = false;
                }
                else
                {
                   logic = logic.Replace("[YPIVOTNOT2CONDITIONCLASS]", "Green");
-                  logic = logic.Replace("[YPIVOTNOT2CONDITION]", "Rule " + u.YesterdayPivots_Not2.Condition.ToString() + " ≠ " + pairinformation.Pivots.Condition.ToString());
+                  logic = logic.Replace("[YPIVOTNOT2CONDITION]", "Rule " + candidate.YesterdayPivots_Not2.Condition.ToString() + " ≠ " + pairinformation.Pivots.Condition.ToString());
                }
             }
             else
@@ -713,20 +713,20 @@ namespace ValneNor
             }
 
             //YesterdayPivots NOT3
-            if (u.YesterdayPivots_Not3.Use)
+            if (candidate.YesterdayPivots_Not3.Use)
             {
                logic = logic.Replace("[YPIVOTNOT3USE]", "True");
                logic = logic.Replace("[YPIVOTNOT3CLASS]", "Black");
-               if (u.YesterdayPivots_Not3.Condition == pairinformation.Pivots.Condition)
+               if (candidate.YesterdayPivots_Not3.Condition == pairinformation.Pivots.Condition)
                {
                   logic = logic.Replace("[YPIVOTNOT3CONDITIONCLASS]", "Red");
-                  logic = logic.Replace("[YPIVOTNOT3CONDITION]", "Rule " + u.YesterdayPivots_Not3.Condition.ToString() + " = " + pairinformation.Pivots.Condition.ToString());
+                  logic = logic.Replace("[YPIVOTNOT3CONDITION]", "Rule " + candidate.YesterdayPivots_Not3.Condition.ToString() + " = " + pairinformation.Pivots.Condition.ToString());
                   go = false;
                }
                else
                {
                   logic = logic.Replace("[YPIVOTNOT3CONDITIONCLASS]", "Green");
-                  logic = logic.Replace("[YPIVOTNOT3CONDITION]", "Rule " + u.YesterdayPivots_Not3.Condition.ToString() + " ≠ " + pairinformation.Pivots.Condition.ToString());
+                  logic = logic.Replace("[YPIVOTNOT3CONDITION]", "Rule " + candidate.YesterdayPivots_Not3.Condition.ToString() + " ≠ " + pairinformation.Pivots.Condition.ToString());
                }
             }
             else
@@ -738,48 +738,48 @@ namespace ValneNor
             }
 
             //RSI
-            if (u.RSI.Use)
+            if (candidate.RSI.Use)
             {
                logic = logic.Replace("[RSIUSE]", "True");
                logic = logic.Replace("[RSIUSECLASS]", "Black");
                // The RSI condition must equal the result. This check feeds the average with
                // PercentProbability, whereas the chart pattern and trend checks feed
                // PercentStrength.
-               if (u.RSI.Pattern != pairinformation.RSI.Condition)
+               if (candidate.RSI.Pattern != pairinformation.RSI.Condition)
                {
                   logic = logic.Replace("[RSICONDITIONCLASS]", "Red");
-                  logic = logic.Replace("[RSICONDITION]", "Rule " + u.RSI.Pattern.ToString() + " ≠ Result " + pairinformation.RSI.Condition.ToString());
+                  logic = logic.Replace("[RSICONDITION]", "Rule " + candidate.RSI.Pattern.ToString() + " ≠ Result " + pairinformation.RSI.Condition.ToString());
                   go = false;
                }
                else
                {
                   logic = logic.Replace("[RSICONDITIONCLASS]", "Green");
-                  logic = logic.Replace("[RSICONDITION]", "Rule " + u.RSI.Pattern.ToString() + " = Result " + pairinformation.RSI.Condition.ToString());
+                  logic = logic.Replace("[RSICONDITION]", "Rule " + candidate.RSI.Pattern.ToString() + " = Result " + pairinformation.RSI.Condition.ToString());
                }
                // For Long, the strength cell is red when the result is above the rule strength;
                // for Short, it is red when the result is below it. Example: a rule of 70 against a
                // result of 75 is red for a long and green for a short.
-               if (u.RSI.Strength < pairinformation.RSI.PercentStrength && u.OrderType == TradePosition.Long)
+               if (candidate.RSI.Strength < pairinformation.RSI.PercentStrength && candidate.OrderType == TradePosition.Long)
                {
                   logic = logic.Replace("[RSISTRENGTHCLASS]", "Red");
-                  logic = logic.Replace("[RSISTRENGTH]", "Rule " + u.RSI.Strength + " < Result " + pairinformation.RSI.PercentStrength);
+                  logic = logic.Replace("[RSISTRENGTH]", "Rule " + candidate.RSI.Strength + " < Result " + pairinformation.RSI.PercentStrength);
                   go = false;
                }
-               else if (u.RSI.Strength >= pairinformation.RSI.PercentStrength && u.OrderType == TradePosition.Long)
+               else if (candidate.RSI.Strength >= pairinformation.RSI.PercentStrength && candidate.OrderType == TradePosition.Long)
                {
                   logic = logic.Replace("[RSISTRENGTHCLASS]", "Green");
-                  logic = logic.Replace("[RSISTRENGTH]", "Rule " + u.RSI.Strength + " >= Result " + pairinformation.RSI.PercentStrength);
+                  logic = logic.Replace("[RSISTRENGTH]", "Rule " + candidate.RSI.Strength + " >= Result " + pairinformation.RSI.PercentStrength);
                }
-               if (u.RSI.Strength > pairinformation.RSI.PercentStrength && u.OrderType == TradePosition.Short)
+               if (candidate.RSI.Strength > pairinformation.RSI.PercentStrength && candidate.OrderType == TradePosition.Short)
                {
                   logic = logic.Replace("[RSISTRENGTHCLASS]", "Red");
-                  logic = logic.Replace("[RSISTRENGTH]", "Rule " + u.RSI.Strength + " > Result " + pairinformation.RSI.PercentStrength);
+                  logic = logic.Replace("[RSISTRENGTH]", "Rule " + candidate.RSI.Strength + " > Result " + pairinformation.RSI.PercentStrength);
                   go = false;
                }
-               else if (u.RSI.Strength <= pairinformation.RSI.PercentStrength && u.OrderType == TradePosition.Short)
+               else if (candidate.RSI.Strength <= pairinformation.RSI.PercentStrength && candidate.OrderType == TradePosition.Short)
                {
                   logic = logic.Replace("[RSISTRENGTHCLASS]", "Green");
-                  logic = logic.Replace("[RSISTRENGTH]", "Rule " + u.RSI.Strength + " <= Result " + pairinformation.RSI.PercentStrength);
+                  logic = logic.Replace("[RSISTRENGTH]", "Rule " + candidate.RSI.Strength + " <= Result " + pairinformation.RSI.PercentStrength);
                }
                // RSI PercentProbability enters the running mean whether or not the condition
                // matched.
@@ -798,45 +798,45 @@ namespace ValneNor
 
 
             //RSI NOT1
-            if (u.RSI_Not1.Use)
+            if (candidate.RSI_Not1.Use)
             {
                logic = logic.Replace("[RSINOT1USE]", "True");
                logic = logic.Replace("[RSINOT1USECLASS]", "Black");
                // Fails when the result equals the excluded RSI condition. The strength cell uses
                // the same colouring as the main RSI check, and this check does not feed the
                // averaged score.
-               if (u.RSI_Not1.Pattern == pairinformation.RSI.Condition)
+               if (candidate.RSI_Not1.Pattern == pairinformation.RSI.Condition)
                {
                   logic = logic.Replace("[RSINOT1CONDITIONCLASS]", "Red");
-                  logic = logic.Replace("[RSINOT1CONDITION]", "Rule " + u.RSI_Not1.Pattern.ToString() + " = Result " + pairinformation.RSI.Condition.ToString());
+                  logic = logic.Replace("[RSINOT1CONDITION]", "Rule " + candidate.RSI_Not1.Pattern.ToString() + " = Result " + pairinformation.RSI.Condition.ToString());
                   go = false;
                }
                else
                {
                   logic = logic.Replace("[RSINOT1CONDITIONCLASS]", "Green");
-                  logic = logic.Replace("[RSINOT1CONDITION]", "Rule " + u.RSI_Not1.Pattern.ToString() + " ≠ Result " + pairinformation.RSI.Condition.ToString());
+                  logic = logic.Replace("[RSINOT1CONDITION]", "Rule " + candidate.RSI_Not1.Pattern.ToString() + " ≠ Result " + pairinformation.RSI.Condition.ToString());
                }
-               if (u.RSI_Not1.Strength < pairinformation.RSI.PercentStrength && u.OrderType == TradePosition.Long)
+               if (candidate.RSI_Not1.Strength < pairinformation.RSI.PercentStrength && candidate.OrderType == TradePosition.Long)
                {
                   logic = logic.Replace("[RSINOT1STRENGTHCLASS]", "Red");
-                  logic = logic.Replace("[RSINOT1STRENGTH]", "Rule " + u.RSI_Not1.Strength + " < Result " + pairinformation.RSI.PercentStrength);
+                  logic = logic.Replace("[RSINOT1STRENGTH]", "Rule " + candidate.RSI_Not1.Strength + " < Result " + pairinformation.RSI.PercentStrength);
                   go = false;
                }
-               else if (u.RSI_Not1.Strength >= pairinformation.RSI.PercentStrength && u.OrderType == TradePosition.Long)
+               else if (candidate.RSI_Not1.Strength >= pairinformation.RSI.PercentStrength && candidate.OrderType == TradePosition.Long)
                {
                   logic = logic.Replace("[RSINOT1STRENGTHCLASS]", "Green");
-                  logic = logic.Replace("[RSINOT1STRENGTH]", "Rule " + u.RSI_Not1.Strength + " >= Result " + pairinformation.RSI.PercentStrength);
+                  logic = logic.Replace("[RSINOT1STRENGTH]", "Rule " + candidate.RSI_Not1.Strength + " >= Result " + pairinformation.RSI.PercentStrength);
                }
-               if (u.RSI_Not1.Strength > pairinformation.RSI.PercentStrength && u.OrderType == TradePosition.Short)
+               if (candidate.RSI_Not1.Strength > pairinformation.RSI.PercentStrength && candidate.OrderType == TradePosition.Short)
                {
                   logic = logic.Replace("[RSINOT1STRENGTHCLASS]", "Red");
-                  logic = logic.Replace("[RSINOT1STRENGTH]", "Rule " + u.RSI_Not1.Strength + " > Result " + pairinformation.RSI.PercentStrength);
+                  logic = logic.Replace("[RSINOT1STRENGTH]", "Rule " + candidate.RSI_Not1.Strength + " > Result " + pairinformation.RSI.PercentStrength);
                   go = false;
                }
-               else if (u.RSI_Not1.Strength <= pairinformation.RSI.PercentStrength && u.OrderType == TradePosition.Short)
+               else if (candidate.RSI_Not1.Strength <= pairinformation.RSI.PercentStrength && candidate.OrderType == TradePosition.Short)
                {
                   logic = logic.Replace("[RSINOT1STRENGTHCLASS]", "Green");
-                  logic = logic.Replace("[RSINOT1STRENGTH]", "Rule " + u.RSI_Not1.Strength + " <= Result " + pairinformation.RSI.PercentStrength);
+                  logic = logic.Replace("[RSINOT1STRENGTH]", "Rule " + candidate.RSI_Not1.Strength + " <= Result " + pairinformation.RSI.PercentStrength);
                }
             }
             else
@@ -850,43 +850,43 @@ namespace ValneNor
             }
 
             //RSI NOT2
-            if (u.RSI_Not2.Use)
+            if (candidate.RSI_Not2.Use)
             {
                logic = logic.Replace("[RSINOT2USE]", "True");
                logic = logic.Replace("[RSINOT2USECLASS]", "Black");
                // Second excluded RSI condition, with the same rules as the first.
-               if (u.RSI_Not2.Pattern == pairinformation.RSI.Condition)
+               if (candidate.RSI_Not2.Pattern == pairinformation.RSI.Condition)
                {
                   logic = logic.Replace("[RSINOT2CONDITIONCLASS]", "Red");
-                  logic = logic.Replace("[RSINOT2CONDITION]", "Rule " + u.RSI_Not2.Pattern.ToString() + " = Result " + pairinformation.RSI.Condition.ToString());
+                  logic = logic.Replace("[RSINOT2CONDITION]", "Rule " + candidate.RSI_Not2.Pattern.ToString() + " = Result " + pairinformation.RSI.Condition.ToString());
                   go = false;
                }
                else
                {
                   logic = logic.Replace("[RSINOT2CONDITIONCLASS]", "Green");
-                  logic = logic.Replace("[RSINOT2CONDITION]", "Rule " + u.RSI_Not2.Pattern.ToString() + " ≠ Result " + pairinformation.RSI.Condition.ToString());
+                  logic = logic.Replace("[RSINOT2CONDITION]", "Rule " + candidate.RSI_Not2.Pattern.ToString() + " ≠ Result " + pairinformation.RSI.Condition.ToString());
                }
-               if (u.RSI_Not2.Strength < pairinformation.RSI.PercentStrength && u.OrderType == TradePosition.Long)
+               if (candidate.RSI_Not2.Strength < pairinformation.RSI.PercentStrength && candidate.OrderType == TradePosition.Long)
                {
                   logic = logic.Replace("[RSINOT2STRENGTHCLASS]", "Red");
-                  logic = logic.Replace("[RSINOT2STRENGTH]", "Rule " + u.RSI_Not2.Strength + " < Result " + pairinformation.RSI.PercentStrength);
+                  logic = logic.Replace("[RSINOT2STRENGTH]", "Rule " + candidate.RSI_Not2.Strength + " < Result " + pairinformation.RSI.PercentStrength);
                   go = false;
                }
-               else if (u.RSI_Not2.Strength >= pairinformation.RSI.PercentStrength && u.OrderType == TradePosition.Long)
+               else if (candidate.RSI_Not2.Strength >= pairinformation.RSI.PercentStrength && candidate.OrderType == TradePosition.Long)
                {
                   logic = logic.Replace("[RSINOT2STRENGTHCLASS]", "Green");
-                  logic = logic.Replace("[RSINOT2STRENGTH]", "Rule " + u.RSI_Not2.Strength + " >= Result " + pairinformation.RSI.PercentStrength);
+                  logic = logic.Replace("[RSINOT2STRENGTH]", "Rule " + candidate.RSI_Not2.Strength + " >= Result " + pairinformation.RSI.PercentStrength);
                }
-               if (u.RSI_Not2.Strength > pairinformation.RSI.PercentStrength && u.OrderType == TradePosition.Short)
+               if (candidate.RSI_Not2.Strength > pairinformation.RSI.PercentStrength && candidate.OrderType == TradePosition.Short)
                {
                   logic = logic.Replace("[RSINOT2STRENGTHCLASS]", "Red");
-                  logic = logic.Replace("[RSINOT2STRENGTH]", "Rule " + u.RSI_Not2.Strength + " > Result " + pairinformation.RSI.PercentStrength);
+                  logic = logic.Replace("[RSINOT2STRENGTH]", "Rule " + candidate.RSI_Not2.Strength + " > Result " + pairinformation.RSI.PercentStrength);
                   go = false;
                }
-               else if (u.RSI_Not2.Strength <= pairinformation.RSI.PercentStrength && u.OrderType == TradePosition.Short)
+               else if (candidate.RSI_Not2.Strength <= pairinformation.RSI.PercentStrength && candidate.OrderType == TradePosition.Short)
                {
                   logic = logic.Replace("[RSINOT2STRENGTHCLASS]", "Green");
-                  logic = logic.Replace("[RSINOT2STRENGTH]", "Rule " + u.RSI_Not2.Strength + " <= Result " + pairinformation.RSI.PercentStrength);
+                  logic = logic.Replace("[RSINOT2STRENGTH]", "Rule " + candidate.RSI_Not2.Strength + " <= Result " + pairinformation.RSI.PercentStrength);
                }
             }
             else
@@ -900,45 +900,45 @@ namespace ValneNor
             }
 
             //Stochastic
-            if (u.Stochastic.Use)
+            if (candidate.Stochastic.Use)
             {
                logic = logic.Replace("[STOCHUSE]", "True");
                logic = logic.Replace("[STOCHUSECLASS]", "Black");
                // The stochastic rule is matched against SlowStochastic. Its strength cell is
                // coloured like the RSI one: red for a long when the result is above the rule, red
                // for a short when it is below.
-               if (u.Stochastic.Pattern != pairinformation.SlowStochastic.Condition)
+               if (candidate.Stochastic.Pattern != pairinformation.SlowStochastic.Condition)
                {
                   logic = logic.Replace("[STOCHCONDITIONCLASS]", "Red");
-                  logic = logic.Replace("[STOCHCONDITION]", "Rule " + u.Stochastic.Pattern.ToString() + " ≠ Result " + pairinformation.SlowStochastic.Condition.ToString());
+                  logic = logic.Replace("[STOCHCONDITION]", "Rule " + candidate.Stochastic.Pattern.ToString() + " ≠ Result " + pairinformation.SlowStochastic.Condition.ToString());
                   go = false;
                }
                else
                {
                   logic = logic.Replace("[STOCHCONDITIONCLASS]", "Green");
-                  logic = logic.Replace("[STOCHCONDITION]", "Rule " + u.Stochastic.Pattern.ToString() + " = Result " + pairinformation.SlowStochastic.Condition.ToString());
+                  logic = logic.Replace("[STOCHCONDITION]", "Rule " + candidate.Stochastic.Pattern.ToString() + " = Result " + pairinformation.SlowStochastic.Condition.ToString());
                }
-               if (u.Stochastic.Strength < pairinformation.SlowStochastic.PercentStrength && u.OrderType == TradePosition.Long)
+               if (candidate.Stochastic.Strength < pairinformation.SlowStochastic.PercentStrength && candidate.OrderType == TradePosition.Long)
                {
                   logic = logic.Replace("[STOCHSTRENGTHCLASS]", "Red");
-                  logic = logic.Replace("[STOCHSTRENGTH]", "Rule " + u.Stochastic.Strength + " < Result " + pairinformation.SlowStochastic.PercentStrength);
+                  logic = logic.Replace("[STOCHSTRENGTH]", "Rule " + candidate.Stochastic.Strength + " < Result " + pairinformation.SlowStochastic.PercentStrength);
                   go = false;
                }
-               else if (u.Stochastic.Strength >= pairinformation.SlowStochastic.PercentStrength && u.OrderType == TradePosition.Long)
+               else if (candidate.Stochastic.Strength >= pairinformation.SlowStochastic.PercentStrength && candidate.OrderType == TradePosition.Long)
                {
                   logic = logic.Replace("[STOCHSTRENGTHCLASS]", "Green");
-                  logic = logic.Replace("[STOCHSTRENGTH]", "Rule " + u.Stochastic.Strength + " >= Result " + pairinformation.SlowStochastic.PercentStrength);
+                  logic = logic.Replace("[STOCHSTRENGTH]", "Rule " + candidate.Stochastic.Strength + " >= Result " + pairinformation.SlowStochastic.PercentStrength);
                }
-               if (u.Stochastic.Strength > pairinformation.SlowStochastic.PercentStrength && u.OrderType == TradePosition.Short)
+               if (candidate.Stochastic.Strength > pairinformation.SlowStochastic.PercentStrength && candidate.OrderType == TradePosition.Short)
                {
                   logic = logic.Replace("[STOCHSTRENGTHCLASS]", "Red");
-                  logic = logic.Replace("[STOCHSTRENGTH]", "Rule " + u.Stochastic.Strength + " > Result " + pairinformation.SlowStochastic.PercentStrength);
+                  logic = logic.Replace("[STOCHSTRENGTH]", "Rule " + candidate.Stochastic.Strength + " > Result " + pairinformation.SlowStochastic.PercentStrength);
                   go = false;
                }
-               else if (u.Stochastic.Strength <= pairinformation.SlowStochastic.PercentStrength && u.OrderType == TradePosition.Short)
+               else if (candidate.Stochastic.Strength <= pairinformation.SlowStochastic.PercentStrength && candidate.OrderType == TradePosition.Short)
                {
                   logic = logic.Replace("[STOCHSTRENGTHCLASS]", "Green");
-                  logic = logic.Replace("[STOCHSTRENGTH]", "Rule " + u.Stochastic.Strength + " <= Result " + pairinformation.SlowStochastic.PercentStrength);
+                  logic = logic.Replace("[STOCHSTRENGTH]", "Rule " + candidate.Stochastic.Strength + " <= Result " + pairinformation.SlowStochastic.PercentStrength);
                }
                // SlowStochastic PercentProbability enters the running mean whether or not the
                // condition matched.
@@ -956,44 +956,44 @@ namespace ValneNor
             }
 
             //Stochastic NOT1
-            if (u.Stochastic_Not1.Use)
+            if (candidate.Stochastic_Not1.Use)
             {
                logic = logic.Replace("[STOCHNOT1USE]", "True");
                logic = logic.Replace("[STOCHNOT1USECLASS]", "Black");
                // Fails when the slow stochastic equals the excluded condition, and does not feed
                // the averaged score.
-               if (u.Stochastic_Not1.Pattern == pairinformation.SlowStochastic.Condition)
+               if (candidate.Stochastic_Not1.Pattern == pairinformation.SlowStochastic.Condition)
                {
                   logic = logic.Replace("[STOCHNOT1CONDITIONCLASS]", "Red");
-                  logic = logic.Replace("[STOCHNOT1CONDITION]", "Rule " + u.Stochastic_Not1.Pattern.ToString() + " = Result " + pairinformation.SlowStochastic.Condition.ToString());
+                  logic = logic.Replace("[STOCHNOT1CONDITION]", "Rule " + candidate.Stochastic_Not1.Pattern.ToString() + " = Result " + pairinformation.SlowStochastic.Condition.ToString());
                   go = false;
                }
                else
                {
                   logic = logic.Replace("[STOCHNOT1CONDITIONCLASS]", "Green");
-                  logic = logic.Replace("[STOCHNOT1CONDITION]", "Rule " + u.Stochastic_Not1.Pattern.ToString() + " ≠ Result " + pairinformation.SlowStochastic.Condition.ToString());
+                  logic = logic.Replace("[STOCHNOT1CONDITION]", "Rule " + candidate.Stochastic_Not1.Pattern.ToString() + " ≠ Result " + pairinformation.SlowStochastic.Condition.ToString());
                }
-               if (u.Stochastic_Not1.Strength < pairinformation.SlowStochastic.PercentStrength && u.OrderType == TradePosition.Long)
+               if (candidate.Stochastic_Not1.Strength < pairinformation.SlowStochastic.PercentStrength && candidate.OrderType == TradePosition.Long)
                {
                   logic = logic.Replace("[STOCHNOT1STRENGTHCLASS]", "Red");
-                  logic = logic.Replace("[STOCHNOT1STRENGTH]", "Rule " + u.Stochastic_Not1.Strength + " < Result " + pairinformation.SlowStochastic.PercentStrength);
+                  logic = logic.Replace("[STOCHNOT1STRENGTH]", "Rule " + candidate.Stochastic_Not1.Strength + " < Result " + pairinformation.SlowStochastic.PercentStrength);
                   go = false;
                }
-               else if (u.Stochastic_Not1.Strength >= pairinformation.SlowStochastic.PercentStrength && u.OrderType == TradePosition.Long)
+               else if (candidate.Stochastic_Not1.Strength >= pairinformation.SlowStochastic.PercentStrength && candidate.OrderType == TradePosition.Long)
                {
                   logic = logic.Replace("[STOCHNOT1STRENGTHCLASS]", "Green");
-                  logic = logic.Replace("[STOCHNOT1STRENGTH]", "Rule " + u.Stochastic_Not1.Strength + " >= Result " + pairinformation.SlowStochastic.PercentStrength);
+                  logic = logic.Replace("[STOCHNOT1STRENGTH]", "Rule " + candidate.Stochastic_Not1.Strength + " >= Result " + pairinformation.SlowStochastic.PercentStrength);
                }
-               if (u.Stochastic_Not1.Strength > pairinformation.SlowStochastic.PercentStrength && u.OrderType == TradePosition.Short)
+               if (candidate.Stochastic_Not1.Strength > pairinformation.SlowStochastic.PercentStrength && candidate.OrderType == TradePosition.Short)
                {
                   logic = logic.Replace("[STOCHNOT1STRENGTHCLASS]", "Red");
-                  logic = logic.Replace("[STOCHNOT1STRENGTH]", "Rule " + u.Stochastic_Not1.Strength + " > Result " + pairinformation.SlowStochastic.PercentStrength);
+                  logic = logic.Replace("[STOCHNOT1STRENGTH]", "Rule " + candidate.Stochastic_Not1.Strength + " > Result " + pairinformation.SlowStochastic.PercentStrength);
                   go = false;
                }
-               else if (u.Stochastic_Not1.Strength <= pairinformation.SlowStochastic.PercentStrength && u.OrderType == TradePosition.Short)
+               else if (candidate.Stochastic_Not1.Strength <= pairinformation.SlowStochastic.PercentStrength && candidate.OrderType == TradePosition.Short)
                {
                   logic = logic.Replace("[STOCHNOT1STRENGTHCLASS]", "Green");
-                  logic = logic.Replace("[STOCHNOT1STRENGTH]", "Rule " + u.Stochastic_Not1.Strength + " <= Result " + pairinformation.SlowStochastic.PercentStrength);
+                  logic = logic.Replace("[STOCHNOT1STRENGTH]", "Rule " + candidate.Stochastic_Not1.Strength + " <= Result " + pairinformation.SlowStochastic.PercentStrength);
                }
 
             }
@@ -1008,43 +1008,43 @@ namespace ValneNor
             }
 
             //Stochastic NOT2
-            if (u.Stochastic_Not2.Use)
+            if (candidate.Stochastic_Not2.Use)
             {
                logic = logic.Replace("[STOCHNOT2USE]", "True");
                logic = logic.Replace("[STOCHNOT2USECLASS]", "Black");
                // Second excluded stochastic condition, matched by equality like the first.
-               if (u.Stochastic_Not2.Pattern == pairinformation.SlowStochastic.Condition)
+               if (candidate.Stochastic_Not2.Pattern == pairinformation.SlowStochastic.Condition)
                {
                   logic = logic.Replace("[STOCHNOT2CONDITIONCLASS]", "Red");
-                  logic = logic.Replace("[STOCHNOT2CONDITION]", "Rule " + u.Stochastic_Not2.Pattern.ToString() + " = Result " + pairinformation.SlowStochastic.Condition.ToString());
+                  logic = logic.Replace("[STOCHNOT2CONDITION]", "Rule " + candidate.Stochastic_Not2.Pattern.ToString() + " = Result " + pairinformation.SlowStochastic.Condition.ToString());
                   go = false;
                }
                else
                {
                   logic = logic.Replace("[STOCHNOT2CONDITIONCLASS]", "Green");
-                  logic = logic.Replace("[STOCHNOT2CONDITION]", "Rule " + u.Stochastic_Not2.Pattern.ToString() + " ≠ Result " + pairinformation.SlowStochastic.Condition.ToString());
+                  logic = logic.Replace("[STOCHNOT2CONDITION]", "Rule " + candidate.Stochastic_Not2.Pattern.ToString() + " ≠ Result " + pairinformation.SlowStochastic.Condition.ToString());
                }
-               if (u.Stochastic_Not2.Strength < pairinformation.SlowStochastic.PercentStrength && u.OrderType == TradePosition.Long)
+               if (candidate.Stochastic_Not2.Strength < pairinformation.SlowStochastic.PercentStrength && candidate.OrderType == TradePosition.Long)
                {
                   logic = logic.Replace("[STOCHNOT2STRENGTHCLASS]", "Red");
-                  logic = logic.Replace("[STOCHNOT2STRENGTH]", "Rule " + u.Stochastic_Not2.Strength + " < Result " + pairinformation.SlowStochastic.PercentStrength);
+                  logic = logic.Replace("[STOCHNOT2STRENGTH]", "Rule " + candidate.Stochastic_Not2.Strength + " < Result " + pairinformation.SlowStochastic.PercentStrength);
                   go = false;
                }
-               else if (u.Stochastic_Not2.Strength >= pairinformation.SlowStochastic.PercentStrength && u.OrderType == TradePosition.Long)
+               else if (candidate.Stochastic_Not2.Strength >= pairinformation.SlowStochastic.PercentStrength && candidate.OrderType == TradePosition.Long)
                {
                   logic = logic.Replace("[STOCHNOT2STRENGTHCLASS]", "Green");
-                  logic = logic.Replace("[STOCHNOT2STRENGTH]", "Rule " + u.Stochastic_Not2.Strength + " >= Result " + pairinformation.SlowStochastic.PercentStrength);
+                  logic = logic.Replace("[STOCHNOT2STRENGTH]", "Rule " + candidate.Stochastic_Not2.Strength + " >= Result " + pairinformation.SlowStochastic.PercentStrength);
                }
-               if (u.Stochastic_Not2.Strength > pairinformation.SlowStochastic.PercentStrength && u.OrderType == TradePosition.Short)
+               if (candidate.Stochastic_Not2.Strength > pairinformation.SlowStochastic.PercentStrength && candidate.OrderType == TradePosition.Short)
                {
                   logic = logic.Replace("[STOCHNOT2STRENGTHCLASS]", "Red");
-                  logic = logic.Replace("[STOCHNOT2STRENGTH]", "Rule " + u.Stochastic_Not2.Strength + " > Result " + pairinformation.SlowStochastic.PercentStrength);
+                  logic = logic.Replace("[STOCHNOT2STRENGTH]", "Rule " + candidate.Stochastic_Not2.Strength + " > Result " + pairinformation.SlowStochastic.PercentStrength);
                   go = false;
                }
-               else if (u.Stochastic_Not2.Strength <= pairinformation.SlowStochastic.PercentStrength && u.OrderType == TradePosition.Short)
+               else if (candidate.Stochastic_Not2.Strength <= pairinformation.SlowStochastic.PercentStrength && candidate.OrderType == TradePosition.Short)
                {
                   logic = logic.Replace("[STOCHNOT2STRENGTHCLASS]", "Green");
-                  logic = logic.Replace("[STOCHNOT2STRENGTH]", "Rule " + u.Stochastic_Not2.Strength + " <= Result " + pairinformation.SlowStochastic.PercentStrength);
+                  logic = logic.Replace("[STOCHNOT2STRENGTH]", "Rule " + candidate.Stochastic_Not2.Strength + " <= Result " + pairinformation.SlowStochastic.PercentStrength);
                }
             }
             else
@@ -1058,36 +1058,36 @@ namespace ValneNor
             }
 
             //Trend
-            if (u.Trend.Use)
+            if (candidate.Trend.Use)
             {
                logic = logic.Replace("[TRENDUSE]", "True");
                logic = logic.Replace("[TRENDUSECLASS]", "Black");
                // Trend is matched against the Bands result, not a separate trend value.
-               if (u.Trend.Pattern != pairinformation.Bands.Pattern)
+               if (candidate.Trend.Pattern != pairinformation.Bands.Pattern)
                {
                   logic = logic.Replace("[TRENDCONDITIONCLASS]", "Red");
-                  logic = logic.Replace("[TRENDCONDITION]", "Rule " + u.Trend.Pattern.ToString() + " ≠ Result " + pairinformation.Bands.Pattern.ToString());
+                  logic = logic.Replace("[TRENDCONDITION]", "Rule " + candidate.Trend.Pattern.ToString() + " ≠ Result " + pairinformation.Bands.Pattern.ToString());
                   go = false;
                }
                else
                {
                   logic = logic.Replace("[TRENDCONDITIONCLASS]", "Green");
-                  logic = logic.Replace("[TRENDCONDITION]", "Rule " + u.Trend.Pattern.ToString() + " = Result " + pairinformation.Bands.Pattern.ToString());
+                  logic = logic.Replace("[TRENDCONDITION]", "Rule " + candidate.Trend.Pattern.ToString() + " = Result " + pairinformation.Bands.Pattern.ToString());
                }
                // A rule Strength above the result fails and adds the positive gap to the penalty.
                // Example: rule 60 against result 45 adds 15. The Bands PercentStrength is averaged
                // in either way.
-               if (u.Trend.Strength > pairinformation.Bands.PercentStrength)
+               if (candidate.Trend.Strength > pairinformation.Bands.PercentStrength)
                {
                   logic = logic.Replace("[TRENDSTRENGTHCLASS]", "Red");
-                  logic = logic.Replace("[TRENDSTRENGTH]", "Rule " + u.Trend.Strength + " > Result " + pairinformation.Bands.PercentStrength);
+                  logic = logic.Replace("[TRENDSTRENGTH]", "Rule " + candidate.Trend.Strength + " > Result " + pairinformation.Bands.PercentStrength);
                   go = false;
-                  tradescoreadjust += u.Trend.Strength - pairinformation.Bands.PercentStrength;
+                  tradescoreadjust += candidate.Trend.Strength - pairinformation.Bands.PercentStrength;
                }
                else
                {
                   logic = logic.Replace("[TRENDSTRENGTHCLASS]", "Green");
-                  logic = logic.Replace("[TRENDSTRENGTH]", "Rule " + u.Trend.Strength + " <= Result " + pairinformation.Bands.PercentStrength);
+                  logic = logic.Replace("[TRENDSTRENGTH]", "Rule " + candidate.Trend.Strength + " <= Result " + pairinformation.Bands.PercentStrength);
                }
                tradepctscore = (tradepctscore * validationCount + pairinformation.Bands.PercentStrength) / (validationCount + 1);
                validationCount += 1;
@@ -1103,7 +1103,7 @@ namespace ValneNor
             }
 
             //Volume
-            if (u.Volume.Use)
+            if (candidate.Volume.Use)
             {
                logic = logic.Replace("[VOLUMEUSE]", "True");
                logic = logic.Replace("[VOLUMEUSECLASS]", "Black");
@@ -1111,17 +1111,17 @@ namespace ValneNor
                // Volume needs the result VolumePct at least equal to the rule value. A shortfall
                // fails and adds the gap to the penalty, e.g. rule 50 against 35 adds 15. VolumePct
                // feeds the average in both cases.
-               if (u.Volume.Volume > pairinformation.VolumePct)
+               if (candidate.Volume.Volume > pairinformation.VolumePct)
                {
                   logic = logic.Replace("[VOLUMESTRENGTHCLASS]", "Red");
-                  logic = logic.Replace("[VOLUMESTRENGTH]", "Rule " + u.Volume.Volume + " > Result " + pairinformation.VolumePct);
+                  logic = logic.Replace("[VOLUMESTRENGTH]", "Rule " + candidate.Volume.Volume + " > Result " + pairinformation.VolumePct);
                   go = false;
-                  tradescoreadjust += u.Volume.Volume - pairinformation.VolumePct;
+                  tradescoreadjust += candidate.Volume.Volume - pairinformation.VolumePct;
                }
                else
                {
                   logic = logic.Replace("[VOLUMESTRENGTHCLASS]", "Green");
-                  logic = logic.Replace("[VOLUMESTRENGTH]", "Rule " + u.Volume.Volume + " <= Result " + pairinformation.VolumePct);
+                  logic = logic.Replace("[VOLUMESTRENGTH]", "Rule " + candidate.Volume.Volume + " <= Result " + pairinformation.VolumePct);
                }
                tradepctscore = (tradepctscore * validationCount + pairinformation.VolumePct) / (validationCount + 1);
                validationCount += 1;
@@ -1135,24 +1135,24 @@ namespace ValneNor
             }
 
             //Volume NOT1
-            if (u.Volume_Not1.Use)
+            if (candidate.Volume_Not1.Use)
             {
                logic = logic.Replace("[VOLUMENOTUSE]", "True");
                logic = logic.Replace("[VOLUMENOTUSECLASS]", "Black");
 
                // The NOT rule caps volume: it fails when VolumePct is above the rule value. Equal
                // values pass.
-               if (u.Volume_Not1.Volume < pairinformation.VolumePct)
+               if (candidate.Volume_Not1.Volume < pairinformation.VolumePct)
                {
                   logic = logic.Replace("[VOLUMENOTSTRENGTHCLASS]", "Red");
-                  logic = logic.Replace("[VOLUMENOTSTRENGTH]", "Rule " + u.Volume_Not1.Volume + " < Result " + pairinformation.VolumePct);
+                  logic = logic.Replace("[VOLUMENOTSTRENGTH]", "Rule " + candidate.Volume_Not1.Volume + " < Result " + pairinformation.VolumePct);
                   go = false;
-                  tradescoreadjust += pairinformation.VolumePct - u.Volume_Not1.Volume;
+                  tradescoreadjust += pairinformation.VolumePct - candidate.Volume_Not1.Volume;
                }
                else
                {
                   logic = logic.Replace("[VOLUMENOTSTRENGTHCLASS]", "Green");
-                  logic = logic.Replace("[VOLUMENOTSTRENGTH]", "Rule " + u.Volume_Not1.Volume + " >= Result " + pairinformation.VolumePct);
+                  logic = logic.Replace("[VOLUMENOTSTRENGTH]", "Rule " + candidate.Volume_Not1.Volume + " >= Result " + pairinformation.VolumePct);
                }
             }
             else
@@ -1168,7 +1168,7 @@ namespace ValneNor
 
 
             //Symbol
-            if (u.MatchCurrency.Use)
+            if (candidate.MatchCurrency.Use)
             {
                logic = logic.Replace("[SYMBOLUSE]", "True");
                logic = logic.Replace("[SYMBOLUSECLASS]", "Black");
@@ -1176,16 +1176,16 @@ namespace ValneNor
                // so a code can match across the base/quote boundary: "RUS" is found in "EURUSD",
                // and "usd" is not found in "EURUSD". A null rule currency makes Contains throw
                // ArgumentNullException.
-               if (!pairinformation.Currency.Contains(u.MatchCurrency.Currency))
+               if (!pairinformation.Currency.Contains(candidate.MatchCurrency.Currency))
                {
                   logic = logic.Replace("[SYMBOLMATCHCLASS]", "Red");
-                  logic = logic.Replace("[SYMBOLMATCH]", "Rule Match" + u.MatchCurrency.Currency + " Not Contained Within " + pairinformation.Currency);
+                  logic = logic.Replace("[SYMBOLMATCH]", "Rule Match" + candidate.MatchCurrency.Currency + " Not Contained Within " + pairinformation.Currency);
                   go = false;
                }
                else
                {
                   logic = logic.Replace("[SYMBOLMATCHCLASS]", "Green");
-                  logic = logic.Replace("[SYMBOLMATCH]", "Rule Match" + u.MatchCurrency.Currency + " Is Contained Within " + pairinformation.Currency);
+                  logic = logic.Replace("[SYMBOLMATCH]", "Rule Match" + candidate.MatchCurrency.Currency + " Is Contained Within " + pairinformation.Currency);
                }
             }
             else
@@ -1197,22 +1197,22 @@ namespace ValneNor
             }
 
             //NotCurrency
-            if (u.NotCurrency.Use)
+            if (candidate.NotCurrency.Use)
             {
                logic = logic.Replace("[SYMBOLNOTUSE]", "True");
                logic = logic.Replace("[SYMBOLNOTUSECLASS]", "Black");
                // Excluded currency, with the same ordinal, case-sensitive substring test as the
                // match rule above. Any occurrence anywhere in the pair text fails the setup.
-               if (pairinformation.Currency.Contains(u.NotCurrency.Currency))
+               if (pairinformation.Currency.Contains(candidate.NotCurrency.Currency))
                {
                   logic = logic.Replace("[SYMBOLNOTMATCHCLASS]", "Red");
-                  logic = logic.Replace("[SYMBOLNOTMATCH]", "Rule Match" + u.NotCurrency.Currency + " Is Contained Within " + pairinformation.Currency);
+                  logic = logic.Replace("[SYMBOLNOTMATCH]", "Rule Match" + candidate.NotCurrency.Currency + " Is Contained Within " + pairinformation.Currency);
                   go = false;
                }
                else
                {
                   logic = logic.Replace("[SYMBOLNOTMATCHCLASS]", "Green");
-                  logic = logic.Replace("[SYMBOLNOTMATCH]", "Rule Match" + u.NotCurrency.Currency + " Not Contained Within " + pairinformation.Currency);
+                  logic = logic.Replace("[SYMBOLNOTMATCH]", "Rule Match" + candidate.NotCurrency.Currency + " Not Contained Within " + pairinformation.Currency);
                }
             }
             else
@@ -1225,22 +1225,22 @@ namespace ValneNor
 
 
             //TimingPoint
-            if (u.Timing.use)
+            if (candidate.Timing.use)
             {
                logic = logic.Replace("[TIMINGUSE]", "True");
                logic = logic.Replace("[TIMINGUSECLASS]", "Black");
                // Timing must equal the market TimePoint exactly. Each of the ten NOT rules below
                // fails on equality, so any single one of them can block the setup.
-               if (pairinformation.MarketTime.TimePoint != u.Timing.Timing)
+               if (pairinformation.MarketTime.TimePoint != candidate.Timing.Timing)
                {
                   logic = logic.Replace("[TIMINGPOINTCLASS]", "Red");
-                  logic = logic.Replace("[TIMINGPOINT]", "Rule " + u.Timing.Timing.ToString() + " ≠ " + pairinformation.MarketTime.TimePoint.ToString());
+                  logic = logic.Replace("[TIMINGPOINT]", "Rule " + candidate.Timing.Timing.ToString() + " ≠ " + pairinformation.MarketTime.TimePoint.ToString());
                   go = false;
                }
                else
                {
                   logic = logic.Replace("[TIMINGPOINTCLASS]", "Green");
-                  logic = logic.Replace("[TIMINGPOINT]", "Rule " + u.Timing.Timing.ToString() + " = " + pairinformation.MarketTime.TimePoint.ToString());
+                  logic = logic.Replace("[TIMINGPOINT]", "Rule " + candidate.Timing.Timing.ToString() + " = " + pairinformation.MarketTime.TimePoint.ToString());
                }
             }
             else
@@ -1252,7 +1252,7 @@ namespace ValneNor
             }
 
             //TimingPoint NOT1
-            if (u.Timing_Not1.use)
+            if (candidate.Timing_Not1.use)
             {
                // The closing bracket in each token keeps "[TIMINGNOT1USE]" from matching inside
                // "[TIMINGNOT10USE]" and "[TIMINGNOT1POINT]" from matching inside
@@ -1260,16 +1260,16 @@ namespace ValneNor
                // replacement.
                logic = logic.Replace("[TIMINGNOT1USE]", "True");
                logic = logic.Replace("[TIMINGNOT1USECLASS]", "Black");
-               if (pairinformation.MarketTime.TimePoint == u.Timing_Not1.Timing)
+               if (pairinformation.MarketTime.TimePoint == candidate.Timing_Not1.Timing)
                {
                   logic = logic.Replace("[TIMINGNOT1POINTCLASS]", "Red");
-                  logic = logic.Replace("[TIMINGNOT1POINT]", "Rule " + u.Timing_Not1.Timing.ToString() + " = " + pairinformation.MarketTime.TimePoint.ToString());
+                  logic = logic.Replace("[TIMINGNOT1POINT]", "Rule " + candidate.Timing_Not1.Timing.ToString() + " = " + pairinformation.MarketTime.TimePoint.ToString());
                   go = false;
                }
                else
                {
                   logic = logic.Replace("[TIMINGNOT1POINTCLASS]", "Green");
-                  logic = logic.Replace("[TIMINGNOT1POINT]", "Rule " + u.Timing_Not1.Timing.ToString() + " ≠ " + pairinformation.MarketTime.TimePoint.ToString());
+                  logic = logic.Replace("[TIMINGNOT1POINT]", "Rule " + candidate.Timing_Not1.Timing.ToString() + " ≠ " + pairinformation.MarketTime.TimePoint.ToString());
                }
             }
             else
@@ -1281,21 +1281,21 @@ namespace ValneNor
             }
 
             //TimingPoint NOT2
-            if (u.Timing_Not2.use)
+            if (candidate.Timing_Not2.use)
             {
                // Second excluded timing point, failing on equality like the others.
                logic = logic.Replace("[TIMINGNOT2USE]", "True");
                logic = logic.Replace("[TIMINGNOT2USECLASS]", "Black");
-               if (pairinformation.MarketTime.TimePoint == u.Timing_Not2.Timing)
+               if (pairinformation.MarketTime.TimePoint == candidate.Timing_Not2.Timing)
                {
                   logic = logic.Replace("[TIMINGNOT2POINTCLASS]", "Red");
-                  logic = logic.Replace("[TIMINGNOT2POINT]", "Rule " + u.Timing_Not2.Timing.ToString() + " = " + pairinformation.MarketTime.TimePoint.ToString());
+                  logic = logic.Replace("[TIMINGNOT2POINT]", "Rule " + candidate.Timing_Not2.Timing.ToString() + " = " + pairinformation.MarketTime.TimePoint.ToString());
                   go = false;
                }
                else
                {
                   logic = logic.Replace("[TIMINGNOT2POINTCLASS]", "Green");
-                  logic = logic.Replace("[TIMINGNOT2POINT]", "Rule " + u.Timing_Not2.Timing.ToString() + " ≠ " + pairinformation.MarketTime.TimePoint.ToString());
+                  logic = logic.Replace("[TIMINGNOT2POINT]", "Rule " + candidate.Timing_Not2.Timing.ToString() + " ≠ " + pairinformation.MarketTime.TimePoint.ToString());
                }
             }
             else
@@ -1307,20 +1307,20 @@ namespace ValneNor
             }
 
             //TimingPoint NOT3
-            if (u.Timing_Not3.use)
+            if (candidate.Timing_Not3.use)
             {
                logic = logic.Replace("[TIMINGNOT3USE]", "True");
                logic = logic.Replace("[TIMINGNOT3USECLASS]", "Black");
-               if (pairinformation.MarketTime.TimePoint == u.Timing_Not3.Timing)
+               if (pairinformation.MarketTime.TimePoint == candidate.Timing_Not3.Timing)
                {
                   logic = logic.Replace("[TIMINGNOT3POINTCLASS]", "Red");
-                  logic = logic.Replace("[TIMINGNOT3POINT]", "Rule " + u.Timing_Not3.Timing.ToString() + " = " + pairinformation.MarketTime.TimePoint.ToString());
+                  logic = logic.Replace("[TIMINGNOT3POINT]", "Rule " + candidate.Timing_Not3.Timing.ToString() + " = " + pairinformation.MarketTime.TimePoint.ToString());
                   go = false;
                }
                else
                {
                   logic = logic.Replace("[TIMINGNOT3POINTCLASS]", "Green");
-                  logic = logic.Replace("[TIMINGNOT3POINT]", "Rule " + u.Timing_Not3.Timing.ToString() + " ≠ " + pairinformation.MarketTime.TimePoint.ToString());
+                  logic = logic.Replace("[TIMINGNOT3POINT]", "Rule " + candidate.Timing_Not3.Timing.ToString() + " ≠ " + pairinformation.MarketTime.TimePoint.ToString());
                }
             }
             else
@@ -1332,20 +1332,20 @@ namespace ValneNor
             }
 
             //TimingPoint NOT4
-            if (u.Timing_Not4.use)
+            if (candidate.Timing_Not4.use)
             {
                logic = logic.Replace("[TIMINGNOT4USE]", "True");
                logic = logic.Replace("[TIMINGNOT4USECLASS]", "Black");
-               if (pairinformation.MarketTime.TimePoint == u.Timing_Not4.Timing)
+               if (pairinformation.MarketTime.TimePoint == candidate.Timing_Not4.Timing)
                {
                   logic = logic.Replace("[TIMINGNOT4POINTCLASS]", "Red");
-                  logic = logic.Replace("[TIMINGNOT4POINT]", "Rule " + u.Timing_Not4.Timing.ToString() + " = " + pairinformation.MarketTime.TimePoint.ToString());
+                  logic = logic.Replace("[TIMINGNOT4POINT]", "Rule " + candidate.Timing_Not4.Timing.ToString() + " = " + pairinformation.MarketTime.TimePoint.ToString());
                   go = false;
                }
                else
                {
                   logic = logic.Replace("[TIMINGNOT4POINTCLASS]", "Green");
-                  logic = logic.Replace("[TIMINGNOT4POINT]", "Rule " + u.Timing_Not4.Timing.ToString() + " ≠ " + pairinformation.MarketTime.TimePoint.ToString());
+                  logic = logic.Replace("[TIMINGNOT4POINT]", "Rule " + candidate.Timing_Not4.Timing.ToString() + " ≠ " + pairinformation.MarketTime.TimePoint.ToString());
                }
             }
             else
@@ -1357,20 +1357,20 @@ namespace ValneNor
             }
 
             //TimingPoint NOT5
-            if (u.Timing_Not5.use)
+            if (candidate.Timing_Not5.use)
             {
                logic = logic.Replace("[TIMINGNOT5USE]", "True");
                logic = logic.Replace("[TIMINGNOT5USECLASS]", "Black");
-               if (pairinformation.MarketTime.TimePoint == u.Timing_Not5.Timing)
+               if (pairinformation.MarketTime.TimePoint == candidate.Timing_Not5.Timing)
                {
                   logic = logic.Replace("[TIMINGNOT5POINTCLASS]", "Red");
-                  logic = logic.Replace("[TIMINGNOT5POINT]", "Rule " + u.Timing_Not5.Timing.ToString() + " = " + pairinformation.MarketTime.TimePoint.ToString());
+                  logic = logic.Replace("[TIMINGNOT5POINT]", "Rule " + candidate.Timing_Not5.Timing.ToString() + " = " + pairinformation.MarketTime.TimePoint.ToString());
                   go = false;
                }
                else
                {
                   logic = logic.Replace("[TIMINGNOT5POINTCLASS]", "Green");
-                  logic = logic.Replace("[TIMINGNOT5POINT]", "Rule " + u.Timing_Not5.Timing.ToString() + " ≠ " + pairinformation.MarketTime.TimePoint.ToString());
+                  logic = logic.Replace("[TIMINGNOT5POINT]", "Rule " + candidate.Timing_Not5.Timing.ToString() + " ≠ " + pairinformation.MarketTime.TimePoint.ToString());
                }
             }
             else
@@ -1382,20 +1382,20 @@ namespace ValneNor
             }
 
             //TimingPoint NOT6
-            if (u.Timing_Not6.use)
+            if (candidate.Timing_Not6.use)
             {
                logic = logic.Replace("[TIMINGNOT6USE]", "True");
                logic = logic.Replace("[TIMINGNOT6USECLASS]", "Black");
-               if (pairinformation.MarketTime.TimePoint == u.Timing_Not6.Timing)
+               if (pairinformation.MarketTime.TimePoint == candidate.Timing_Not6.Timing)
                {
                   logic = logic.Replace("[TIMINGNOT6POINTCLASS]", "Red");
-                  logic = logic.Replace("[TIMINGNOT6POINT]", "Rule " + u.Timing_Not6.Timing.ToString() + " = " + pairinformation.MarketTime.TimePoint.ToString());
+                  logic = logic.Replace("[TIMINGNOT6POINT]", "Rule " + candidate.Timing_Not6.Timing.ToString() + " = " + pairinformation.MarketTime.TimePoint.ToString());
                   go = false;
                }
                else
                {
                   logic = logic.Replace("[TIMINGNOT6POINTCLASS]", "Green");
-                  logic = logic.Replace("[TIMINGNOT6POINT]", "Rule " + u.Timing_Not6.Timing.ToString() + " ≠ " + pairinformation.MarketTime.TimePoint.ToString());
+                  logic = logic.Replace("[TIMINGNOT6POINT]", "Rule " + candidate.Timing_Not6.Timing.ToString() + " ≠ " + pairinformation.MarketTime.TimePoint.ToString());
                }
             }
             else
@@ -1407,20 +1407,20 @@ namespace ValneNor
             }
 
             //TimingPoint NOT7
-            if (u.Timing_Not7.use)
+            if (candidate.Timing_Not7.use)
             {
                logic = logic.Replace("[TIMINGNOT7USE]", "True");
                logic = logic.Replace("[TIMINGNOT7USECLASS]", "Black");
-               if (pairinformation.MarketTime.TimePoint == u.Timing_Not7.Timing)
+               if (pairinformation.MarketTime.TimePoint == candidate.Timing_Not7.Timing)
                {
                   logic = logic.Replace("[TIMINGNOT7POINTCLASS]", "Red");
-                  logic = logic.Replace("[TIMINGNOT7POINT]", "Rule " + u.Timing_Not7.Timing.ToString() + " = " + pairinformation.MarketTime.TimePoint.ToString());
+                  logic = logic.Replace("[TIMINGNOT7POINT]", "Rule " + candidate.Timing_Not7.Timing.ToString() + " = " + pairinformation.MarketTime.TimePoint.ToString());
                   go = false;
                }
                else
                {
                   logic = logic.Replace("[TIMINGNOT7POINTCLASS]", "Green");
-                  logic = logic.Replace("[TIMINGNOT7POINT]", "Rule " + u.Timing_Not7.Timing.ToString() + " ≠ " + pairinformation.MarketTime.TimePoint.ToString());
+                  logic = logic.Replace("[TIMINGNOT7POINT]", "Rule " + candidate.Timing_Not7.Timing.ToString() + " ≠ " + pairinformation.MarketTime.TimePoint.ToString());
                }
             }
             else
@@ -1432,20 +1432,20 @@ namespace ValneNor
             }
 
             //TimingPoint NOT8
-            if (u.Timing_Not8.use)
+            if (candidate.Timing_Not8.use)
             {
                logic = logic.Replace("[TIMINGNOT8USE]", "True");
                logic = logic.Replace("[TIMINGNOT8USECLASS]", "Black");
-               if (pairinformation.MarketTime.TimePoint == u.Timing_Not8.Timing)
+               if (pairinformation.MarketTime.TimePoint == candidate.Timing_Not8.Timing)
                {
                   logic = logic.Replace("[TIMINGNOT8POINTCLASS]", "Red");
-                  logic = logic.Replace("[TIMINGNOT8POINT]", "Rule " + u.Timing_Not8.Timing.ToString() + " = " + pairinformation.MarketTime.TimePoint.ToString());
+                  logic = logic.Replace("[TIMINGNOT8POINT]", "Rule " + candidate.Timing_Not8.Timing.ToString() + " = " + pairinformation.MarketTime.TimePoint.ToString());
                   go = false;
                }
                else
                {
                   logic = logic.Replace("[TIMINGNOT8POINTCLASS]", "Green");
-                  logic = logic.Replace("[TIMINGNOT8POINT]", "Rule " + u.Timing_Not8.Timing.ToString() + " ≠ " + pairinformation.MarketTime.TimePoint.ToString());
+                  logic = logic.Replace("[TIMINGNOT8POINT]", "Rule " + candidate.Timing_Not8.Timing.ToString() + " ≠ " + pairinformation.MarketTime.TimePoint.ToString());
                }
             }
             else
@@ -1457,20 +1457,20 @@ namespace ValneNor
             }
 
             //TimingPoint NOT9
-            if (u.Timing_Not9.use)
+            if (candidate.Timing_Not9.use)
             {
                logic = logic.Replace("[TIMINGNOT9USE]", "True");
                logic = logic.Replace("[TIMINGNOT9USECLASS]", "Black");
-               if (pairinformation.MarketTime.TimePoint == u.Timing_Not9.Timing)
+               if (pairinformation.MarketTime.TimePoint == candidate.Timing_Not9.Timing)
                {
                   logic = logic.Replace("[TIMINGNOT9POINTCLASS]", "Red");
-                  logic = logic.Replace("[TIMINGNOT9POINT]", "Rule " + u.Timing_Not9.Timing.ToString() + " = " + pairinformation.MarketTime.TimePoint.ToString());
+                  logic = logic.Replace("[TIMINGNOT9POINT]", "Rule " + candidate.Timing_Not9.Timing.ToString() + " = " + pairinformation.MarketTime.TimePoint.ToString());
                   go = false;
                }
                else
                {
                   logic = logic.Replace("[TIMINGNOT9POINTCLASS]", "Green");
-                  logic = logic.Replace("[TIMINGNOT9POINT]", "Rule " + u.Timing_Not9.Timing.ToString() + " ≠ " + pairinformation.MarketTime.TimePoint.ToString());
+                  logic = logic.Replace("[TIMINGNOT9POINT]", "Rule " + candidate.Timing_Not9.Timing.ToString() + " ≠ " + pairinformation.MarketTime.TimePoint.ToString());
                }
             }
             else
@@ -1482,20 +1482,20 @@ namespace ValneNor
             }
 
             //TimingPoint NOT10
-            if (u.Timing_Not10.use)
+            if (candidate.Timing_Not10.use)
             {
                logic = logic.Replace("[TIMINGNOT10USE]", "True");
                logic = logic.Replace("[TIMINGNOT10USECLASS]", "Black");
-               if (pairinformation.MarketTime.TimePoint == u.Timing_Not10.Timing)
+               if (pairinformation.MarketTime.TimePoint == candidate.Timing_Not10.Timing)
                {
                   logic = logic.Replace("[TIMINGNOT10POINTCLASS]", "Red");
-                  logic = logic.Replace("[TIMINGNOT10POINT]", "Rule " + u.Timing_Not10.Timing.ToString() + " = " + pairinformation.MarketTime.TimePoint.ToString());
+                  logic = logic.Replace("[TIMINGNOT10POINT]", "Rule " + candidate.Timing_Not10.Timing.ToString() + " = " + pairinformation.MarketTime.TimePoint.ToString());
                   go = false;
                }
                else
                {
                   logic = logic.Replace("[TIMINGNOT10POINTCLASS]", "Green");
-                  logic = logic.Replace("[TIMINGNOT10POINT]", "Rule " + u.Timing_Not10.Timing.ToString() + " ≠ " + pairinformation.MarketTime.TimePoint.ToString());
+                  logic = logic.Replace("[TIMINGNOT10POINT]", "Rule " + candidate.Timing_Not10.Timing.ToString() + " ≠ " + pairinformation.MarketTime.TimePoint.ToString());
                }
             }
             else
@@ -1507,33 +1507,33 @@ namespace ValneNor
             }
 
             //ANCHOR 
-            if (u.Anchor.Use)
+            if (candidate.Anchor.Use)
             {
                logic = logic.Replace("[ANCHORUSE]", "True");
                logic = logic.Replace("[ANCHORUSECLASS]", "Black");
                // Anchor needs the same pattern as AnchorChart and a result strength at least equal
                // to the rule Strength. Neither failure changes the penalty or the average.
-               if (u.Anchor.Pattern != pairinformation.AnchorChart.Pattern)
+               if (candidate.Anchor.Pattern != pairinformation.AnchorChart.Pattern)
                {
                   logic = logic.Replace("[ANCHORCONDITIONCLASS]", "Red");
-                  logic = logic.Replace("[ANCHORCONDITION]", "Rule " + u.Anchor.Pattern.ToString() + " ≠ Result " + pairinformation.AnchorChart.Pattern.ToString());
+                  logic = logic.Replace("[ANCHORCONDITION]", "Rule " + candidate.Anchor.Pattern.ToString() + " ≠ Result " + pairinformation.AnchorChart.Pattern.ToString());
                   go = false;
                }
                else
                {
                   logic = logic.Replace("[ANCHORCONDITIONCLASS]", "Green");
-                  logic = logic.Replace("[ANCHORCONDITION]", "Rule " + u.Anchor.Pattern.ToString() + " = Result " + pairinformation.AnchorChart.Pattern.ToString());
+                  logic = logic.Replace("[ANCHORCONDITION]", "Rule " + candidate.Anchor.Pattern.ToString() + " = Result " + pairinformation.AnchorChart.Pattern.ToString());
                }
-               if (u.Anchor.Strength > pairinformation.AnchorChart.PercentStrength)
+               if (candidate.Anchor.Strength > pairinformation.AnchorChart.PercentStrength)
                {
                   logic = logic.Replace("[ANCHORSTRENGTHCLASS]", "Red");
-                  logic = logic.Replace("[ANCHORSTRENGTH]", "Rule " + u.Anchor.Strength + " > Result " + pairinformation.AnchorChart.PercentStrength);
+                  logic = logic.Replace("[ANCHORSTRENGTH]", "Rule " + candidate.Anchor.Strength + " > Result " + pairinformation.AnchorChart.PercentStrength);
                   go = false;
                }
                else
                {
                   logic = logic.Replace("[ANCHORSTRENGTHCLASS]", "Green");
-                  logic = logic.Replace("[ANCHORSTRENGTH]", "Rule " + u.Anchor.Strength + " <= Result " + pairinformation.AnchorChart.PercentStrength);
+                  logic = logic.Replace("[ANCHORSTRENGTH]", "Rule " + candidate.Anchor.Strength + " <= Result " + pairinformation.AnchorChart.PercentStrength);
                }
             }
             else
@@ -1547,33 +1547,33 @@ namespace ValneNor
             }
 
             //ANCHOR NOT
-            if (u.Anchor_Not.Use)
+            if (candidate.Anchor_Not.Use)
             {
                logic = logic.Replace("[ANCHORNOTUSE]", "True");
                logic = logic.Replace("[ANCHORNOTUSECLASS]", "Black");
                // Only a matching pattern can fail this rule, and only when the result strength is
                // strictly above the rule Strength. A different pattern passes with the strength
                // cell grayed.
-               if (u.Anchor_Not.Pattern == pairinformation.AnchorChart.Pattern)
+               if (candidate.Anchor_Not.Pattern == pairinformation.AnchorChart.Pattern)
                {
                   logic = logic.Replace("[ANCHORNOTCONDITIONCLASS]", "Black");
-                  logic = logic.Replace("[ANCHORNOTCONDITION]", "Rule " + u.Anchor_Not.Pattern.ToString() + " = Result " + pairinformation.AnchorChart.Pattern.ToString());
-                  if (u.Anchor_Not.Strength < pairinformation.AnchorChart.PercentStrength)
+                  logic = logic.Replace("[ANCHORNOTCONDITION]", "Rule " + candidate.Anchor_Not.Pattern.ToString() + " = Result " + pairinformation.AnchorChart.Pattern.ToString());
+                  if (candidate.Anchor_Not.Strength < pairinformation.AnchorChart.PercentStrength)
                   {
                      logic = logic.Replace("[ANCHORNOTSTRENGTHCLASS]", "Red");
-                     logic = logic.Replace("[ANCHORNOTSTRENGTH]", "Rule " + u.Anchor_Not.Strength + " < Result " + pairinformation.AnchorChart.PercentStrength);
+                     logic = logic.Replace("[ANCHORNOTSTRENGTH]", "Rule " + candidate.Anchor_Not.Strength + " < Result " + pairinformation.AnchorChart.PercentStrength);
                      go = false;
                   }
                   else
                   {
                      logic = logic.Replace("[ANCHORNOTSTRENGTHCLASS]", "Green");
-                     logic = logic.Replace("[ANCHORNOTSTRENGTH]", "Rule " + u.Anchor_Not.Strength + " >= Result " + pairinformation.AnchorChart.PercentStrength);
+                     logic = logic.Replace("[ANCHORNOTSTRENGTH]", "Rule " + candidate.Anchor_Not.Strength + " >= Result " + pairinformation.AnchorChart.PercentStrength);
                   }
                }
                else
                {
                   logic = logic.Replace("[ANCHORNOTCONDITIONCLASS]", "Green");
-                  logic = logic.Replace("[ANCHORNOTCONDITION]", "Rule " + u.Anchor_Not.Pattern.ToString() + " ≠ Result " + pairinformation.AnchorChart.Pattern.ToString());
+                  logic = logic.Replace("[ANCHORNOTCONDITION]", "Rule " + candidate.Anchor_Not.Pattern.ToString() + " ≠ Result " + pairinformation.AnchorChart.Pattern.ToString());
                   logic = logic.Replace("[ANCHORNOTSTRENGTHCLASS]", "Gray");
                   logic = logic.Replace("[ANCHORNOTSTRENGTH]", "-");
                }
@@ -1594,7 +1594,7 @@ namespace ValneNor
             {
                logic = logic.Replace("[CANDLEUSE]", "True");
                logic = logic.Replace("[CANDLEUSECLASS]", "Black");
-               if (u.OrderType == TradePosition.Long)
+               if (candidate.OrderType == TradePosition.Long)
                {
                   // A candle with Close equal to Open fails both directions: this test uses <= and
                   // the short branch uses >=. Example: open 1.1000 and close 1.1000 blocks a long
@@ -1648,27 +1648,27 @@ namespace ValneNor
             // Characters after the sixth are never compared.
             if (pairinformation.Currency.Substring(0, 3) == "USD")
             {
-               if (global.USD.Strength < 0 && u.OrderType == TradePosition.Long)
+               if (global.USD.Strength < 0 && candidate.OrderType == TradePosition.Long)
                {
                   logic = logic.Replace("[USDCLASS]", "Red");
-                  logic = logic.Replace("[USD]", "Global USD Strength Of " + global.USD.Strength + " Does Not Agree With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[USD]", "Global USD Strength Of " + global.USD.Strength + " Does Not Agree With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                   go = false;
                   tradescoreadjust += 20;
                }
-               else if (global.USD.Strength >= 0 && u.OrderType == TradePosition.Long)
+               else if (global.USD.Strength >= 0 && candidate.OrderType == TradePosition.Long)
                {
                   logic = logic.Replace("[USDCLASS]", "Green");
-                  logic = logic.Replace("[USD]", "Global USD Strength Of " + global.USD.Strength + " Agrees With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[USD]", "Global USD Strength Of " + global.USD.Strength + " Agrees With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                }
-               else if (global.USD.Strength <= 0 && u.OrderType == TradePosition.Short)
+               else if (global.USD.Strength <= 0 && candidate.OrderType == TradePosition.Short)
                {
                   logic = logic.Replace("[USDCLASS]", "Green");
-                  logic = logic.Replace("[USD]", "Global USD Strength Of " + global.USD.Strength + " Agrees With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[USD]", "Global USD Strength Of " + global.USD.Strength + " Agrees With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                }
                else
                {
                   logic = logic.Replace("[USDCLASS]", "Red");
-                  logic = logic.Replace("[USD]", "Global USD Strength Of " + global.USD.Strength + " Does Not Agree With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[USD]", "Global USD Strength Of " + global.USD.Strength + " Does Not Agree With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                   go = false;
                }
             }
@@ -1677,29 +1677,29 @@ namespace ValneNor
                // Quote side of USD: a long on the pair is short the quote currency, so the tests
                // mirror the base side. A positive USD strength disagrees with a long and a
                // negative one with a short, each costing 20 from the fallback score.
-               if (global.USD.Strength <= 0 && u.OrderType == TradePosition.Long)
+               if (global.USD.Strength <= 0 && candidate.OrderType == TradePosition.Long)
                {
                   logic = logic.Replace("[USDCLASS]", "Green");
-                  logic = logic.Replace("[USD]", "Global USD Strength Of " + global.USD.Strength + " Agrees With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[USD]", "Global USD Strength Of " + global.USD.Strength + " Agrees With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                }
-               else if (global.USD.Strength > 0 && u.OrderType == TradePosition.Long)
+               else if (global.USD.Strength > 0 && candidate.OrderType == TradePosition.Long)
                {
                   logic = logic.Replace("[USDCLASS]", "Red");
-                  logic = logic.Replace("[USD]", "Global USD Strength Of " + global.USD.Strength + " Does Not Agree With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[USD]", "Global USD Strength Of " + global.USD.Strength + " Does Not Agree With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                   go = false;
                   tradescoreadjust += 20;
                }
-               else if (global.USD.Strength < 0 && u.OrderType == TradePosition.Short)
+               else if (global.USD.Strength < 0 && candidate.OrderType == TradePosition.Short)
                {
                   logic = logic.Replace("[USDCLASS]", "Red");
-                  logic = logic.Replace("[USD]", "Global USD Strength Of " + global.USD.Strength + " Does Not Agree With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[USD]", "Global USD Strength Of " + global.USD.Strength + " Does Not Agree With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                   go = false;
                   tradescoreadjust += 20;
                }
                else
                {
                   logic = logic.Replace("[USDCLASS]", "Green");
-                  logic = logic.Replace("[USD]", "Global USD Strength Of " + global.USD.Strength + " Agrees With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[USD]", "Global USD Strength Of " + global.USD.Strength + " Agrees With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                }
             }
             else
@@ -1715,55 +1715,55 @@ namespace ValneNor
             // <= 0; as quote, a long needs <= 0 and a short >= 0.
             if (pairinformation.Currency.Substring(0, 3) == "EUR")
             {
-               if (global.EUR.Strength < 0 && u.OrderType == TradePosition.Long)
+               if (global.EUR.Strength < 0 && candidate.OrderType == TradePosition.Long)
                {
                   logic = logic.Replace("[EURCLASS]", "Red");
-                  logic = logic.Replace("[EUR]", "Global EUR Strength Of " + global.EUR.Strength + " Does Not Agree With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[EUR]", "Global EUR Strength Of " + global.EUR.Strength + " Does Not Agree With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                   go = false;
                   tradescoreadjust += 20;
                }
-               else if (global.EUR.Strength >= 0 && u.OrderType == TradePosition.Long)
+               else if (global.EUR.Strength >= 0 && candidate.OrderType == TradePosition.Long)
                {
                   logic = logic.Replace("[EURCLASS]", "Green");
-                  logic = logic.Replace("[EUR]", "Global EUR Strength Of " + global.EUR.Strength + " Agrees With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[EUR]", "Global EUR Strength Of " + global.EUR.Strength + " Agrees With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                }
-               else if (global.EUR.Strength <= 0 && u.OrderType == TradePosition.Short)
+               else if (global.EUR.Strength <= 0 && candidate.OrderType == TradePosition.Short)
                {
                   logic = logic.Replace("[EURCLASS]", "Green");
-                  logic = logic.Replace("[EUR]", "Global EUR Strength Of " + global.EUR.Strength + " Agrees With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[EUR]", "Global EUR Strength Of " + global.EUR.Strength + " Agrees With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                }
                else
                {
                   logic = logic.Replace("[EURCLASS]", "Red");
-                  logic = logic.Replace("[EUR]", "Global EUR Strength Of " + global.EUR.Strength + " Does Not Agree With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[EUR]", "Global EUR Strength Of " + global.EUR.Strength + " Does Not Agree With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                   go = false;
                }
             }
             else if (pairinformation.Currency.Substring(3, 3) == "EUR")
             {
-               if (global.EUR.Strength <= 0 && u.OrderType == TradePosition.Long)
+               if (global.EUR.Strength <= 0 && candidate.OrderType == TradePosition.Long)
                {
                   logic = logic.Replace("[EURCLASS]", "Green");
-                  logic = logic.Replace("[EUR]", "Global EUR Strength Of " + global.EUR.Strength + " Agrees With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[EUR]", "Global EUR Strength Of " + global.EUR.Strength + " Agrees With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                }
-               else if (global.EUR.Strength > 0 && u.OrderType == TradePosition.Long)
+               else if (global.EUR.Strength > 0 && candidate.OrderType == TradePosition.Long)
                {
                   logic = logic.Replace("[EURCLASS]", "Red");
-                  logic = logic.Replace("[EUR]", "Global EUR Strength Of " + global.EUR.Strength + " Does Not Agree With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[EUR]", "Global EUR Strength Of " + global.EUR.Strength + " Does Not Agree With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                   go = false;
                   tradescoreadjust += 20;
                }
-               else if (global.EUR.Strength < 0 && u.OrderType == TradePosition.Short)
+               else if (global.EUR.Strength < 0 && candidate.OrderType == TradePosition.Short)
                {
                   logic = logic.Replace("[EURCLASS]", "Red");
-                  logic = logic.Replace("[EUR]", "Global EUR Strength Of " + global.EUR.Strength + " Does Not Agree With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[EUR]", "Global EUR Strength Of " + global.EUR.Strength + " Does Not Agree With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                   go = false;
                   tradescoreadjust += 20;
                }
                else
                {
                   logic = logic.Replace("[EURCLASS]", "Green");
-                  logic = logic.Replace("[EUR]", "Global EUR Strength Of " + global.EUR.Strength + " Agrees With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[EUR]", "Global EUR Strength Of " + global.EUR.Strength + " Agrees With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                }
             }
             else
@@ -1775,55 +1775,55 @@ namespace ValneNor
             // as GBP gets a gray dash.
             if (pairinformation.Currency.Substring(0, 3) == "GBP")
             {
-               if (global.GBP.Strength < 0 && u.OrderType == TradePosition.Long)
+               if (global.GBP.Strength < 0 && candidate.OrderType == TradePosition.Long)
                {
                   logic = logic.Replace("[GBPCLASS]", "Red");
-                  logic = logic.Replace("[GBP]", "Global GBP Strength Of " + global.GBP.Strength + " Does Not Agree With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[GBP]", "Global GBP Strength Of " + global.GBP.Strength + " Does Not Agree With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                   go = false;
                   tradescoreadjust += 20;
                }
-               else if (global.GBP.Strength >= 0 && u.OrderType == TradePosition.Long)
+               else if (global.GBP.Strength >= 0 && candidate.OrderType == TradePosition.Long)
                {
                   logic = logic.Replace("[GBPCLASS]", "Green");
-                  logic = logic.Replace("[GBP]", "Global GBP Strength Of " + global.GBP.Strength + " Agrees With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[GBP]", "Global GBP Strength Of " + global.GBP.Strength + " Agrees With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                }
-               else if (global.GBP.Strength <= 0 && u.OrderType == TradePosition.Short)
+               else if (global.GBP.Strength <= 0 && candidate.OrderType == TradePosition.Short)
                {
                   logic = logic.Replace("[GBPCLASS]", "Green");
-                  logic = logic.Replace("[GBP]", "Global GBP Strength Of " + global.GBP.Strength + " Agrees With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[GBP]", "Global GBP Strength Of " + global.GBP.Strength + " Agrees With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                }
                else
                {
                   logic = logic.Replace("[GBPCLASS]", "Red");
-                  logic = logic.Replace("[GBP]", "Global GBP Strength Of " + global.GBP.Strength + " Does Not Agree With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[GBP]", "Global GBP Strength Of " + global.GBP.Strength + " Does Not Agree With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                   go = false;
                }
             }
             else if (pairinformation.Currency.Substring(3, 3) == "GBP")
             {
-               if (global.GBP.Strength <= 0 && u.OrderType == TradePosition.Long)
+               if (global.GBP.Strength <= 0 && candidate.OrderType == TradePosition.Long)
                {
                   logic = logic.Replace("[GBPCLASS]", "Green");
-                  logic = logic.Replace("[GBP]", "Global GBP Strength Of " + global.GBP.Strength + " Agrees With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[GBP]", "Global GBP Strength Of " + global.GBP.Strength + " Agrees With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                }
-               else if (global.GBP.Strength > 0 && u.OrderType == TradePosition.Long)
+               else if (global.GBP.Strength > 0 && candidate.OrderType == TradePosition.Long)
                {
                   logic = logic.Replace("[GBPCLASS]", "Red");
-                  logic = logic.Replace("[GBP]", "Global GBP Strength Of " + global.GBP.Strength + " Does Not Agree With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[GBP]", "Global GBP Strength Of " + global.GBP.Strength + " Does Not Agree With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                   go = false;
                   tradescoreadjust += 20;
                }
-               else if (global.GBP.Strength < 0 && u.OrderType == TradePosition.Short)
+               else if (global.GBP.Strength < 0 && candidate.OrderType == TradePosition.Short)
                {
                   logic = logic.Replace("[GBPCLASS]", "Red");
-                  logic = logic.Replace("[GBP]", "Global GBP Strength Of " + global.GBP.Strength + " Does Not Agree With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[GBP]", "Global GBP Strength Of " + global.GBP.Strength + " Does Not Agree With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                   go = false;
                   tradescoreadjust += 20;
                }
                else
                {
                   logic = logic.Replace("[GBPCLASS]", "Green");
-                  logic = logic.Replace("[GBP]", "Global GBP Strength Of " + global.GBP.Strength + " Agrees With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[GBP]", "Global GBP Strength Of " + global.GBP.Strength + " Agrees With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                }
             }
             else
@@ -1836,57 +1836,57 @@ namespace ValneNor
             // test is an else-if.
             if (pairinformation.Currency.Substring(0, 3) == "CHF")
             {
-               if (global.CHF.Strength < 0 && u.OrderType == TradePosition.Long)
+               if (global.CHF.Strength < 0 && candidate.OrderType == TradePosition.Long)
                {
                   logic = logic.Replace("[CHFCLASS]", "Red");
-                  logic = logic.Replace("[CHF]", "Global CHF Strength Of " + global.CHF.Strength + " Does Not Agree With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[CHF]", "Global CHF Strength Of " + global.CHF.Strength + " Does Not Agree With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                   go = false;
                   tradescoreadjust += 20;
                }
-               else if (global.CHF.Strength >= 0 && u.OrderType == TradePosition.Long)
+               else if (global.CHF.Strength >= 0 && candidate.OrderType == TradePosition.Long)
                {
                   logic = logic.Replace("[CHFCLASS]", "Green");
-                  logic = logic.Replace("[CHF]", "Global CHF Strength Of " + global.CHF.Strength + " Agrees With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[CHF]", "Global CHF Strength Of " + global.CHF.Strength + " Agrees With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                }
-               else if (global.CHF.Strength <= 0 && u.OrderType == TradePosition.Short)
+               else if (global.CHF.Strength <= 0 && candidate.OrderType == TradePosition.Short)
                {
                   logic = logic.Replace("[CHFCLASS]", "Green");
-                  logic = logic.Replace("[CHF]", "Global CHF Strength Of " + global.CHF.Strength + " Agrees With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[CHF]", "Global CHF Strength Of " + global.CHF.Strength + " Agrees With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
 
                }
                else
                {
                   logic = logic.Replace("[CHFCLASS]", "Red");
-                  logic = logic.Replace("[CHF]", "Global CHF Strength Of " + global.CHF.Strength + " Does Not Agree With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[CHF]", "Global CHF Strength Of " + global.CHF.Strength + " Does Not Agree With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                   go = false;
                }
             }
             else if (pairinformation.Currency.Substring(3, 3) == "CHF")
             {
-               if (global.CHF.Strength <= 0 && u.OrderType == TradePosition.Long)
+               if (global.CHF.Strength <= 0 && candidate.OrderType == TradePosition.Long)
                {
                   logic = logic.Replace("[CHFCLASS]", "Green");
-                  logic = logic.Replace("[CHF]", "Global CHF Strength Of " + global.CHF.Strength + " Agrees With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[CHF]", "Global CHF Strength Of " + global.CHF.Strength + " Agrees With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
 
                }
-               else if (global.CHF.Strength > 0 && u.OrderType == TradePosition.Long)
+               else if (global.CHF.Strength > 0 && candidate.OrderType == TradePosition.Long)
                {
                   logic = logic.Replace("[CHFCLASS]", "Red");
-                  logic = logic.Replace("[CHF]", "Global CHF Strength Of " + global.CHF.Strength + " Does Not Agree With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[CHF]", "Global CHF Strength Of " + global.CHF.Strength + " Does Not Agree With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                   go = false;
                   tradescoreadjust += 20;
                }
-               else if (global.CHF.Strength < 0 && u.OrderType == TradePosition.Short)
+               else if (global.CHF.Strength < 0 && candidate.OrderType == TradePosition.Short)
                {
                   logic = logic.Replace("[CHFCLASS]", "Red");
-                  logic = logic.Replace("[CHF]", "Global CHF Strength Of " + global.CHF.Strength + " Does Not Agree With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[CHF]", "Global CHF Strength Of " + global.CHF.Strength + " Does Not Agree With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                   go = false;
                   tradescoreadjust += 20;
                }
                else
                {
                   logic = logic.Replace("[CHFCLASS]", "Green");
-                  logic = logic.Replace("[CHF]", "Global CHF Strength Of " + global.CHF.Strength + " Agrees With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[CHF]", "Global CHF Strength Of " + global.CHF.Strength + " Agrees With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                }
             }
             else
@@ -1898,55 +1898,55 @@ namespace ValneNor
             // JPY uses the same base/quote rule, reading the global JPY strength sign.
             if (pairinformation.Currency.Substring(0, 3) == "JPY")
             {
-               if (global.JPY.Strength < 0 && u.OrderType == TradePosition.Long)
+               if (global.JPY.Strength < 0 && candidate.OrderType == TradePosition.Long)
                {
                   logic = logic.Replace("[JPYCLASS]", "Red");
-                  logic = logic.Replace("[JPY]", "Global JPY Strength Of " + global.JPY.Strength + " Does Not Agree With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[JPY]", "Global JPY Strength Of " + global.JPY.Strength + " Does Not Agree With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                   go = false;
                   tradescoreadjust += 20;
                }
-               else if (global.JPY.Strength >= 0 && u.OrderType == TradePosition.Long)
+               else if (global.JPY.Strength >= 0 && candidate.OrderType == TradePosition.Long)
                {
                   logic = logic.Replace("[JPYCLASS]", "Green");
-                  logic = logic.Replace("[JPY]", "Global JPY Strength Of " + global.JPY.Strength + " Agrees With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[JPY]", "Global JPY Strength Of " + global.JPY.Strength + " Agrees With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                }
-               else if (global.JPY.Strength <= 0 && u.OrderType == TradePosition.Short)
+               else if (global.JPY.Strength <= 0 && candidate.OrderType == TradePosition.Short)
                {
                   logic = logic.Replace("[JPYCLASS]", "Green");
-                  logic = logic.Replace("[JPY]", "Global JPY Strength Of " + global.JPY.Strength + " Agrees With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[JPY]", "Global JPY Strength Of " + global.JPY.Strength + " Agrees With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                }
                else
                {
                   logic = logic.Replace("[JPYCLASS]", "Red");
-                  logic = logic.Replace("[JPY]", "Global JPY Strength Of " + global.JPY.Strength + " Does Not Agree With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[JPY]", "Global JPY Strength Of " + global.JPY.Strength + " Does Not Agree With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                   go = false;
                }
             }
             else if (pairinformation.Currency.Substring(3, 3) == "JPY")
             {
-               if (global.JPY.Strength <= 0 && u.OrderType == TradePosition.Long)
+               if (global.JPY.Strength <= 0 && candidate.OrderType == TradePosition.Long)
                {
                   logic = logic.Replace("[JPYCLASS]", "Green");
-                  logic = logic.Replace("[JPY]", "Global JPY Strength Of " + global.JPY.Strength + " Agrees With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[JPY]", "Global JPY Strength Of " + global.JPY.Strength + " Agrees With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                }
-               else if (global.JPY.Strength > 0 && u.OrderType == TradePosition.Long)
+               else if (global.JPY.Strength > 0 && candidate.OrderType == TradePosition.Long)
                {
                   logic = logic.Replace("[JPYCLASS]", "Red");
-                  logic = logic.Replace("[JPY]", "Global JPY Strength Of " + global.JPY.Strength + " Does Not Agree With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[JPY]", "Global JPY Strength Of " + global.JPY.Strength + " Does Not Agree With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                   go = false;
                   tradescoreadjust += 20;
                }
-               else if (global.JPY.Strength < 0 && u.OrderType == TradePosition.Short)
+               else if (global.JPY.Strength < 0 && candidate.OrderType == TradePosition.Short)
                {
                   logic = logic.Replace("[JPYCLASS]", "Red");
-                  logic = logic.Replace("[JPY]", "Global JPY Strength Of " + global.JPY.Strength + " Does Not Agree With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[JPY]", "Global JPY Strength Of " + global.JPY.Strength + " Does Not Agree With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                   go = false;
                   tradescoreadjust += 20;
                }
                else
                {
                   logic = logic.Replace("[JPYCLASS]", "Green");
-                  logic = logic.Replace("[JPY]", "Global JPY Strength Of " + global.JPY.Strength + " Agrees With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[JPY]", "Global JPY Strength Of " + global.JPY.Strength + " Agrees With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                }
             }
             else
@@ -1958,55 +1958,55 @@ namespace ValneNor
             // AUD uses the same base/quote rule, reading the global AUD strength sign.
             if (pairinformation.Currency.Substring(0, 3) == "AUD")
             {
-               if (global.AUD.Strength < 0 && u.OrderType == TradePosition.Long)
+               if (global.AUD.Strength < 0 && candidate.OrderType == TradePosition.Long)
                {
                   logic = logic.Replace("[AUDCLASS]", "Red");
-                  logic = logic.Replace("[AUD]", "Global AUD Strength Of " + global.AUD.Strength + " Does Not Agree With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[AUD]", "Global AUD Strength Of " + global.AUD.Strength + " Does Not Agree With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                   go = false;
                   tradescoreadjust += 20;
                }
-               else if (global.AUD.Strength >= 0 && u.OrderType == TradePosition.Long)
+               else if (global.AUD.Strength >= 0 && candidate.OrderType == TradePosition.Long)
                {
                   logic = logic.Replace("[AUDCLASS]", "Green");
-                  logic = logic.Replace("[AUD]", "Global AUD Strength Of " + global.AUD.Strength + " Agrees With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[AUD]", "Global AUD Strength Of " + global.AUD.Strength + " Agrees With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                }
-               else if (global.AUD.Strength <= 0 && u.OrderType == TradePosition.Short)
+               else if (global.AUD.Strength <= 0 && candidate.OrderType == TradePosition.Short)
                {
                   logic = logic.Replace("[AUDCLASS]", "Green");
-                  logic = logic.Replace("[AUD]", "Global AUD Strength Of " + global.AUD.Strength + " Agrees With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[AUD]", "Global AUD Strength Of " + global.AUD.Strength + " Agrees With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                }
                else
                {
                   logic = logic.Replace("[AUDCLASS]", "Red");
-                  logic = logic.Replace("[AUD]", "Global AUD Strength Of " + global.AUD.Strength + " Does Not Agree With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[AUD]", "Global AUD Strength Of " + global.AUD.Strength + " Does Not Agree With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                   go = false;
                }
             }
             else if (pairinformation.Currency.Substring(3, 3) == "AUD")
             {
-               if (global.AUD.Strength <= 0 && u.OrderType == TradePosition.Long)
+               if (global.AUD.Strength <= 0 && candidate.OrderType == TradePosition.Long)
                {
                   logic = logic.Replace("[AUDCLASS]", "Green");
-                  logic = logic.Replace("[AUD]", "Global AUD Strength Of " + global.AUD.Strength + " Agrees With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[AUD]", "Global AUD Strength Of " + global.AUD.Strength + " Agrees With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                }
-               else if (global.AUD.Strength > 0 && u.OrderType == TradePosition.Long)
+               else if (global.AUD.Strength > 0 && candidate.OrderType == TradePosition.Long)
                {
                   logic = logic.Replace("[AUDCLASS]", "Red");
-                  logic = logic.Replace("[AUD]", "Global AUD Strength Of " + global.AUD.Strength + " Does Not Agree With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[AUD]", "Global AUD Strength Of " + global.AUD.Strength + " Does Not Agree With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                   go = false;
                   tradescoreadjust += 20;
                }
-               else if (global.AUD.Strength < 0 && u.OrderType == TradePosition.Short)
+               else if (global.AUD.Strength < 0 && candidate.OrderType == TradePosition.Short)
                {
                   logic = logic.Replace("[AUDCLASS]", "Red");
-                  logic = logic.Replace("[AUD]", "Global AUD Strength Of " + global.AUD.Strength + " Does Not Agree With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[AUD]", "Global AUD Strength Of " + global.AUD.Strength + " Does Not Agree With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                   go = false;
                   tradescoreadjust += 20;
                }
                else
                {
                   logic = logic.Replace("[AUDCLASS]", "Green");
-                  logic = logic.Replace("[AUD]", "Global AUD Strength Of " + global.AUD.Strength + " Agrees With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[AUD]", "Global AUD Strength Of " + global.AUD.Strength + " Agrees With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                }
             }
             else
@@ -2018,55 +2018,55 @@ namespace ValneNor
             // CAD uses the same base/quote rule, reading the global CAD strength sign.
             if (pairinformation.Currency.Substring(0, 3) == "CAD")
             {
-               if (global.CAD.Strength < 0 && u.OrderType == TradePosition.Long)
+               if (global.CAD.Strength < 0 && candidate.OrderType == TradePosition.Long)
                {
                   logic = logic.Replace("[CADCLASS]", "Red");
-                  logic = logic.Replace("[CAD]", "Global CAD Strength Of " + global.CAD.Strength + " Does Not Agree With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[CAD]", "Global CAD Strength Of " + global.CAD.Strength + " Does Not Agree With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                   go = false;
                   tradescoreadjust += 20;
                }
-               else if (global.CAD.Strength >= 0 && u.OrderType == TradePosition.Long)
+               else if (global.CAD.Strength >= 0 && candidate.OrderType == TradePosition.Long)
                {
                   logic = logic.Replace("[CADCLASS]", "Green");
-                  logic = logic.Replace("[CAD]", "Global CAD Strength Of " + global.CAD.Strength + " Agrees With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[CAD]", "Global CAD Strength Of " + global.CAD.Strength + " Agrees With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                }
-               else if (global.CAD.Strength <= 0 && u.OrderType == TradePosition.Short)
+               else if (global.CAD.Strength <= 0 && candidate.OrderType == TradePosition.Short)
                {
                   logic = logic.Replace("[CADCLASS]", "Green");
-                  logic = logic.Replace("[CAD]", "Global CAD Strength Of " + global.CAD.Strength + " Agrees With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[CAD]", "Global CAD Strength Of " + global.CAD.Strength + " Agrees With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                }
                else
                {
                   logic = logic.Replace("[CADCLASS]", "Red");
-                  logic = logic.Replace("[CAD]", "Global CAD Strength Of " + global.CAD.Strength + " Does Not Agree With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[CAD]", "Global CAD Strength Of " + global.CAD.Strength + " Does Not Agree With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                   go = false;
                }
             }
             else if (pairinformation.Currency.Substring(3, 3) == "CAD")
             {
-               if (global.CAD.Strength <= 0 && u.OrderType == TradePosition.Long)
+               if (global.CAD.Strength <= 0 && candidate.OrderType == TradePosition.Long)
                {
                   logic = logic.Replace("[CADCLASS]", "Green");
-                  logic = logic.Replace("[CAD]", "Global CAD Strength Of " + global.CAD.Strength + " Agrees With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[CAD]", "Global CAD Strength Of " + global.CAD.Strength + " Agrees With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                }
-               else if (global.CAD.Strength > 0 && u.OrderType == TradePosition.Long)
+               else if (global.CAD.Strength > 0 && candidate.OrderType == TradePosition.Long)
                {
                   logic = logic.Replace("[CADCLASS]", "Red");
-                  logic = logic.Replace("[CAD]", "Global CAD Strength Of " + global.CAD.Strength + " Does Not Agree With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[CAD]", "Global CAD Strength Of " + global.CAD.Strength + " Does Not Agree With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                   go = false;
                   tradescoreadjust += 20;
                }
-               else if (global.CAD.Strength < 0 && u.OrderType == TradePosition.Short)
+               else if (global.CAD.Strength < 0 && candidate.OrderType == TradePosition.Short)
                {
                   logic = logic.Replace("[CADCLASS]", "Red");
-                  logic = logic.Replace("[CAD]", "Global CAD Strength Of " + global.CAD.Strength + " Does Not Agree With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[CAD]", "Global CAD Strength Of " + global.CAD.Strength + " Does Not Agree With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                   go = false;
                   tradescoreadjust += 20;
                }
                else
                {
                   logic = logic.Replace("[CADCLASS]", "Green");
-                  logic = logic.Replace("[CAD]", "Global CAD Strength Of " + global.CAD.Strength + " Agrees With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[CAD]", "Global CAD Strength Of " + global.CAD.Strength + " Agrees With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                }
             }
             else
@@ -2078,55 +2078,55 @@ namespace ValneNor
             // NZD uses the same base/quote rule, reading the global NZD strength sign.
             if (pairinformation.Currency.Substring(0, 3) == "NZD")
             {
-               if (global.NZD.Strength < 0 && u.OrderType == TradePosition.Long)
+               if (global.NZD.Strength < 0 && candidate.OrderType == TradePosition.Long)
                {
                   logic = logic.Replace("[NZDCLASS]", "Red");
-                  logic = logic.Replace("[NZD]", "Global NZD Strength Of " + global.NZD.Strength + " Does Not Agree With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[NZD]", "Global NZD Strength Of " + global.NZD.Strength + " Does Not Agree With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                   go = false;
                   tradescoreadjust += 20;
                }
-               else if (global.NZD.Strength >= 0 && u.OrderType == TradePosition.Long)
+               else if (global.NZD.Strength >= 0 && candidate.OrderType == TradePosition.Long)
                {
                   logic = logic.Replace("[NZDCLASS]", "Green");
-                  logic = logic.Replace("[NZD]", "Global NZD Strength Of " + global.NZD.Strength + " Agrees With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[NZD]", "Global NZD Strength Of " + global.NZD.Strength + " Agrees With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                }
-               else if (global.NZD.Strength <= 0 && u.OrderType == TradePosition.Short)
+               else if (global.NZD.Strength <= 0 && candidate.OrderType == TradePosition.Short)
                {
                   logic = logic.Replace("[NZDCLASS]", "Green");
-                  logic = logic.Replace("[NZD]", "Global NZD Strength Of " + global.NZD.Strength + " Agrees With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[NZD]", "Global NZD Strength Of " + global.NZD.Strength + " Agrees With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                }
                else
                {
                   logic = logic.Replace("[NZDCLASS]", "Red");
-                  logic = logic.Replace("[NZD]", "Global NZD Strength Of " + global.NZD.Strength + " Does Not Agree With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[NZD]", "Global NZD Strength Of " + global.NZD.Strength + " Does Not Agree With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                   go = false;
                }
             }
             else if (pairinformation.Currency.Substring(3, 3) == "NZD")
             {
-               if (global.NZD.Strength <= 0 && u.OrderType == TradePosition.Long)
+               if (global.NZD.Strength <= 0 && candidate.OrderType == TradePosition.Long)
                {
                   logic = logic.Replace("[NZDCLASS]", "Green");
-                  logic = logic.Replace("[NZD]", "Global NZD Strength Of " + global.NZD.Strength + " Agrees With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[NZD]", "Global NZD Strength Of " + global.NZD.Strength + " Agrees With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                }
-               else if (global.NZD.Strength > 0 && u.OrderType == TradePosition.Long)
+               else if (global.NZD.Strength > 0 && candidate.OrderType == TradePosition.Long)
                {
                   logic = logic.Replace("[NZDCLASS]", "Red");
-                  logic = logic.Replace("[NZD]", "Global NZD Strength Of " + global.NZD.Strength + " Does Not Agree With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[NZD]", "Global NZD Strength Of " + global.NZD.Strength + " Does Not Agree With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                   go = false;
                   tradescoreadjust += 20;
                }
-               else if (global.NZD.Strength < 0 && u.OrderType == TradePosition.Short)
+               else if (global.NZD.Strength < 0 && candidate.OrderType == TradePosition.Short)
                {
                   logic = logic.Replace("[NZDCLASS]", "Red");
-                  logic = logic.Replace("[NZD]", "Global NZD Strength Of " + global.NZD.Strength + " Does Not Agree With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[NZD]", "Global NZD Strength Of " + global.NZD.Strength + " Does Not Agree With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                   go = false;
                   tradescoreadjust += 20;
                }
                else
                {
                   logic = logic.Replace("[NZDCLASS]", "Green");
-                  logic = logic.Replace("[NZD]", "Global NZD Strength Of " + global.NZD.Strength + " Agrees With " + pairinformation.Currency + " " + u.OrderType + " Order");
+                  logic = logic.Replace("[NZD]", "Global NZD Strength Of " + global.NZD.Strength + " Agrees With " + pairinformation.Currency + " " + candidate.OrderType + " Order");
                }
             }
             else
@@ -2143,8 +2143,8 @@ namespace ValneNor
             // score.
             if (go)
             {
-               position = u.OrderType;
-               setup_thecheapway = u;
+               position = candidate.OrderType;
+               rule = candidate;
                // If the setup taken here has TradeAction.None as its own Action, the next passing
                // setup comes through this branch again. It then replaces this one without the
                // weight comparison.
@@ -2155,19 +2155,19 @@ namespace ValneNor
                   // averaged score, and the penalty only matters for the fallback on failing
                   // setups.
                   tradedecision.Probability     = tradepctscore;
-                  tradedecision.Strength        = u.TradeStrengthWeight;
-                  tradedecision.Action          = u.Action;
-                  tradedecision.Rule            = u;
+                  tradedecision.Strength        = candidate.TradeStrengthWeight;
+                  tradedecision.Action          = candidate.Action;
+                  tradedecision.Rule            = candidate;
                }
                else
                {
                   // Strictly greater, so equal weights keep whichever passing setup came first.
-                  if (tradedecision.Strength < u.TradeStrengthWeight)
+                  if (tradedecision.Strength < candidate.TradeStrengthWeight)
                   {
                      tradedecision.Probability  = tradepctscore;
-                     tradedecision.Strength     = u.TradeStrengthWeight;
-                     tradedecision.Action       = u.Action;
-                     tradedecision.Rule         = u;
+                     tradedecision.Strength     = candidate.TradeStrengthWeight;
+                     tradedecision.Action       = candidate.Action;
+                     tradedecision.Rule         = candidate;
                   }                      
                }
             }
@@ -2181,7 +2181,7 @@ namespace ValneNor
                // miss.
                if (tradedecision.Action == TradeAction.None)
                {
-                  if (tradedecision.Strength < u.TradeStrengthWeight)
+                  if (tradedecision.Strength < candidate.TradeStrengthWeight)
                   {
                      // The penalty comes off the averaged score. Example: a score of 68, a candle
                      // against the order (20) and one currency against the order (20) give 68 - 40
@@ -2192,9 +2192,9 @@ namespace ValneNor
                      if (tradepctscore - tradescoreadjust > tradedecision.Probability)
                      {
                         tradedecision.Probability  = tradepctscore - tradescoreadjust;
-                        tradedecision.Strength     = u.TradeStrengthWeight;
+                        tradedecision.Strength     = candidate.TradeStrengthWeight;
                         tradedecision.Action      = TradeAction.None;
-                        tradedecision.Rule         = u;
+                        tradedecision.Rule         = candidate;
                      }
                   }
                }
