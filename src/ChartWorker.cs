@@ -1354,7 +1354,7 @@ namespace ValneNor
         private void CalculateAnchorBandsTrend()
         {
             //identical to the bands trend generator, just with the bands from the anchor chart
-            bool ThisValueConfuseMe = false;
+            bool IsRanging = false;
 
             if (m_PairInformation.AnchorChart.Bars[0].Open > m_PairInformation.AnchorChart.Bars[0].Close)
                 m_PairInformation.AnchorChart.ChartDirection = Direction.Bear;
@@ -1363,20 +1363,20 @@ namespace ValneNor
 
             if ((m_PairInformation.AnchorChart.Bars[0].Open > m_PairInformation.AnchorChart.Bands[0].LowerFirst) &&
                 (m_PairInformation.AnchorChart.Bars[0].Open < m_PairInformation.AnchorChart.Bands[0].UpperFirst))
-                ThisValueConfuseMe = true;
+                IsRanging = true;
 
             if (AnchorTrendDirection() == Direction.Bear)
             {
                 if (m_PairInformation.AnchorChart.Bands[0].MovingAverage20D > m_PairInformation.AnchorChart.Bands[1].MovingAverage20D)
-                    ThisValueConfuseMe = true;
+                    IsRanging = true;
             }
             else
             {
                 if (m_PairInformation.AnchorChart.Bands[0].MovingAverage20D < m_PairInformation.AnchorChart.Bands[1].MovingAverage20D)
-                    ThisValueConfuseMe = true;
+                    IsRanging = true;
             }
 
-            if (ThisValueConfuseMe)
+            if (IsRanging)
             {
                 m_PairInformation.AnchorChart.Pattern = ChartPattern.Range;
                 m_PairInformation.AnchorChart.PercentStrength = 0;
@@ -1387,9 +1387,9 @@ namespace ValneNor
 
             int CorRevBarsInCluster = AnchorReverseBandBarCount(BarsInClusterCount);
 
-            int popc = (int)Math.Pow(2, AnchorBarsInBandExtreme(BarsInClusterCount)) - 1;
+            int ExtremeWeight = (int)Math.Pow(2, AnchorBarsInBandExtreme(BarsInClusterCount)) - 1;
 
-            m_PairInformation.AnchorChart.PercentStrength = (int)CalculateBandsStrengthPercent(BarsInClusterCount - CorRevBarsInCluster + popc);
+            m_PairInformation.AnchorChart.PercentStrength = (int)CalculateBandsStrengthPercent(BarsInClusterCount - CorRevBarsInCluster + ExtremeWeight);
 
             if (m_Trade.Lots.Length == 0)
             {
@@ -1452,24 +1452,24 @@ namespace ValneNor
         }
         private int AnchorReverseBandBarCount(int count)
         {
-            int UncountCount = 0;
+            int ReverseBarCount = 0;
 
             for (int i = 0; i < count; i++)
             {
                 if (AnchorTrendDirection() == Direction.Bull)
                 {
                     if (m_PairInformation.AnchorChart.Bars[i].Close < m_PairInformation.AnchorChart.Bars[i].Open)
-                        UncountCount++;
+                        ReverseBarCount++;
                 }
                 else
                 {
                     if (m_PairInformation.AnchorChart.Bars[i].Close > m_PairInformation.AnchorChart.Bars[i].Open)
-                        UncountCount++;
+                        ReverseBarCount++;
                 }
 
             }
 
-            return UncountCount;
+            return ReverseBarCount;
         }
         private int AnchorBarsInBandExtreme(int count)
         {
@@ -1543,7 +1543,7 @@ namespace ValneNor
             //for now the band strength will be static at a 78%
 
 
-            bool ThisValueConfuseMe = false;
+            bool IsRanging = false;
 
             // ChartDirection only reflects the colour of the newest bar, and an open equal to the
             // close counts as Bull. It is set before the Range exit, so it is kept even when the
@@ -1557,22 +1557,22 @@ namespace ValneNor
             // cluster shows.
             if ((m_PairInformation.Bars[0].Open > m_Bands[0].LowerFirst) &&
                 (m_PairInformation.Bars[0].Open < m_Bands[0].UpperFirst))
-                ThisValueConfuseMe = true;
+                IsRanging = true;
 
             // The moving average must not slope against the trend. For a bear trend it must not
             // have risen since the previous bar, and for a bull trend it must not have fallen.
             if (TrendDirection() == Direction.Bear)
             {
                 if (m_Bands[0].MovingAverage20D > m_Bands[1].MovingAverage20D)
-                    ThisValueConfuseMe = true;
+                    IsRanging = true;
             }
             else
             {
                 if (m_Bands[0].MovingAverage20D < m_Bands[1].MovingAverage20D)
-                    ThisValueConfuseMe = true;
+                    IsRanging = true;
             }
 
-            if (ThisValueConfuseMe)
+            if (IsRanging)
             {
                 m_PairInformation.Bands.Pattern = ChartPattern.Range;
                 m_PairInformation.Bands.PercentStrength = 0;
@@ -1587,12 +1587,12 @@ namespace ValneNor
 
             // Bars beyond the second band weigh exponentially: 0 of them add 0, 1 adds 1, 2 add 3
             // and 3 add 7.
-            int popc = (int)Math.Pow(2, BarsInBandExtreme(BarsInClusterCount)) - 1;
+            int ExtremeWeight = (int)Math.Pow(2, BarsInBandExtreme(BarsInClusterCount)) - 1;
 
             // The net count is cluster bars minus bars coloured against the trend, plus 2^extreme
             // - 1. Example: 4 cluster bars, 1 reversed and 2 beyond the second band give 4 - 1 + 3
             // = 6, which maps to 89.
-            m_PairInformation.Bands.PercentStrength = (int) CalculateBandsStrengthPercent(BarsInClusterCount - CorRevBarsInCluster + popc);
+            m_PairInformation.Bands.PercentStrength = (int) CalculateBandsStrengthPercent(BarsInClusterCount - CorRevBarsInCluster + ExtremeWeight);
 
             // The halving applies only while no lots are open, so an open trade keeps its full
             // strength reading. Example: 83 halves to 41, below the 78 trend threshold.
@@ -1639,9 +1639,8 @@ namespace ValneNor
             //each additional count adds half of the last increase
             for (int i = 0; i < s; i++)
             {
-                // (orig - old) / 2 is integer division done before the rounding, so an increase of
-                // 11 halves to 5, not 6.
-                int new_pnt = (int)Math.Round((double)((orig - old) / 2));
+                // Integer division, so an increase of 11 halves to 5, not 6.
+                int new_pnt = (orig - old) / 2;
 
 
                 //the increase never drops below 3
@@ -1729,24 +1728,24 @@ namespace ValneNor
         /// </summary>
         private int ReverseBandBarCount(int count)
         {
-            int UncountCount = 0;
+            int ReverseBarCount = 0;
 
             for (int i = 0; i < count; i++)
             {
                 if (TrendDirection() == Direction.Bull)
                 {
                     if (m_PairInformation.Bars[i].Close < m_PairInformation.Bars[i].Open)
-                        UncountCount++;
+                        ReverseBarCount++;
                 }
                 else
                 {
                     if (m_PairInformation.Bars[i].Close > m_PairInformation.Bars[i].Open)
-                        UncountCount++;
+                        ReverseBarCount++;
                 }
                 
             }
 
-            return UncountCount;
+            return ReverseBarCount;
         }
         /// <summary>
         /// True when either of the two newest bars runs against the trend.
