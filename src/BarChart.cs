@@ -148,32 +148,21 @@ namespace ValneNor
                 // YScaleFactor. With Height 500 and a padded range of 0.02 this is 25000, so
                 // 1.2000 under a top of 1.2060 lands at y 154.
                 double YScaleFactor = this.Bounds.Height / (HighestValue - LowestValue);
-                double phe          = Logic.PipVal(HighestValue, 1);
-                double increaseFactor;
                 int xCollumnInstersectionsArea  = this.Width - (sideBarWidth + 66);
                 int yCollumnInstersectionsArea  = this.Bounds.Height - 30;
-                int vSpaces                     = (int)Math.Round((Bounds.Height - 25) / (double)BarWidth * (double)5);
-                // Integer division happens before Math.Round, so this is m_nBarsToPaint / 4 + 3,
-                // and the loops using it run m_nBarsToPaint / 4 + 1 times. With 100 bars of 8 px
+                int vSpaces                     = (int)Math.Round((Bounds.Height - 25) / BarWidth * 5);
+                // The loops using this run m_nBarsToPaint / 4 + 1 times. With 100 bars of 8 px
                 // that gives 26 vertical lines at 0, 32, and so on up to 800 px.
-                int doohickyNumber              = (int)(Math.Round((double)(m_nBarsToPaint / 4))) + 3;
-                double pip                      = 0;
+                int gridColumnCount             = m_nBarsToPaint / 4 + 3;
 
-                if (Bounds.Height / ((HighestValue - LowestValue) / (phe * 5)) < 15)
-                    increaseFactor = (HighestValue - LowestValue) / (phe * 10);
-                else
-                    increaseFactor = (HighestValue - LowestValue) / (phe * 5);
-
-                if (((int)Math.Round((pip * (this.Bounds.Height / increaseFactor)) - pip)) < 10) increaseFactor = increaseFactor * 0.5;
-
-                int horifactor = (int)(BarWidth * (double)4);
+                int horifactor = (int)(BarWidth * 4);
                 int counter = 0;
                 // One vertical line per 4 bars. Every third one is drawn again in the brighter
                 // HoriLines colour, and the date loop below uses the same counter, so each bright
                 // line gets a date.
-                for (int i = 0; i < doohickyNumber - 2; i++)
+                for (int i = 0; i < gridColumnCount - 2; i++)
                 {
-                    int xCords = (int)Math.Round((double)i * (BarWidth * 4));
+                    int xCords = (int)Math.Round(i * (BarWidth * 4));
                     g.DrawLine(new Pen(VertLines, 1.0f), new Point(xCords, 3), new Point(xCords, yCollumnInstersectionsArea));
 
                     if (counter == 0)
@@ -183,37 +172,30 @@ namespace ValneNor
                     counter++;
                     if (counter == 3) counter = 0;
                 }
-                // Decimals of the latest close; a whole-number close counts as one.
-                string[] dgs = System.Text.RegularExpressions.Regex.Split(m_Bars[0].Close.ToString(System.Globalization.CultureInfo.InvariantCulture), "\\.");
-                int pipper = dgs.Length > 1 ? dgs[1].Length : 1;
-                double firstYCords = (int)Math.Round( pip* (this.Bounds.Height / increaseFactor));
-                double wut = (firstYCords - 4 - (double)(YScaleFactor * (double)HighestValue)) / (double)YScaleFactor * (double)-1;
-                double h = Math.Round(wut,pipper-1)- wut;
-                double no = h * YScaleFactor + pip;
 
                 for (int i = 0; i < vSpaces; i++)
                 {
-                    int xCords = (int)Math.Round((double)i * (double)horifactor);
-                    g.DrawLine(new Pen(VertLines, 1.0f), new Point(3, xCords), new Point(xCollumnInstersectionsArea, xCords));
+                    int yPos = i * horifactor;
+                    g.DrawLine(new Pen(VertLines, 1.0f), new Point(3, yPos), new Point(xCollumnInstersectionsArea, yPos));
 
                     // The loop variable holds a y position, and the label shows the price at that
                     // pixel by the inverse mapping.
-                    double yCords = (xCords - 4 - (double)(YScaleFactor * (double)HighestValue)) / (double)YScaleFactor * (double)-1;
-                    string thisNumba = "";
+                    double price = (yPos - 4 - YScaleFactor * HighestValue) / YScaleFactor * -1;
+                    string priceLabel = "";
                     // These names get two decimals on the scale and all others get four. A null
                     // ChartName throws here and ends the frame.
                     if (m_strChartName.Contains("JPY") ||
                         m_strChartName.Contains("XAG") ||
                         m_strChartName.Contains("XAU") ||
-                        m_strChartName.Contains("BTC")) thisNumba = yCords.ToString("F2");
-                    else thisNumba = yCords.ToString("F4");
+                        m_strChartName.Contains("BTC")) priceLabel = price.ToString("F2");
+                    else priceLabel = price.ToString("F4");
 
-                    int comLastValue = (int)Math.Round((decimal)((HighestValue - m_Bars[0].Close) * YScaleFactor)) + 4;
+                    int closeY = (int)Math.Round((decimal)((HighestValue - m_Bars[0].Close) * YScaleFactor)) + 4;
                     // Skips a grid label when the current close's y lies within 18 px of this
                     // label's top. This keeps it clear of the current-price label drawn later in
                     // the same column.
-                    if(comLastValue < xCords - 8 - 18 || comLastValue > xCords - 8 + 18)
-                    g.DrawString(thisNumba, new Font("Tahoma", 8.0f, FontStyle.Italic), new SolidBrush(m_FontColor), new PointF(xCollumnInstersectionsArea + 7, xCords - 8));
+                    if(closeY < yPos - 8 - 18 || closeY > yPos - 8 + 18)
+                    g.DrawString(priceLabel, new Font("Tahoma", 8.0f, FontStyle.Italic), new SolidBrush(m_FontColor), new PointF(xCollumnInstersectionsArea + 7, yPos - 8));
                 }
                 // Decimal places used to round Majors pivot labels: 0 for these names, 2
                 // otherwise. The label is still formatted with F4.
@@ -229,68 +211,68 @@ namespace ValneNor
                 // relies on the pivots being drawn after the grid labels.
                 if (m_Pivots.R1 > 0)
                 {
-                    int xCords = (int)Math.Round((decimal)((HighestValue - m_Pivots.R1) * YScaleFactor)) + 4;
-                    g.DrawLine(new Pen(Color.Coral, 1.0f), new Point(3, xCords), new Point(xCollumnInstersectionsArea, xCords));
-                    g.FillRectangle(new SolidBrush(m_BackgroundColor), new Rectangle(xCollumnInstersectionsArea + 8, xCords - 16, 100, 32));
-                    double yCords = (xCords - 4 - (double)(YScaleFactor * (double)HighestValue)) / (double)YScaleFactor * (double)-1;
-                    if (m_Pivots.PType == PivotType.Majors) yCords = Math.Round(yCords, decPlaces);
-                    g.DrawString(yCords.ToString("F4"), new Font("Tahoma", 8.0f, FontStyle.Italic), Brushes.Coral, new PointF(xCollumnInstersectionsArea + 7, xCords - 8));
+                    int yPos = (int)Math.Round((decimal)((HighestValue - m_Pivots.R1) * YScaleFactor)) + 4;
+                    g.DrawLine(new Pen(Color.Coral, 1.0f), new Point(3, yPos), new Point(xCollumnInstersectionsArea, yPos));
+                    g.FillRectangle(new SolidBrush(m_BackgroundColor), new Rectangle(xCollumnInstersectionsArea + 8, yPos - 16, 100, 32));
+                    double price = (yPos - 4 - YScaleFactor * HighestValue) / YScaleFactor * -1;
+                    if (m_Pivots.PType == PivotType.Majors) price = Math.Round(price, decPlaces);
+                    g.DrawString(price.ToString("F4"), new Font("Tahoma", 8.0f, FontStyle.Italic), Brushes.Coral, new PointF(xCollumnInstersectionsArea + 7, yPos - 8));
                 }
 
                 if (m_Pivots.R2 > 0)
                 {
-                    int xCords = (int)Math.Round((decimal)((HighestValue - m_Pivots.R2) * YScaleFactor)) + 4;
-                    g.DrawLine(new Pen(Color.Coral, 1.0f), new Point(3, xCords), new Point(xCollumnInstersectionsArea, xCords));
-                    g.FillRectangle(new SolidBrush(m_BackgroundColor), new Rectangle(xCollumnInstersectionsArea + 8, xCords - 16, 100, 32));
-                    double yCords = (xCords - 4 - (double)(YScaleFactor * (double)HighestValue)) / (double)YScaleFactor * (double)-1;
-                    if (m_Pivots.PType == PivotType.Majors) yCords = Math.Round(yCords, decPlaces);
-                    g.DrawString(yCords.ToString("F4"), new Font("Tahoma", 8.0f, FontStyle.Italic), Brushes.Coral, new PointF(xCollumnInstersectionsArea + 7, xCords - 8));
+                    int yPos = (int)Math.Round((decimal)((HighestValue - m_Pivots.R2) * YScaleFactor)) + 4;
+                    g.DrawLine(new Pen(Color.Coral, 1.0f), new Point(3, yPos), new Point(xCollumnInstersectionsArea, yPos));
+                    g.FillRectangle(new SolidBrush(m_BackgroundColor), new Rectangle(xCollumnInstersectionsArea + 8, yPos - 16, 100, 32));
+                    double price = (yPos - 4 - YScaleFactor * HighestValue) / YScaleFactor * -1;
+                    if (m_Pivots.PType == PivotType.Majors) price = Math.Round(price, decPlaces);
+                    g.DrawString(price.ToString("F4"), new Font("Tahoma", 8.0f, FontStyle.Italic), Brushes.Coral, new PointF(xCollumnInstersectionsArea + 7, yPos - 8));
                 }
 
                 if (m_Pivots.R3 > 0) 
                 {
-                    int xCords = (int)Math.Round((decimal)((HighestValue - m_Pivots.R3) * YScaleFactor)) + 4;
-                    g.DrawLine(new Pen(Color.Coral, 1.0f), new Point(3, xCords), new Point(xCollumnInstersectionsArea, xCords));
-                    g.FillRectangle(new SolidBrush(m_BackgroundColor), new Rectangle(xCollumnInstersectionsArea + 8, xCords - 16, 100, 32));
-                    double yCords = (xCords - 4 - (double)(YScaleFactor * (double)HighestValue)) / (double)YScaleFactor * (double)-1;
-                    if (m_Pivots.PType == PivotType.Majors) yCords = Math.Round(yCords, decPlaces);
-                    g.DrawString(yCords.ToString("F4"), new Font("Tahoma", 8.0f, FontStyle.Italic), Brushes.Coral, new PointF(xCollumnInstersectionsArea + 7, xCords - 8));
+                    int yPos = (int)Math.Round((decimal)((HighestValue - m_Pivots.R3) * YScaleFactor)) + 4;
+                    g.DrawLine(new Pen(Color.Coral, 1.0f), new Point(3, yPos), new Point(xCollumnInstersectionsArea, yPos));
+                    g.FillRectangle(new SolidBrush(m_BackgroundColor), new Rectangle(xCollumnInstersectionsArea + 8, yPos - 16, 100, 32));
+                    double price = (yPos - 4 - YScaleFactor * HighestValue) / YScaleFactor * -1;
+                    if (m_Pivots.PType == PivotType.Majors) price = Math.Round(price, decPlaces);
+                    g.DrawString(price.ToString("F4"), new Font("Tahoma", 8.0f, FontStyle.Italic), Brushes.Coral, new PointF(xCollumnInstersectionsArea + 7, yPos - 8));
                 }
                 // Unlike the other levels, P is never rounded for Majors.
                 if (m_Pivots.P > 0)
                 {
-                    int xCords = (int)Math.Round((decimal)((HighestValue - m_Pivots.P) * YScaleFactor)) + 4;
-                    g.DrawLine(new Pen(Color.Violet, 1.0f), new Point(3, xCords), new Point(xCollumnInstersectionsArea, xCords));
-                    g.FillRectangle(new SolidBrush(m_BackgroundColor), new Rectangle(xCollumnInstersectionsArea + 8, xCords - 16, 100, 32));
-                    double yCords = (xCords - 4 - (double)(YScaleFactor * (double)HighestValue)) / (double)YScaleFactor * (double)-1;
-                    g.DrawString(yCords.ToString("F4"), new Font("Tahoma", 8.0f, FontStyle.Italic), Brushes.Violet, new PointF(xCollumnInstersectionsArea + 7, xCords - 8));
+                    int yPos = (int)Math.Round((decimal)((HighestValue - m_Pivots.P) * YScaleFactor)) + 4;
+                    g.DrawLine(new Pen(Color.Violet, 1.0f), new Point(3, yPos), new Point(xCollumnInstersectionsArea, yPos));
+                    g.FillRectangle(new SolidBrush(m_BackgroundColor), new Rectangle(xCollumnInstersectionsArea + 8, yPos - 16, 100, 32));
+                    double price = (yPos - 4 - YScaleFactor * HighestValue) / YScaleFactor * -1;
+                    g.DrawString(price.ToString("F4"), new Font("Tahoma", 8.0f, FontStyle.Italic), Brushes.Violet, new PointF(xCollumnInstersectionsArea + 7, yPos - 8));
                 }
                 if (m_Pivots.S1 > 0)
                 {
-                    int xCords = (int)Math.Round((decimal)((HighestValue - m_Pivots.S1) * YScaleFactor)) + 4;
-                    g.DrawLine(new Pen(Color.Olive, 1.0f), new Point(3, xCords), new Point(xCollumnInstersectionsArea, xCords));
-                    g.FillRectangle(new SolidBrush(m_BackgroundColor), new Rectangle(xCollumnInstersectionsArea + 8, xCords - 16, 100, 32));
-                    double yCords = (xCords - 4 - (double)(YScaleFactor * (double)HighestValue)) / (double)YScaleFactor * (double)-1;
-                    if (m_Pivots.PType == PivotType.Majors) yCords = Math.Round(yCords, decPlaces);
-                    g.DrawString(yCords.ToString("F4"), new Font("Tahoma", 8.0f, FontStyle.Italic), Brushes.Olive, new PointF(xCollumnInstersectionsArea + 7, xCords - 8));
+                    int yPos = (int)Math.Round((decimal)((HighestValue - m_Pivots.S1) * YScaleFactor)) + 4;
+                    g.DrawLine(new Pen(Color.Olive, 1.0f), new Point(3, yPos), new Point(xCollumnInstersectionsArea, yPos));
+                    g.FillRectangle(new SolidBrush(m_BackgroundColor), new Rectangle(xCollumnInstersectionsArea + 8, yPos - 16, 100, 32));
+                    double price = (yPos - 4 - YScaleFactor * HighestValue) / YScaleFactor * -1;
+                    if (m_Pivots.PType == PivotType.Majors) price = Math.Round(price, decPlaces);
+                    g.DrawString(price.ToString("F4"), new Font("Tahoma", 8.0f, FontStyle.Italic), Brushes.Olive, new PointF(xCollumnInstersectionsArea + 7, yPos - 8));
                 }
                 if (m_Pivots.S2 > 0)
                 {
-                    int xCords = (int)Math.Round((decimal)((HighestValue - m_Pivots.S2) * YScaleFactor)) + 4;
-                    g.DrawLine(new Pen(Color.Olive, 1.0f), new Point(3, xCords), new Point(xCollumnInstersectionsArea, xCords));
-                    g.FillRectangle(new SolidBrush(m_BackgroundColor), new Rectangle(xCollumnInstersectionsArea + 8, xCords - 16, 100, 32));
-                    double yCords = (xCords - 4 - (double)(YScaleFactor * (double)HighestValue)) / (double)YScaleFactor * (double)-1;
-                    if (m_Pivots.PType == PivotType.Majors) yCords = Math.Round(yCords, decPlaces);
-                    g.DrawString(yCords.ToString("F4"), new Font("Tahoma", 8.0f, FontStyle.Italic), Brushes.Olive, new PointF(xCollumnInstersectionsArea + 7, xCords - 8));
+                    int yPos = (int)Math.Round((decimal)((HighestValue - m_Pivots.S2) * YScaleFactor)) + 4;
+                    g.DrawLine(new Pen(Color.Olive, 1.0f), new Point(3, yPos), new Point(xCollumnInstersectionsArea, yPos));
+                    g.FillRectangle(new SolidBrush(m_BackgroundColor), new Rectangle(xCollumnInstersectionsArea + 8, yPos - 16, 100, 32));
+                    double price = (yPos - 4 - YScaleFactor * HighestValue) / YScaleFactor * -1;
+                    if (m_Pivots.PType == PivotType.Majors) price = Math.Round(price, decPlaces);
+                    g.DrawString(price.ToString("F4"), new Font("Tahoma", 8.0f, FontStyle.Italic), Brushes.Olive, new PointF(xCollumnInstersectionsArea + 7, yPos - 8));
                 }
                 if (m_Pivots.S3 > 0)
                 {
-                    int xCords = (int)Math.Round((decimal)((HighestValue - m_Pivots.S3) * YScaleFactor)) + 4;
-                    g.DrawLine(new Pen(Color.Olive, 1.0f), new Point(3, xCords), new Point(xCollumnInstersectionsArea, xCords));
-                    g.FillRectangle(new SolidBrush(m_BackgroundColor), new Rectangle(xCollumnInstersectionsArea + 8, xCords - 16, 100, 32));
-                    double yCords = (xCords - 4 - (double)(YScaleFactor * (double)HighestValue)) / (double)YScaleFactor * (double)-1;
-                    if (m_Pivots.PType == PivotType.Majors) yCords = Math.Round(yCords, decPlaces);
-                    g.DrawString(yCords.ToString("F4"), new Font("Tahoma", 8.0f, FontStyle.Italic), Brushes.Olive, new PointF(xCollumnInstersectionsArea + 7, xCords - 8));
+                    int yPos = (int)Math.Round((decimal)((HighestValue - m_Pivots.S3) * YScaleFactor)) + 4;
+                    g.DrawLine(new Pen(Color.Olive, 1.0f), new Point(3, yPos), new Point(xCollumnInstersectionsArea, yPos));
+                    g.FillRectangle(new SolidBrush(m_BackgroundColor), new Rectangle(xCollumnInstersectionsArea + 8, yPos - 16, 100, 32));
+                    double price = (yPos - 4 - YScaleFactor * HighestValue) / YScaleFactor * -1;
+                    if (m_Pivots.PType == PivotType.Majors) price = Math.Round(price, decPlaces);
+                    g.DrawString(price.ToString("F4"), new Font("Tahoma", 8.0f, FontStyle.Italic), Brushes.Olive, new PointF(xCollumnInstersectionsArea + 7, yPos - 8));
                 }
                 
 
@@ -303,7 +285,7 @@ namespace ValneNor
                 // go back in time to the left. m_Bars needs at least m_nBarsToPaint + 1 entries.
                 for (int i = m_nBarsToPaint; i >= 0; i--)
                 {
-                    int xCords          = (int)Math.Round((System.Double)(i * BarWidth) - sideBarWidth);
+                    int xCords          = (int)Math.Round(i * BarWidth - sideBarWidth);
                     int RectTop         = (int)Math.Round((decimal)((HighestValue - m_Bars[m_nBarsToPaint - i].High) * YScaleFactor)) + 4;
                     int RectBottom      = (int)Math.Round((decimal)((HighestValue - m_Bars[m_nBarsToPaint - i].Low) * YScaleFactor)) + 4;
                     Color theColor      = Color.LimeGreen;
@@ -338,9 +320,9 @@ namespace ValneNor
                         // body. When open equals close the body has zero height, draws nothing and
                         // can never contain the mouse.
                         if (op < cp)
-                            cb = new RectangleF((float)(xCords - 3), (float)op, (float)6, (float)(cp - op));
+                            cb = new RectangleF(xCords - 3, op, 6, cp - op);
                         else
-                            cb = new RectangleF((float)(xCords - 3), (float)cp, (float)6, (float)(op - cp));
+                            cb = new RectangleF(xCords - 3, cp, 6, op - cp);
 
                         g.FillRectangle(new SolidBrush(theColor), cb);
 
@@ -357,7 +339,7 @@ namespace ValneNor
                     // entries. At i = 0 the segment ends off the left edge.
                     if (m_Bands != null)
                     {
-                        int lastXCords  = (int)Math.Round((System.Double)((i - 1) * BarWidth) - sideBarWidth);
+                        int lastXCords  = (int)Math.Round((i - 1) * BarWidth - sideBarWidth);
                         int thisUpTick  = (int)Math.Round((decimal)((HighestValue - m_Bands[m_nBarsToPaint - i + 0].UpperFirst) * YScaleFactor)) + 4;
                         int lastUpTick  = (int)Math.Round((decimal)((HighestValue - m_Bands[m_nBarsToPaint - i + 1].UpperFirst) * YScaleFactor)) + 4;
                         g.DrawLine(new Pen(Color.Yellow, 1.0f), new Point(xCords, thisUpTick), new Point(lastXCords, lastUpTick));
@@ -384,10 +366,10 @@ namespace ValneNor
                         // Pattern lines are shifted left by Logic.PatternLeadIn bars. A point is
                         // drawn only where DataSet1 is positive, and DataSet2 is read at the same
                         // indices.
-                        int SxCords = (int)Math.Round((System.Double)((i - Logic.PatternLeadIn) * BarWidth) - sideBarWidth);
+                        int SxCords = (int)Math.Round((i - Logic.PatternLeadIn) * BarWidth - sideBarWidth);
                         if ( m_Pattern.DataSet1[m_nBarsToPaint - i] > 0)
                         {
-                            int lastXCords = (int)Math.Round((System.Double)((i - 1 - Logic.PatternLeadIn) * BarWidth) - sideBarWidth);
+                            int lastXCords = (int)Math.Round((i - 1 - Logic.PatternLeadIn) * BarWidth - sideBarWidth);
                             int thisUpTick = (int)Math.Round((decimal)((HighestValue - m_Pattern.DataSet1[m_nBarsToPaint - i + 0]) * YScaleFactor)) + 4;
                             int lastUpTick = (int)Math.Round((decimal)((HighestValue - m_Pattern.DataSet1[m_nBarsToPaint - i + 1]) * YScaleFactor)) + 4;
                             g.DrawLine(new Pen(Color.Yellow, 1.0f), new Point(SxCords, thisUpTick), new Point(lastXCords, lastUpTick));
@@ -401,18 +383,18 @@ namespace ValneNor
                             m_Pattern.PType == IDPattern_Type.CT_Bullish_Breakout ||
                             m_Pattern.PType == IDPattern_Type.CT_Bearish_Breakout) 
                         {
-                            int XStart      = (int)Math.Round((System.Double)((m_nBarsToPaint - m_Pattern.UpperBarIndex - Logic.PatternLeadIn) * BarWidth) - sideBarWidth);
-                            int XEnd        = (int)Math.Round((System.Double)((m_nBarsToPaint - Logic.PatternLeadIn) * BarWidth) - sideBarWidth);
+                            int XStart      = (int)Math.Round((m_nBarsToPaint - m_Pattern.UpperBarIndex - Logic.PatternLeadIn) * BarWidth - sideBarWidth);
+                            int XEnd        = (int)Math.Round((m_nBarsToPaint - Logic.PatternLeadIn) * BarWidth - sideBarWidth);
                             int thisUpTick  = (int)Math.Round((decimal)((HighestValue - m_Pattern.DataSet1[0]) * YScaleFactor)) + 4;
                             int lastUpTick  = (int)Math.Round((decimal)((HighestValue - m_Pattern.DataSet1[m_Pattern.UpperBarIndex]) * YScaleFactor)) + 4;
                             g.DrawLine(new Pen(Color.DodgerBlue, 2.0f), new Point(XStart, lastUpTick), new Point(XEnd, thisUpTick));
 
                             int thisDownTick = (int)Math.Round((decimal)((HighestValue - m_Pattern.DataSet2[0]) * YScaleFactor)) + 4;
                             int lastDownTick = (int)Math.Round((decimal)((HighestValue - m_Pattern.DataSet2[m_Pattern.LowerBarIndex]) * YScaleFactor)) + 4;
-                            int XLowStart   = (int)Math.Round((System.Double)((m_nBarsToPaint - m_Pattern.LowerBarIndex - Logic.PatternLeadIn) * BarWidth) - sideBarWidth);
+                            int XLowStart   = (int)Math.Round((m_nBarsToPaint - m_Pattern.LowerBarIndex - Logic.PatternLeadIn) * BarWidth - sideBarWidth);
                             g.DrawLine(new Pen(Color.DodgerBlue, 2.0f), new Point(XLowStart, lastDownTick), new Point(XEnd, thisDownTick));
 
-                            g.DrawString(m_Pattern.PType.ToString().Replace("_"," "), new Font("Tahoma", 8.0f, FontStyle.Italic), Brushes.DodgerBlue, new PointF((float)XStart, (float)(lastUpTick - 5)));
+                            g.DrawString(m_Pattern.PType.ToString().Replace("_"," "), new Font("Tahoma", 8.0f, FontStyle.Italic), Brushes.DodgerBlue, new PointF(XStart, lastUpTick - 5));
 
                             // Vertical arrow from the lower side's newest point to the latest
                             // close. Its wings sit 5 px above the tip, so the head points down.
@@ -437,10 +419,10 @@ namespace ValneNor
 
                     // Drawn on every pass from that bar's x to the scale. The last pass, at i = 0,
                     // leaves it spanning from x 3.
-                    int cpop = (int)Math.Round((decimal)((HighestValue - m_Bars[0].Close) * YScaleFactor)) + 4;
-                    g.DrawLine(new Pen(Color.LightBlue, 1.0f), new Point(xCords + 3, cpop), new Point(xCollumnInstersectionsArea, cpop));
+                    int priceY = (int)Math.Round((decimal)((HighestValue - m_Bars[0].Close) * YScaleFactor)) + 4;
+                    g.DrawLine(new Pen(Color.LightBlue, 1.0f), new Point(xCords + 3, priceY), new Point(xCollumnInstersectionsArea, priceY));
 
-                    // The trade block reuses cpop. After it, cpop holds the entry price's y and
+                    // The trade block reuses priceY. After it, priceY holds the entry price's y and
                     // the blue label marks the entry. Without a trade whose Stop is above 0, the
                     // label marks the latest close.
                     if (m_Trade.Lots != null)
@@ -448,47 +430,47 @@ namespace ValneNor
 
                         if (m_Trade.Stop > 0)
                         {
-                            cpop = (int)Math.Round((decimal)((HighestValue - m_Trade.T1) * YScaleFactor)) + 4;
-                            g.DrawLine(new Pen(Color.GreenYellow, 2.0f), new Point(xCords + 3, cpop), new Point(xCollumnInstersectionsArea, cpop));
+                            priceY = (int)Math.Round((decimal)((HighestValue - m_Trade.T1) * YScaleFactor)) + 4;
+                            g.DrawLine(new Pen(Color.GreenYellow, 2.0f), new Point(xCords + 3, priceY), new Point(xCollumnInstersectionsArea, priceY));
 
-                            cpop = (int)Math.Round((decimal)((HighestValue - m_Trade.T2) * YScaleFactor)) + 4;
-                            g.DrawLine(new Pen(Color.GreenYellow, 2.0f), new Point(xCords + 3, cpop), new Point(xCollumnInstersectionsArea, cpop));
+                            priceY = (int)Math.Round((decimal)((HighestValue - m_Trade.T2) * YScaleFactor)) + 4;
+                            g.DrawLine(new Pen(Color.GreenYellow, 2.0f), new Point(xCords + 3, priceY), new Point(xCollumnInstersectionsArea, priceY));
 
-                            cpop = (int)Math.Round((decimal)((HighestValue - m_Trade.Stop) * YScaleFactor)) + 4;
-                            g.DrawLine(new Pen(Color.Red, 2.0f), new Point(xCords + 3, cpop), new Point(xCollumnInstersectionsArea, cpop));
+                            priceY = (int)Math.Round((decimal)((HighestValue - m_Trade.Stop) * YScaleFactor)) + 4;
+                            g.DrawLine(new Pen(Color.Red, 2.0f), new Point(xCords + 3, priceY), new Point(xCollumnInstersectionsArea, priceY));
 
-                            cpop = (int)Math.Round((decimal)((HighestValue - m_Trade.EntryPrice) * YScaleFactor)) + 4;
-                            g.DrawLine(new Pen(Color.White, 2.0f), new Point(xCords + 3, cpop), new Point(xCollumnInstersectionsArea, cpop));
+                            priceY = (int)Math.Round((decimal)((HighestValue - m_Trade.EntryPrice) * YScaleFactor)) + 4;
+                            g.DrawLine(new Pen(Color.White, 2.0f), new Point(xCords + 3, priceY), new Point(xCollumnInstersectionsArea, priceY));
                         }
                     }
 
-                    double yCords = (cpop - 4 - (double)(YScaleFactor * (double)HighestValue)) / (double)YScaleFactor * (double)-1;
+                    double price = (priceY - 4 - YScaleFactor * HighestValue) / YScaleFactor * -1;
 
                     // BTC is not in this list, so its label here uses four decimals while its grid
                     // labels use two.
                     if (m_strChartName.Contains("JPY") ||
                         m_strChartName.Contains("XAG") ||
                         m_strChartName.Contains("XAU"))
-                        g.DrawString(yCords.ToString("F2"), new Font("Tahoma", 8.0f, FontStyle.Italic), Brushes.DodgerBlue, new PointF(xCollumnInstersectionsArea + 7, cpop - 8));
+                        g.DrawString(price.ToString("F2"), new Font("Tahoma", 8.0f, FontStyle.Italic), Brushes.DodgerBlue, new PointF(xCollumnInstersectionsArea + 7, priceY - 8));
                     else
-                        g.DrawString(yCords.ToString("F4"), new Font("Tahoma", 8.0f, FontStyle.Italic), Brushes.DodgerBlue, new PointF(xCollumnInstersectionsArea + 7, cpop - 8));
+                        g.DrawString(price.ToString("F4"), new Font("Tahoma", 8.0f, FontStyle.Italic), Brushes.DodgerBlue, new PointF(xCollumnInstersectionsArea + 7, priceY - 8));
                 }
 
                 // Blanks the strip under the plot before the date labels go in, covering anything
                 // drawn past the plot's bottom.
                 g.FillRectangle(new SolidBrush(m_BackgroundColor), new Rectangle(0, yCollumnInstersectionsArea + 10, this.Width,this.Bounds.Height - yCollumnInstersectionsArea));
                 counter = 0;
-                for (int i = 0; i < doohickyNumber - 2; i++) { int xCords = (int)Math.Round((double)i * (BarWidth * 4));
+                for (int i = 0; i < gridColumnCount - 2; i++) { int xCords = (int)Math.Round(i * (BarWidth * 4));
                     if (counter == 0)
                     {
                         // Line i sits at bar position 4 * i, which is index m_nBarsToPaint - 4 *
                         // i. Since i never exceeds m_nBarsToPaint / 4, the index never drops below
                         // 0; with 100 bars the last line is index 0.
-                        int dec = m_nBarsToPaint - i * 4;
-                        DateTime st = m_Bars[dec].CloseTime;
+                        int barIndex = m_nBarsToPaint - i * 4;
+                        DateTime st = m_Bars[barIndex].CloseTime;
 
-                        String phred = (st.Month.ToString() + "/" + st.Day.ToString() + "/" + st.Year.ToString().Substring(2, 2) + " " + st.ToShortTimeString());
-                        g.DrawString(phred, new Font("Tahoma", 8.0f, FontStyle.Italic), new SolidBrush(m_FontColor), new Point(xCords, yCollumnInstersectionsArea + 8)); 
+                        String dateLabel = (st.Month.ToString() + "/" + st.Day.ToString() + "/" + st.Year.ToString().Substring(2, 2) + " " + st.ToShortTimeString());
+                        g.DrawString(dateLabel, new Font("Tahoma", 8.0f, FontStyle.Italic), new SolidBrush(m_FontColor), new Point(xCords, yCollumnInstersectionsArea + 8)); 
                     }
                     counter++;
                     if (counter == 3) counter = 0;
@@ -510,26 +492,23 @@ namespace ValneNor
                     else g.DrawString("Global Momentum: " + m_Momentum.Strength.ToString(), new Font("Tahoma", 10), Brushes.Yellow, new PointF(2, 18));
                 }
                 // Crosshair and bar details come last so they sit on top of everything else.
-                if (true)
+                Point p = m_Mouse;
+                Color draw = Color.FromArgb(48, 48, 48);
+                g.DrawLine(new Pen(draw, 1.0f), new Point(0, p.Y), new Point(xCollumnInstersectionsArea, p.Y));
+                g.DrawLine(new Pen(draw, 1.0f), new Point(p.X, 0), new Point(p.X, yCollumnInstersectionsArea));
+
+                // The box sits just above the date row, 53 px up from the bottom.
+                if (m_SelectedBar.Close > 0) 
                 {
-                    Point p = m_Mouse;
-                    Color draw = Color.FromArgb(48, 48, 48);
-                    g.DrawLine(new Pen(draw, 1.0f), new Point(0, p.Y), new Point(xCollumnInstersectionsArea, p.Y));
-                    g.DrawLine(new Pen(draw, 1.0f), new Point(p.X, 0), new Point(p.X, yCollumnInstersectionsArea));
+                    int left = 5;
+                    int top = this.Height - 53;
+                    g.FillRectangle(new SolidBrush(draw), new Rectangle(left, top, 350,30));
 
-                    // The box sits just above the date row, 53 px up from the bottom.
-                    if (m_SelectedBar.Close > 0) 
-                    {
-                        int left = 5;
-                        int top = this.Height - 53;
-                        g.FillRectangle(new SolidBrush(draw), new Rectangle(left, top, 350,30));
-
-                        g.DrawString("Close Time: " + m_SelectedBar.CloseTime.ToString(), new Font("Tahoma", 8.0f, FontStyle.Italic), Brushes.White, new PointF(left + 5, top));
-                        g.DrawString("Open: " + m_SelectedBar.Open.ToString("F5"), new Font("Tahoma", 8.0f, FontStyle.Italic), Brushes.Orange, new PointF(left + 5, top + 15));
-                        g.DrawString("Close: " + m_SelectedBar.Close.ToString("F5"), new Font("Tahoma", 8.0f, FontStyle.Italic), Brushes.Orange, new PointF(left + 85, top + 15));
-                        g.DrawString("High: " + m_SelectedBar.High.ToString("F5"), new Font("Tahoma", 8.0f, FontStyle.Italic), Brushes.Orange, new PointF(left + 165, top + 15));
-                        g.DrawString("Low: " + m_SelectedBar.Low.ToString("F5"), new Font("Tahoma", 8.0f, FontStyle.Italic), Brushes.Orange, new PointF(left + 245, top + 15));
-                    }
+                    g.DrawString("Close Time: " + m_SelectedBar.CloseTime.ToString(), new Font("Tahoma", 8.0f, FontStyle.Italic), Brushes.White, new PointF(left + 5, top));
+                    g.DrawString("Open: " + m_SelectedBar.Open.ToString("F5"), new Font("Tahoma", 8.0f, FontStyle.Italic), Brushes.Orange, new PointF(left + 5, top + 15));
+                    g.DrawString("Close: " + m_SelectedBar.Close.ToString("F5"), new Font("Tahoma", 8.0f, FontStyle.Italic), Brushes.Orange, new PointF(left + 85, top + 15));
+                    g.DrawString("High: " + m_SelectedBar.High.ToString("F5"), new Font("Tahoma", 8.0f, FontStyle.Italic), Brushes.Orange, new PointF(left + 165, top + 15));
+                    g.DrawString("Low: " + m_SelectedBar.Low.ToString("F5"), new Font("Tahoma", 8.0f, FontStyle.Italic), Brushes.Orange, new PointF(left + 245, top + 15));
                 }
             }
             catch { }
