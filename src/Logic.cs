@@ -1418,7 +1418,7 @@ namespace ValneNor
             Bullbuf.PercentProbability = 0;
             Bullbuf.PercentStrength = 0;
 
-            int MarkdownRatio_Percentage_Guessable = 0;
+            int MarkdownRatio_Percentage_Probability = 0;
             int MarkdownRatio_Percentage_Strength = 0;
             News[] dData = (News[])ChartData.Fundamentals.BaseCurrency.OutData;
 
@@ -1433,27 +1433,27 @@ namespace ValneNor
                         // Example: 3.7 hours gives 100 - 30 = 70. TotalHours is truncated toward
                         // zero, so a release less than an hour ahead also counts as 0 hours, and
                         // one further ahead scores above 100.
-                        MarkdownRatio_Percentage_Guessable = 100 - ((int)t1.TotalHours * Logic.UNIV_PIP_UNIT);
-                        if (MarkdownRatio_Percentage_Guessable < 0) MarkdownRatio_Percentage_Guessable = 0;
+                        MarkdownRatio_Percentage_Probability = 100 - ((int)t1.TotalHours * Logic.UNIV_PIP_UNIT);
+                        if (MarkdownRatio_Percentage_Probability < 0) MarkdownRatio_Percentage_Probability = 0;
 
                         // Strength scales the age weight by impact: a weight of 70 becomes 70 for
                         // High, 35 for Medium and 17 for Low (17.5 truncated).
                         if (n.Impact == "High")
-                            MarkdownRatio_Percentage_Strength = (int)(100.0f * (MarkdownRatio_Percentage_Guessable * 0.01));
+                            MarkdownRatio_Percentage_Strength = (int)(100.0f * (MarkdownRatio_Percentage_Probability * 0.01));
                         if (n.Impact == "Medium")
-                            MarkdownRatio_Percentage_Strength = (int)(50.0f * (MarkdownRatio_Percentage_Guessable * 0.01));
+                            MarkdownRatio_Percentage_Strength = (int)(50.0f * (MarkdownRatio_Percentage_Probability * 0.01));
                         if (n.Impact == "Low")
-                            MarkdownRatio_Percentage_Strength = (int)(25.0f * (MarkdownRatio_Percentage_Guessable * 0.01));
+                            MarkdownRatio_Percentage_Strength = (int)(25.0f * (MarkdownRatio_Percentage_Probability * 0.01));
 
                         // Results other than exactly "worse" or "better" add nothing.
                         if (n.Result == "worse")
                         {
-                            Bullbuf.PercentProbability -= MarkdownRatio_Percentage_Guessable;
+                            Bullbuf.PercentProbability -= MarkdownRatio_Percentage_Probability;
                             Bullbuf.PercentStrength -= MarkdownRatio_Percentage_Strength;
                         }
                         else if (n.Result == "better")
                         {
-                            Bullbuf.PercentProbability += MarkdownRatio_Percentage_Guessable;
+                            Bullbuf.PercentProbability += MarkdownRatio_Percentage_Probability;
                             Bullbuf.PercentStrength += MarkdownRatio_Percentage_Strength;
                         }
                     }
@@ -1507,24 +1507,24 @@ namespace ValneNor
                         News n = eData[i];
                         TimeSpan t1 = Today - n.ReleaseDate;
 
-                        MarkdownRatio_Percentage_Guessable = 100 - ((int)t1.TotalHours * Logic.UNIV_PIP_UNIT);
-                        if (MarkdownRatio_Percentage_Guessable < 0) MarkdownRatio_Percentage_Guessable = 0;
+                        MarkdownRatio_Percentage_Probability = 100 - ((int)t1.TotalHours * Logic.UNIV_PIP_UNIT);
+                        if (MarkdownRatio_Percentage_Probability < 0) MarkdownRatio_Percentage_Probability = 0;
 
                         if (n.Impact == "High")
-                            MarkdownRatio_Percentage_Strength = (int)(100.0f * (MarkdownRatio_Percentage_Guessable * 0.01));
+                            MarkdownRatio_Percentage_Strength = (int)(100.0f * (MarkdownRatio_Percentage_Probability * 0.01));
                         if (n.Impact == "Medium")
-                            MarkdownRatio_Percentage_Strength = (int)(50.0f * (MarkdownRatio_Percentage_Guessable * 0.01));
+                            MarkdownRatio_Percentage_Strength = (int)(50.0f * (MarkdownRatio_Percentage_Probability * 0.01));
                         if (n.Impact == "Low")
-                            MarkdownRatio_Percentage_Strength = (int)(25.0f * (MarkdownRatio_Percentage_Guessable * 0.01));
+                            MarkdownRatio_Percentage_Strength = (int)(25.0f * (MarkdownRatio_Percentage_Probability * 0.01));
 
                         if (n.Result == "worse")
                         {
-                            Bullbuf.PercentProbability -= MarkdownRatio_Percentage_Guessable;
+                            Bullbuf.PercentProbability -= MarkdownRatio_Percentage_Probability;
                             Bullbuf.PercentStrength -= MarkdownRatio_Percentage_Strength;
                         }
                         else if (n.Result == "better")
                         {
-                            Bullbuf.PercentProbability += MarkdownRatio_Percentage_Guessable;
+                            Bullbuf.PercentProbability += MarkdownRatio_Percentage_Probability;
                             Bullbuf.PercentStrength += MarkdownRatio_Percentage_Strength;
                         }
 
@@ -1558,7 +1558,7 @@ namespace ValneNor
 
             ns.CounterCurrency = Bullbuf;
 
-            int tfinalprob;
+            int probabilityDifference;
 
             // Agreeing sides add up at 80%, so 60 and 50 give 88. No news on either side also
             // lands here, giving 0.
@@ -1573,17 +1573,17 @@ namespace ValneNor
                 // Opposing sides net out, and the larger probability sets the direction. Example:
                 // base 70 and counter 40 give 30 in the base direction. Strength here is the
                 // difference of the two strengths and can be negative.
-                tfinalprob = ns.CounterCurrency.PercentProbability - ns.BaseCurrency.PercentProbability;
-                if (tfinalprob < 0)
+                probabilityDifference = ns.CounterCurrency.PercentProbability - ns.BaseCurrency.PercentProbability;
+                if (probabilityDifference < 0)
                 {
                     ns.Strength = ns.BaseCurrency.PercentStrength - ns.CounterCurrency.PercentStrength;
-                    ns.Probability = Math.Abs(tfinalprob);
+                    ns.Probability = Math.Abs(probabilityDifference);
                     ns.ChartDirection = ns.BaseCurrency.ChartDirection;
                 }
                 else
                 {
                     ns.Strength = ns.CounterCurrency.PercentStrength - ns.BaseCurrency.PercentStrength;
-                    ns.Probability = Math.Abs(tfinalprob);
+                    ns.Probability = Math.Abs(probabilityDifference);
                     ns.ChartDirection = ns.CounterCurrency.ChartDirection;
                 }
             }
@@ -1906,14 +1906,14 @@ namespace ValneNor
                     int m1 = LocalHighIndices[LocalHighIndices.Count - 1];
                     // This extrapolation reads the second-to-last high, so the path needs at least
                     // two recorded highs.
-                    int mzero = LocalHighIndices[LocalHighIndices.Count - 2] - LocalHighIndices[LocalHighIndices.Count - 1];
-                    if (mzero == 0) mzero = 1;
+                    int spacing = LocalHighIndices[LocalHighIndices.Count - 2] - LocalHighIndices[LocalHighIndices.Count - 1];
+                    if (spacing == 0) spacing = 1;
                     double y1 = LocalHigh[LocalHigh.Count - 1];
                     double y2 = LocalHigh[LocalHigh.Count - 2];
                     if (Data[0] > LocalLow[LocalLow.Count - 1])
-                        cstart = ((y1 - y2) / mzero) * m1 + y1;
+                        cstart = ((y1 - y2) / spacing) * m1 + y1;
                     else
-                        cstart = y1 - (y1 - y2) / mzero * m1;
+                        cstart = y1 - (y1 - y2) / spacing * m1;
 
 
 
@@ -1927,16 +1927,16 @@ namespace ValneNor
                 // A newest high at index 0 would make offcur zero; using 1 keeps the slope
                 // division finite.
                 if (offcur == 0) offcur = 1;
-                int x33 = offcur;
+                int highIndex = offcur;
 
-                // Draws the line from (offcur, offset) to (0, cstart); at x33 = 0 the formula
+                // Draws the line from (offcur, offset) to (0, cstart); at highIndex = 0 the formula
                 // gives exactly cstart. Example: a high of 1.2100 at index 4 and cstart 1.2060
                 // give a step of 0.0010, so index 2 gets 1.2080.
-                while (x33 >= 0)
+                while (highIndex >= 0)
                 {
                     double rise = (offset - cstart) / (offcur);
-                    ch.SmoothedHighValues[x33] = (offset + rise * (x33 - offcur));
-                    x33--;
+                    ch.SmoothedHighValues[highIndex] = (offset + rise * (highIndex - offcur));
+                    highIndex--;
                 }
 
             }
@@ -1972,14 +1972,14 @@ namespace ValneNor
                 int m1 = LocalLowIndices[LocalLowIndices.Count - 1];
                 // This path also reads the second-to-last low, so it needs at least two recorded
                 // lows.
-                int mzero = LocalLowIndices[LocalLowIndices.Count - 2] - LocalLowIndices[LocalLowIndices.Count - 1];
-                if (mzero == 0) mzero = 1;
+                int spacing = LocalLowIndices[LocalLowIndices.Count - 2] - LocalLowIndices[LocalLowIndices.Count - 1];
+                if (spacing == 0) spacing = 1;
                 double y1 = LocalLow[LocalLow.Count - 1];
                 double y2 = LocalLow[LocalLow.Count - 2];
                 if (Data[0] > LocalLow[LocalLow.Count - 1])
-                    cstart = ((y1 - y2) / mzero) * m1 + y1;
+                    cstart = ((y1 - y2) / spacing) * m1 + y1;
                 else
-                    cstart = y1 - (y1 - y2) / mzero * m1;
+                    cstart = y1 - (y1 - y2) / spacing * m1;
             }
 
 
@@ -1989,13 +1989,13 @@ namespace ValneNor
             offset = LocalLow[LocalLow.Count - 1];
             offcur = LocalLowIndices[LocalLowIndices.Count - 1];
             if (offcur == 0) offcur = 1;
-            int x31 = offcur;
+            int lowIndex = offcur;
 
-            while (x31 >= 0)
+            while (lowIndex >= 0)
             {
                 double rise = (offset - cstart) / offcur;
-                ch.SmoothedLowValues[x31] = offset + rise * (x31 - offcur);
-                x31--;
+                ch.SmoothedLowValues[lowIndex] = offset + rise * (lowIndex - offcur);
+                lowIndex--;
             }
 
 
@@ -2577,15 +2577,15 @@ namespace ValneNor
 
             //- Weekly open based on the Sydney session
 
-            DateTime sodt = m.SydneyOpen;
+            DateTime weekOpen = m.SydneyOpen;
             // Moves the Sydney open back to the week's Monday open, from one day on Tuesday up to
             // four days on Friday.
-            if (m.SydneyCurrent.DayOfWeek == DayOfWeek.Tuesday) sodt = sodt.AddDays(-1);
-            if (m.SydneyCurrent.DayOfWeek == DayOfWeek.Wednesday) sodt = sodt.AddDays(-2);
-            if (m.SydneyCurrent.DayOfWeek == DayOfWeek.Thursday) sodt = sodt.AddDays(-3);
-            if (m.SydneyCurrent.DayOfWeek == DayOfWeek.Friday) sodt = sodt.AddDays(-4);
+            if (m.SydneyCurrent.DayOfWeek == DayOfWeek.Tuesday) weekOpen = weekOpen.AddDays(-1);
+            if (m.SydneyCurrent.DayOfWeek == DayOfWeek.Wednesday) weekOpen = weekOpen.AddDays(-2);
+            if (m.SydneyCurrent.DayOfWeek == DayOfWeek.Thursday) weekOpen = weekOpen.AddDays(-3);
+            if (m.SydneyCurrent.DayOfWeek == DayOfWeek.Friday) weekOpen = weekOpen.AddDays(-4);
 
-            TimeSpan openspan = Today - sodt;
+            TimeSpan openspan = Today - weekOpen;
             m.MinutesOpen = (int)openspan.TotalMinutes;
 
 
@@ -2603,16 +2603,16 @@ namespace ValneNor
                 m.MinutesTillOpen = 0;
 
 
-            DateTime ncdt = m.NewYorkClose;
+            DateTime weekClose = m.NewYorkClose;
 
-            if (Today.DayOfWeek == DayOfWeek.Saturday) ncdt = ncdt.AddDays(5);
-            if (Today.DayOfWeek == DayOfWeek.Sunday) ncdt = ncdt.AddDays(6);
-            if (Today.DayOfWeek == DayOfWeek.Friday) ncdt = ncdt.AddDays(4);
-            if (Today.DayOfWeek == DayOfWeek.Tuesday) ncdt = ncdt.AddDays(3);
-            if (Today.DayOfWeek == DayOfWeek.Wednesday) ncdt = ncdt.AddDays(2);
-            if (Today.DayOfWeek == DayOfWeek.Thursday) ncdt = ncdt.AddDays(1);
+            if (Today.DayOfWeek == DayOfWeek.Saturday) weekClose = weekClose.AddDays(5);
+            if (Today.DayOfWeek == DayOfWeek.Sunday) weekClose = weekClose.AddDays(6);
+            if (Today.DayOfWeek == DayOfWeek.Friday) weekClose = weekClose.AddDays(4);
+            if (Today.DayOfWeek == DayOfWeek.Tuesday) weekClose = weekClose.AddDays(3);
+            if (Today.DayOfWeek == DayOfWeek.Wednesday) weekClose = weekClose.AddDays(2);
+            if (Today.DayOfWeek == DayOfWeek.Thursday) weekClose = weekClose.AddDays(1);
 
-            openspan = ncdt - m.NewYorkCurrent;
+            openspan = weekClose - m.NewYorkCurrent;
 
             m.MinutesTillClose = (int)openspan.TotalMinutes;
             if (m.MinutesTillClose < 1) m.MinutesTillClose = 0;
