@@ -57,31 +57,31 @@ namespace ValneNor
             base.OnMouseWheel(e);
         }
         /// <summary>
-        /// Colors the value nodes of a port green, or red when its first value is "False".
+        /// Colors the value nodes of a condition green, or red when its first value is "False".
         /// </summary>
-        /// <param name="TheParent"></param>
-        private void ColorSelection(TreeNode TheParent)
+        /// <param name="TheCondition"></param>
+        private void ColorSelection(TreeNode TheCondition)
         {
-            // Every child of the port must have at least one child of its own.
-            TreeNode FirstNode = TheParent.Nodes[0].Nodes[0];
+            // Every child of the condition must have at least one child of its own.
+            TreeNode FirstNode = TheCondition.Nodes[0].Nodes[0];
             if (FirstNode == null)
-                FirstNode = TheParent.Nodes[0];
+                FirstNode = TheCondition.Nodes[0];
             Color mColor = Color.Green;
             // Only the exact, case-sensitive text "False" turns red; any other text stays green.
             if (FirstNode.Text == "False")
                 mColor = Color.FromArgb(240, 0, 0);
-            foreach (TreeNode child in TheParent.Nodes) {
+            foreach (TreeNode child in TheCondition.Nodes) {
                 child.Nodes[0].ForeColor = mColor;
             }        }
         // One more overloaded method
         // to provide True - False mode color selection.
-        private void ColorSelection(TreeNode TheParent, string choice)
+        private void ColorSelection(TreeNode TheCondition, string choice)
         {
-            TreeNode FirstNode = TheParent.Nodes[0].Nodes[0];           
+            TreeNode FirstNode = TheCondition.Nodes[0].Nodes[0];           
             Color mColor = Color.Green;
             if (choice == "False")
                 mColor = Color.FromArgb(240, 0, 0);
-            foreach (TreeNode child in TheParent.Nodes) child.Nodes[0].ForeColor = mColor;
+            foreach (TreeNode child in TheCondition.Nodes) child.Nodes[0].ForeColor = mColor;
         }
 
         private void HideComboBox()
@@ -94,12 +94,12 @@ namespace ValneNor
                 // The combo's text becomes the node's value before recoloring, so the color
                 // follows the new value.
                 m_CurrentNode.Text = m_CurrentNode.ComboBox.Text;
-                // The edited node must sit two levels below a port node (port, child, value), and
-                // that port is recolored.
-                TreeNode _parent = m_CurrentNode.Parent.Parent;
-                if (m_CurrentNode.Text == "True") this.ColorSelection(_parent, "True");
-                else if (m_CurrentNode.Text == "False") this.ColorSelection(_parent, "False");
-                else ColorSelection(_parent);
+                // The edited node must sit two levels below a condition node (condition, field,
+                // value), and that condition is recolored.
+                TreeNode _condition = m_CurrentNode.Parent.Parent;
+                if (m_CurrentNode.Text == "True") this.ColorSelection(_condition, "True");
+                else if (m_CurrentNode.Text == "False") this.ColorSelection(_condition, "False");
+                else ColorSelection(_condition);
                                                
                 m_CurrentNode.ComboBox.Hide();
                 m_CurrentNode.ComboBox.DroppedDown = false;
@@ -115,13 +115,13 @@ namespace ValneNor
         //Renk Secimi
         public void SetColorState()
         {            
-            TreeNode MyDevice = Nodes[0];
+            TreeNode SetupNode = Nodes[0];
             
-            // The first four children of the first root node are skipped; ports start at index 4.
-            for (int i = 4; i < MyDevice.Nodes.Count; i++)
+            // The first four children of the first root node are skipped; conditions start at index 4.
+            for (int i = 4; i < SetupNode.Nodes.Count; i++)
             {
-                TreeNode _port = MyDevice.Nodes[i];
-                ColorSelection(_port);
+                TreeNode _condition = SetupNode.Nodes[i];
+                ColorSelection(_condition);
             }
         }
 
