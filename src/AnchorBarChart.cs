@@ -201,36 +201,13 @@ namespace ValneNor
 				// bars.
 				m_nBarsToPaint = (this.Width - nRightSpace) / 3;
 
-				Color clrLine = Color.FromArgb(40, 40, 80);
-				Color clrHorzLine = Color.FromArgb(70, 70, 100);
 				// The range is padded by 0.5% each way so the extremes clear the edges: a high of
 				// 1.2000 and a low of 1.1900 give 1.2060 and 1.18405.
 				double dHighValue = GetHighValue()*1.005;
 				double dLowValue = GetLowValue()* 0.995;
-				double dWidth = ((double)this.Width - (double)nTopSpace - nRightSpace) / m_nBarsToPaint;
+				double dWidth = ((double)this.Width - nTopSpace - nRightSpace) / m_nBarsToPaint;
 				// Pixels per price unit over the padded range.
 				double dHeight = this.Bounds.Height / (dHighValue - dLowValue);
-                double dPipVal = Logic.PipVal(dHighValue, 1);
-                double dTotalPipHeight = dHighValue - dLowValue;
-                int nRight = this.Width - 2;
-                int nBottom = this.Bounds.Height - 2;
-                int nScaleIncrement = (int)Math.Round((this.Bounds.Height - nLeftSpace) / dWidth * 5);
-                int nScaleUpdate = (int)Math.Round((double)(m_nBarsToPaint / 4)) + 3;
-
-                double dpips = dTotalPipHeight / (dPipVal * 5);
-                nScaleIncrement = (int)dpips;
-                if ((this.Bounds.Height / dpips) < 15)
-                {
-                    //up the scale to next value - doubling the pips
-                    dpips = dTotalPipHeight / (dPipVal * 10);
-                    nScaleIncrement = (int)dpips;
-                }
-
-                if ((int)Math.Round((0 * (this.Bounds.Height / dpips) - 0)) < 10)
-                {
-                    dpips = dpips / 2;
-                    nScaleIncrement = (int)dpips;
-                }
 
 				#region Paint the bars
 
@@ -239,7 +216,7 @@ namespace ValneNor
 				// exception is caught and drawing stops there.
 				for (int i = m_nBarsToPaint; i >= 0; i--)
 				{
-					int nPos = (int)Math.Round((double)(i * dWidth) - nTopSpace);
+					int nPos = (int)Math.Round(i * dWidth - nTopSpace);
                     // Prices map to (dHighValue - price) * dHeight + 1, so higher prices sit
                     // nearer the top.
                     int nHighHeight = (int)Math.Round((decimal)((dHighValue - m_Bars[m_nBarsToPaint - i].High) * dHeight)) + 1;
@@ -289,7 +266,7 @@ namespace ValneNor
                     {
                         // The average line runs from this bar to the next older bar, one bar width
                         // to the left.
-                        int nBolPos = (int)Math.Round((double)((i - 1) * dWidth) - nTopSpace);
+                        int nBolPos = (int)Math.Round((i - 1) * dWidth - nTopSpace);
 
                         int nHeightBB = (int)Math.Round((decimal)((dHighValue - m_Bands[m_nBarsToPaint - i].MovingAverage20D) * dHeight)) + 1;
                         int nHeightBBNext = (int)Math.Round((decimal)((dHighValue - m_Bands[m_nBarsToPaint - i + 1].MovingAverage20D) * dHeight)) + 1;

@@ -82,34 +82,34 @@ namespace ValneNor
                 Color clrLine = Color.FromArgb(32, 32, 32);
                 double dHighValue = 100;
                 double dLowValue = 1;
-                double dWidth = ((double)this.Width - (double)nRightSpace - nLeftSpace) / m_nBarsToPaint;
+                double dWidth = ((double)this.Width - nRightSpace - nLeftSpace) / m_nBarsToPaint;
                 // Pixels per RSI point, keeping 5 pixels spare: a height of 104 gives 99 / 99 = 1.
-                double dHeight = ((this.Height - 5) / (dHighValue - dLowValue) * 1);
+                double dHeight = ((this.Height - 5) / (dHighValue - dLowValue));
                 int nRight = this.Width - nRightSpace;
                 int nBottom = this.Height;
                 // One grid line every 4 bars; 50 bars gives 12 + 3 = 15, so the loop below draws
                 // 13 lines.
-                int nScaleIncrement = (int)Math.Round((double)(m_nBarsToPaint / 4)) + 3;
+                int nScaleIncrement = m_nBarsToPaint / 4 + 3;
 
-                int nYpos = (int)(dHeight * 70 + 0);
+                int nYpos = (int)(dHeight * 70);
                 g.DrawLine(new Pen(Color.DarkOrange, 1), new Point(3, nYpos), new Point(nRight, nYpos));
                 // Each threshold label sits at nRight + 7 beside the current-value label, so it is
                 // hidden while RSI[0] is close enough to crowd it.
                 if (m_Data.RSI[0] > 35)
                     g.DrawString("30%", new System.Drawing.Font("Tahoma", 8, FontStyle.Italic), new SolidBrush(Color.White), new PointF(nRight + 7, nYpos - 7));
 
-                nYpos = (int)(dHeight * 30 + 0);
+                nYpos = (int)(dHeight * 30);
                 g.DrawLine(new Pen(Color.DarkOrange, 1), new Point(3, nYpos), new Point(nRight, nYpos));
                 if (m_Data.RSI[0] < 65)
                     g.DrawString("70%", new System.Drawing.Font("Tahoma", 8, FontStyle.Italic), new SolidBrush(Color.White), new PointF(nRight + 7, nYpos - 7));
 
-                nYpos = (int)(dHeight * 50 + 0);
+                nYpos = (int)(dHeight * 50);
                 g.DrawLine(new Pen(Color.DarkBlue, 1), new Point(3, nYpos), new Point(nRight, nYpos));
                 if (m_Data.RSI[0] < 35 || m_Data.RSI[0] > 65)
                     g.DrawString("50%", new System.Drawing.Font("Tahoma", 8, FontStyle.Italic), new SolidBrush(Color.White), new PointF(nRight + 7, nYpos - 7));
 
                 // RSI is plotted as (100 - value) * dHeight, so higher values sit nearer the top.
-                int nCurrent = (int)Math.Round((decimal)((dHighValue - m_Data.RSI[0]) * dHeight - 0));
+                int nCurrent = (int)Math.Round((decimal)((dHighValue - m_Data.RSI[0]) * dHeight));
                 g.DrawString(m_Data.RSI[0].ToString("F0") + "%", new System.Drawing.Font("Tahoma", 8, FontStyle.Italic), new SolidBrush(Color.DodgerBlue), new PointF(nRight + 7, nCurrent - 7));
 
                 for (int i = 0; i < nScaleIncrement - 2; i++)
@@ -126,11 +126,11 @@ namespace ValneNor
                     // thrown while drawing is caught below and ends the paint at that point.
                     for (int i = m_nBarsToPaint; i >= 0; i--)
                     {
-                        int nLeftPos = (int)Math.Round((double)(i * dWidth - nLeftSpace));
-                        int nRightPos = (int)Math.Round((double)((i - 1) * dWidth - nLeftSpace));
+                        int nLeftPos = (int)Math.Round(i * dWidth - nLeftSpace);
+                        int nRightPos = (int)Math.Round((i - 1) * dWidth - nLeftSpace);
 
-                        int nLeftHeightPos = (int)Math.Round((decimal)((dHighValue - m_Data.RSI[m_nBarsToPaint - i]) * dHeight - 0));
-                        int nRightHeightPos = (int)Math.Round((decimal)((dHighValue - m_Data.RSI[m_nBarsToPaint - i + 1]) * dHeight - 0));
+                        int nLeftHeightPos = (int)Math.Round((decimal)((dHighValue - m_Data.RSI[m_nBarsToPaint - i]) * dHeight));
+                        int nRightHeightPos = (int)Math.Round((decimal)((dHighValue - m_Data.RSI[m_nBarsToPaint - i + 1]) * dHeight));
 
                         g.DrawLine(new Pen(Color.DodgerBlue, 1), new Point(nLeftPos, nLeftHeightPos), new Point(nRightPos, nRightHeightPos));
 
@@ -157,11 +157,11 @@ namespace ValneNor
                         {
                             // Same x mapping as the main loop: bar index b lands at
                             // (m_nBarsToPaint - b) * dWidth.
-                            int nLeftPos = (int)Math.Round((double)((m_nBarsToPaint - m_Data.LowBars[i]) * dWidth - nLeftSpace));
-                            int nRightPos = (int)Math.Round((double)((m_nBarsToPaint - m_Data.LowBars[i - 1]) * dWidth - nLeftSpace));
+                            int nLeftPos = (int)Math.Round((m_nBarsToPaint - m_Data.LowBars[i]) * dWidth - nLeftSpace);
+                            int nRightPos = (int)Math.Round((m_nBarsToPaint - m_Data.LowBars[i - 1]) * dWidth - nLeftSpace);
 
-                            int nLeftHeightPos = (int)Math.Round((decimal)((dHighValue - m_Data.LocalLow[i]) * dHeight - 0));
-                            int nRightHeightPos = (int)Math.Round((decimal)((dHighValue - m_Data.LocalLow[i - 1]) * dHeight - 0));
+                            int nLeftHeightPos = (int)Math.Round((decimal)((dHighValue - m_Data.LocalLow[i]) * dHeight));
+                            int nRightHeightPos = (int)Math.Round((decimal)((dHighValue - m_Data.LocalLow[i - 1]) * dHeight));
 
                             g.DrawLine(new Pen(Color.Yellow, 2), new Point(nLeftPos, nLeftHeightPos), new Point(nRightPos, nRightHeightPos));
                         }
@@ -178,11 +178,11 @@ namespace ValneNor
                     {
                         if (m_Data.LocalHigh[i] < m_Data.LocalHigh[i - 1])
                         {
-                            int nLeftPos = (int)Math.Round((double)((m_nBarsToPaint - m_Data.HighBars[i]) * dWidth - nLeftSpace));
-                            int nRightPos = (int)Math.Round((double)((m_nBarsToPaint - m_Data.HighBars[i - 1]) * dWidth - nLeftSpace));
+                            int nLeftPos = (int)Math.Round((m_nBarsToPaint - m_Data.HighBars[i]) * dWidth - nLeftSpace);
+                            int nRightPos = (int)Math.Round((m_nBarsToPaint - m_Data.HighBars[i - 1]) * dWidth - nLeftSpace);
 
-                            int nLeftHeightPos = (int)Math.Round((decimal)((dHighValue - m_Data.LocalHigh[i]) * dHeight - 0));
-                            int nRightHeightPos = (int)Math.Round((decimal)((dHighValue - m_Data.LocalHigh[i - 1]) * dHeight - 0));
+                            int nLeftHeightPos = (int)Math.Round((decimal)((dHighValue - m_Data.LocalHigh[i]) * dHeight));
+                            int nRightHeightPos = (int)Math.Round((decimal)((dHighValue - m_Data.LocalHigh[i - 1]) * dHeight));
 
                             g.DrawLine(new Pen(Color.Yellow, 2), new Point(nLeftPos, nLeftHeightPos), new Point(nRightPos, nRightHeightPos));
                         }

@@ -78,13 +78,13 @@ namespace ValneNor
                 double dHighValue = 100;
                 double dLowValue = 0;
                 // In embedded mode, 116 / 50 = 2.32 pixels per bar.
-                double dWidth = ((double)this.Width - (double)nRightSpace - nLeftSpace) / m_nBarsToPaint;
+                double dWidth = ((double)this.Width - nRightSpace - nLeftSpace) / m_nBarsToPaint;
                 // Pixels per percent with 5 pixels spare; in the 30-pixel-high embedded chart this
                 // is (30 - 5) / 100 = 0.25.
-                double dHeight = ((this.Height - 5) / (dHighValue - dLowValue) * 1);
+                double dHeight = ((this.Height - 5) / (dHighValue - dLowValue));
                 int nRight = this.Width - nRightSpace;
                 int nBottom = this.Height;
-                int nScaleIncrement = (int)Math.Round((double)(m_nBarsToPaint / 4)) + 3;
+                int nScaleIncrement = m_nBarsToPaint / 4 + 3;
 
                 // The grid is drawn first so the lines sit over it, with one grid line every 4
                 // bars.
@@ -96,23 +96,23 @@ namespace ValneNor
 
                 // Value 20 maps to dHeight * 80. With dHeight 0.25 the 20% line is at y 20 and the
                 // 80% line at y 5.
-                int nYpos = (int)(dHeight * 80 + 0);
+                int nYpos = (int)(dHeight * 80);
                 g.DrawLine(new Pen(Color.DarkOrange, 1), new Point(3, nYpos), new Point(nRight, nYpos));
                 // The label is hidden once SlowK[0] reaches the line's level, where the
                 // current-value label would sit on top of it.
                 if(m_Data.SlowK[0] > 20)
                     g.DrawString("20.0%", new System.Drawing.Font("Tahoma", 8, FontStyle.Italic), new SolidBrush(Color.White), new PointF(nRight + 7, nYpos - 7));
 
-                nYpos = (int)(dHeight * 20 + 0);
+                nYpos = (int)(dHeight * 20);
                 g.DrawLine(new Pen(Color.DarkOrange, 1), new Point(3, nYpos), new Point(nRight, nYpos));
                 if (m_Data.SlowK[0] < 80)
                     g.DrawString("80.0%", new System.Drawing.Font("Tahoma", 8, FontStyle.Italic), new SolidBrush(Color.White), new PointF(nRight + 7, nYpos - 7));
 
                 // The %K and %D labels both sit at nRight + 7, each at its own height.
-                int nCurrentLeft = (int)Math.Round((decimal)((dHighValue - m_Data.SlowK[0]) * dHeight - 0));
+                int nCurrentLeft = (int)Math.Round((decimal)((dHighValue - m_Data.SlowK[0]) * dHeight));
                 g.DrawString(m_Data.SlowK[0].ToString("F0") + "%", new System.Drawing.Font("Tahoma", 8, FontStyle.Italic), new SolidBrush(Color.MediumSlateBlue), new PointF(nRight + 7, nCurrentLeft - 7));
 
-                int nCurrentRight = (int)Math.Round((decimal)((dHighValue - m_Data.SlowD[0]) * dHeight - 0));
+                int nCurrentRight = (int)Math.Round((decimal)((dHighValue - m_Data.SlowD[0]) * dHeight));
                 g.DrawString(m_Data.SlowD[0].ToString("F0") + "%", new System.Drawing.Font("Tahoma", 8, FontStyle.Italic), new SolidBrush(Color.GreenYellow), new PointF(nRight + 7, nCurrentRight - 7));
 
                 if (m_Data.SlowD != null && this.Height > 0)
@@ -122,16 +122,16 @@ namespace ValneNor
                     // exception ends the paint through the catch.
                     for (int i = m_nBarsToPaint; i >= 0; i--)
                     {
-                        int nLeftPos = (int)Math.Round((double)(i * dWidth - nLeftSpace));
-                        int nRightPos = (int)Math.Round((double)((i - 1) * dWidth - nLeftSpace));
+                        int nLeftPos = (int)Math.Round(i * dWidth - nLeftSpace);
+                        int nRightPos = (int)Math.Round((i - 1) * dWidth - nLeftSpace);
 
-                        int nLeftHeightPos = (int)Math.Round((decimal)((dHighValue - m_Data.SlowK[m_nBarsToPaint - i]) * dHeight - 0));
-                        int nRightHeightPos = (int)Math.Round((decimal)((dHighValue - m_Data.SlowK[m_nBarsToPaint - i + 1]) * dHeight - 0));
+                        int nLeftHeightPos = (int)Math.Round((decimal)((dHighValue - m_Data.SlowK[m_nBarsToPaint - i]) * dHeight));
+                        int nRightHeightPos = (int)Math.Round((decimal)((dHighValue - m_Data.SlowK[m_nBarsToPaint - i + 1]) * dHeight));
 
                         g.DrawLine(new Pen(Color.LightBlue, 2), new Point(nLeftPos, nLeftHeightPos), new Point(nRightPos, nRightHeightPos));
 
-                        nLeftHeightPos = (int)Math.Round((decimal)((dHighValue -m_Data.SlowD[m_nBarsToPaint - i]) * dHeight - 0));
-                        nRightHeightPos = (int)Math.Round((decimal)((dHighValue -m_Data.SlowD[m_nBarsToPaint - i + 1]) * dHeight - 0));
+                        nLeftHeightPos = (int)Math.Round((decimal)((dHighValue -m_Data.SlowD[m_nBarsToPaint - i]) * dHeight));
+                        nRightHeightPos = (int)Math.Round((decimal)((dHighValue -m_Data.SlowD[m_nBarsToPaint - i + 1]) * dHeight));
 
                         g.DrawLine(new Pen(Color.GreenYellow, 2), new Point(nLeftPos, nLeftHeightPos), new Point(nRightPos, nRightHeightPos));
                     }
@@ -147,11 +147,11 @@ namespace ValneNor
                     {
                         if (m_Data.LocalLow[i] > m_Data.LocalLow[i - 1])
                         {
-                            int nLeftPos = (int)Math.Round((double)((m_nBarsToPaint - m_Data.LowBars[i]) * dWidth - nLeftSpace));
-                            int nRightPos = (int)Math.Round((double)((m_nBarsToPaint - m_Data.LowBars[i - 1]) * dWidth - nLeftSpace));
+                            int nLeftPos = (int)Math.Round((m_nBarsToPaint - m_Data.LowBars[i]) * dWidth - nLeftSpace);
+                            int nRightPos = (int)Math.Round((m_nBarsToPaint - m_Data.LowBars[i - 1]) * dWidth - nLeftSpace);
 
-                            int nLeftHeightPos = (int)Math.Round((decimal)((dHighValue - m_Data.LocalLow[i]) * dHeight - 0));
-                            int nRightHeightPos = (int)Math.Round((decimal)((dHighValue - m_Data.LocalLow[i - 1]) * dHeight - 0));
+                            int nLeftHeightPos = (int)Math.Round((decimal)((dHighValue - m_Data.LocalLow[i]) * dHeight));
+                            int nRightHeightPos = (int)Math.Round((decimal)((dHighValue - m_Data.LocalLow[i - 1]) * dHeight));
 
                             g.DrawLine(new Pen(Color.Yellow, 2), new Point(nLeftPos, nLeftHeightPos), new Point(nRightPos, nRightHeightPos));
                         }
@@ -171,11 +171,11 @@ namespace ValneNor
                         {
                             // Bar index b lands at (m_nBarsToPaint - b) * dWidth, matching the
                             // main loop.
-                            int nLeftPos = (int)Math.Round((double)((m_nBarsToPaint - m_Data.HighBars[i]) * dWidth - nLeftSpace));
-                            int nRightPos = (int)Math.Round((double)((m_nBarsToPaint - m_Data.HighBars[i - 1]) * dWidth - nLeftSpace));
+                            int nLeftPos = (int)Math.Round((m_nBarsToPaint - m_Data.HighBars[i]) * dWidth - nLeftSpace);
+                            int nRightPos = (int)Math.Round((m_nBarsToPaint - m_Data.HighBars[i - 1]) * dWidth - nLeftSpace);
 
-                            int nLeftHeightPos = (int)Math.Round((decimal)((dHighValue - m_Data.LocalHigh[i]) * dHeight - 0));
-                            int nRightHeightPos = (int)Math.Round((decimal)((dHighValue - m_Data.LocalHigh[i - 1]) * dHeight - 0));
+                            int nLeftHeightPos = (int)Math.Round((decimal)((dHighValue - m_Data.LocalHigh[i]) * dHeight));
+                            int nRightHeightPos = (int)Math.Round((decimal)((dHighValue - m_Data.LocalHigh[i - 1]) * dHeight));
 
                             g.DrawLine(new Pen(Color.Yellow, 2), new Point(nLeftPos, nLeftHeightPos), new Point(nRightPos, nRightHeightPos));
                         }
