@@ -272,13 +272,13 @@ namespace ValneNor
 
             try
             {
-                string oldtf = Logic.TimeFrameToString(newTf);
+                string newPeriod = Logic.TimeFrameToString(newTf);
                 // Looks for the lot file saved with period "00" and renames it to the period
-                // parsed from pd. oldtf holds that new period's string.
+                // parsed from pd.
                 string oldfile = Trade.Currency + "_00_" + Trade.Lots[0].Magic.ToString() + "_" + ".dat";
                 string fnold = cfp + @"\Trades\" + oldfile;
 
-                string newfile = cfp + @"\Trades\" + Trade.Currency + "_" + oldtf + "_" + Trade.Lots[0].Magic.ToString() + "_" + ".dat";
+                string newfile = cfp + @"\Trades\" + Trade.Currency + "_" + newPeriod + "_" + Trade.Lots[0].Magic.ToString() + "_" + ".dat";
                 FileInfo f = new FileInfo(fnold);
 
                 // MoveTo throws if the source is missing or the target exists, and the catch then
@@ -481,14 +481,14 @@ namespace ValneNor
             // TradeValues is a struct that contains the device non-dependent "current" values
             // of a given trade utilizing the current quote - Note this assumes a USD Account.  
            
-            double PositionValue = (Trade.LotSize * (double)Trade.Lots.Length * ContractSize * Trade.EntryPrice) / 1;
+            double PositionValue = (Trade.LotSize * Trade.Lots.Length * ContractSize * Trade.EntryPrice);
             // Values scale by lot count times Trade.LotSize. E.g. 0.1 lot, 2 lots, entry 1.2000:
             // position 24000; T1 1.2100 gives 24200 - 24000 = 200, divided by a counter ask of 1
             // gives 200.
-            double T1Value = ((Trade.LotSize * (double)Trade.Lots.Length * ContractSize * Trade.T1) - PositionValue) / price;
-            double T2Value = ((Trade.LotSize * (double)Trade.Lots.Length * ContractSize * Trade.T2) - PositionValue) / price;
-            double StopValue = ((Trade.LotSize * (double)Trade.Lots.Length * ContractSize * Trade.Stop) - PositionValue) / price;
-            double PL = ((Trade.LotSize * (double)Trade.Lots.Length * ContractSize * value) - PositionValue) / price;
+            double T1Value = ((Trade.LotSize * Trade.Lots.Length * ContractSize * Trade.T1) - PositionValue) / price;
+            double T2Value = ((Trade.LotSize * Trade.Lots.Length * ContractSize * Trade.T2) - PositionValue) / price;
+            double StopValue = ((Trade.LotSize * Trade.Lots.Length * ContractSize * Trade.Stop) - PositionValue) / price;
+            double PL = ((Trade.LotSize * Trade.Lots.Length * ContractSize * value) - PositionValue) / price;
                        
             
             TradeValues rt = default(TradeValues);

@@ -81,7 +81,7 @@ namespace ValneNor
                 BlinderPanel.Visible = true;
                 // 43 is the Trend panel width; percent is expected in 0-100. At 60%, round(25.8) =
                 // 26 pixels stay visible and the blinder is 17 wide.
-                int Width = (int) Math.Round((double) (43.0*m_dPercent/100.0));
+                int Width = (int) Math.Round(43.0*m_dPercent/100.0);
                 Width = 43 - Width;
                 if (m_Data.Pattern == ChartPattern.BullTrend)
                 {
