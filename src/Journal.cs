@@ -417,7 +417,6 @@ namespace ValneNor
 
 			// step 2, verify that the converging lines actually converge
 
-			bool lines_converge = false;
 			int max_bars_ago = 0;
 			int i;
 			// Index 0 is the newest bar. The scan walks back while the upper line does not rise

@@ -2670,7 +2670,6 @@ namespace ValneNor
         /// </summary>
         public static GlobalMomentum GetMomentum(List<Momentum> moms)
         {
-            GlobalMomentum m = new GlobalMomentum();
             GlobalMomentum mtemp = new GlobalMomentum();
             foreach (Momentum mom in moms)
             {

@@ -38,7 +38,6 @@ namespace ValneNor
                 valid = true;
                 pass = 0;
                 counter = 0;
-                int probability = 0;
 
                 //Chart Patterns Current
                 if (candidate.ChartPatternsCurrent.Use)
@@ -600,7 +599,6 @@ namespace ValneNor
                 }
 
                 //Global Momemtum
-                bool found = false;
                 // Substring(0, 3) and Substring(3, 3) need a Currency of at least six characters,
                 // otherwise ArgumentOutOfRangeException is thrown. The first three characters are
                 // read as the base and the next three as the quote, compared ordinally and

@@ -189,8 +189,6 @@ namespace ValneNor {
             if (VolatilePipClose < account.Settings.MinimumVolatilePipClose)
                 VolatilePipClose = account.Settings.MinimumVolatilePipClose;
 
-            bool UseStop = true;
-
             if (trade.Position == TradePosition.Long) {
                 // This close test runs before the lot-count check, so it closes trades of any
                 // number of lots. It fires when SpreadVal between bid and stop drops below 1, and
