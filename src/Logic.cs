@@ -2485,8 +2485,8 @@ namespace ValneNor
             DateTime londontime = TimeZoneInfo.ConvertTimeFromUtc(DateTime.UtcNow, londonzone);
 
 
-            TimeZoneInfo testzone = TimeZoneInfo.FindSystemTimeZoneById("Eastern Standard Time");
-            DateTime newyorktime = TimeZoneInfo.ConvertTimeFromUtc(DateTime.UtcNow, testzone);
+            TimeZoneInfo newyorkzone = TimeZoneInfo.FindSystemTimeZoneById("Eastern Standard Time");
+            DateTime newyorktime = TimeZoneInfo.ConvertTimeFromUtc(DateTime.UtcNow, newyorkzone);
 
             //Define day and hour variables for each market location.
             MarketHours m = new MarketHours();

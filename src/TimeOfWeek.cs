@@ -128,7 +128,7 @@ namespace ValneNor
         {
             // Takes the time once, so every bar, label and the marker in one paint use the same
             // instant.
-            DateTime dtE = DateTime.Now.AddDays (0);
+            DateTime dtE = DateTime.Now;
 	        Graphics g = e.Graphics;
 	
 	        Font dashFont =new Font("Tahoma", 8, FontStyle.Italic);
