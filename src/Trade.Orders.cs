@@ -114,7 +114,6 @@ namespace ValneNor {
             double total_contract = lot_size * 2 * contract_size * open_price;
 
             double full_loss = ((lot_size * 2 * contract_size * stop_loss) - total_contract) / local_bid;
-            double profit = ((lot_size * 2 * contract_size * open_price)-total_contract) / local_bid;
 
             double account_balance = account.AccountBalance;
             double lot_risk_pct = (full_loss / account_balance) * 100;
@@ -130,9 +129,6 @@ namespace ValneNor {
             // under 0.005 becomes 0, and PlaceTrade treats 0 as no trade.
             lot_size = Math.Round(n_lot_size, 2);
 
-            total_contract = lot_size * 2 * contract_size * open_price;
-
-            full_loss = ((lot_size * 2 * contract_size * stop_loss) - total_contract) / local_bid;
             total_contract = lot_size * 2 * contract_size * open_price / Math.Abs(local_bid);
 
             // The notional of both lots at the rounded size, divided by the local quote, is
