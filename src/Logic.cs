@@ -2499,9 +2499,6 @@ namespace ValneNor
             // Offset of the session's local clock from 08:00, ranging from -8 hours up to just
             // under 16. Example: 10:30 in London gives 150 minutes, inside the open window.
             TimeSpan diffsydney = currenttime - DateTime.Parse("8:00:00").TimeOfDay;
-            int ishift = (int)Math.Floor(diffsydney.TotalHours);
-
-            if (ishift > 9) ishift *= -1;
 
             // Steps the machine's clock back by the whole hours since the session's 08:00 and
             // strips the minutes and seconds, giving the session open as a machine-local time. A
@@ -2511,50 +2508,41 @@ namespace ValneNor
 
             m.SydneyClose = m.SydneyOpen.AddHours(9);
             m.SydneyCurrent = sydneytime;
-            // (int)DayOfWeek 0 is Sunday. A session counts as open only on a local weekday,
-            // strictly inside the window, and when not flagged closed in Closings.
+            // A session counts as open only on a local weekday, strictly inside the window, and
+            // when not flagged closed in Closings.
             if (diffsydney.TotalMinutes > 0 && diffsydney.TotalMinutes < 540
-                && m.SydneyCurrent.DayOfWeek != DayOfWeek.Saturday && (int)m.SydneyCurrent.DayOfWeek != 0 && !Closings.SydneyClosed)
+                && m.SydneyCurrent.DayOfWeek != DayOfWeek.Saturday && m.SydneyCurrent.DayOfWeek != DayOfWeek.Sunday && !Closings.SydneyClosed)
                 m.OpenmarketCodes += "S";
 
             //TOkyo
             currenttime = tokyotime.TimeOfDay;
             TimeSpan difftokyo = currenttime - DateTime.Parse("8:00:00").TimeOfDay;
-            int tshift = (int)Math.Floor(difftokyo.TotalHours);
-
-            if (tshift > 9) tshift *= -1;
             m.TokyoOpen = (Today.AddHours(Math.Floor(difftokyo.TotalHours) * -1)).AddMinutes((Today.Minute * -1)).AddSeconds(Today.Second * -1);
             m.TokyoClose = m.TokyoOpen.AddHours(9);
             m.TokyoCurrent = tokyotime;
             if (difftokyo.TotalMinutes > 0 && difftokyo.TotalMinutes < 540
-                && m.TokyoCurrent.DayOfWeek != DayOfWeek.Saturday && (int)m.TokyoCurrent.DayOfWeek != 0 && !Closings.TokyoClosed)
+                && m.TokyoCurrent.DayOfWeek != DayOfWeek.Saturday && m.TokyoCurrent.DayOfWeek != DayOfWeek.Sunday && !Closings.TokyoClosed)
                 m.OpenmarketCodes += "T";
 
             //London
             currenttime = londontime.TimeOfDay;
             TimeSpan difflondon = currenttime - DateTime.Parse("8:00:00").TimeOfDay;
-            int lshift = (int)Math.Floor(difflondon.TotalHours);
-
-            if (lshift > 9) lshift *= -1;
             m.LondonOpen = (Today.AddHours(Math.Floor(difflondon.TotalHours) * -1)).AddMinutes((Today.Minute * -1)).AddSeconds(Today.Second * -1);
             m.LondonClose = m.LondonOpen.AddHours(9);
             m.LondonCurrent = londontime;
             if (difflondon.TotalMinutes > 0 && difflondon.TotalMinutes < 540
-                && m.LondonCurrent.DayOfWeek != DayOfWeek.Saturday && (int)m.LondonCurrent.DayOfWeek != 0 && !Closings.LondonClosed)
+                && m.LondonCurrent.DayOfWeek != DayOfWeek.Saturday && m.LondonCurrent.DayOfWeek != DayOfWeek.Sunday && !Closings.LondonClosed)
                 m.OpenmarketCodes += "L";
 
 
             //NY
             currenttime = newyorktime.TimeOfDay;
             TimeSpan diffny = currenttime - DateTime.Parse("8:00:00").TimeOfDay;
-            int nshift = (int)Math.Floor(diffny.TotalHours);
-
-            if (nshift > 9) nshift *= -1;
             m.NewYorkOpen = (Today.AddHours(Math.Floor(diffny.TotalHours) * -1)).AddMinutes((Today.Minute * -1)).AddSeconds(Today.Second * -1);
             m.NewYorkClose = m.NewYorkOpen.AddHours(9);
             m.NewYorkCurrent = newyorktime;
             if (diffny.TotalMinutes > 0 && diffny.TotalMinutes < 540
-                && m.NewYorkCurrent.DayOfWeek != DayOfWeek.Saturday && (int)m.NewYorkCurrent.DayOfWeek != 0 && !Closings.NewYorkClosed)
+                && m.NewYorkCurrent.DayOfWeek != DayOfWeek.Saturday && m.NewYorkCurrent.DayOfWeek != DayOfWeek.Sunday && !Closings.NewYorkClosed)
                 m.OpenmarketCodes += "N";
 
             if (m.OpenmarketCodes.Length == 0)
