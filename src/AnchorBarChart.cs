@@ -187,7 +187,6 @@ namespace ValneNor
 			{
 				Graphics g = e.Graphics;
                 int nRightSpace = 4;
-                int nLeftSpace = 2;
                 int nTopSpace = 0;
 
                 m_SelectedBar = new Bar();
